@@ -1,0 +1,3 @@
+namespace SPACommon {
+    public delegate void OutputRequestDelegate(IOutputRenderer renderer, SPACommon.Objects.RendererEventArgs e);
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace SPACommon.Objects {
+    [Serializable]
+    public enum ScorecardColors {
+        ScorecardGreen,
+        ScorecardYellow,
+        ScorecardRed
+    }
+}

@@ -1,0 +1,6 @@
+namespace SPACommon {
+    public enum ScoringSource {
+        ProjectFile = 0,
+        BelrovelLibrary = 1
+    }
+}

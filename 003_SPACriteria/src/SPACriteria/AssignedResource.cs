@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using SPACommon;
+
+namespace SPACriteria
+{
+    public class AssignedResourceTasks : ISPACriteria
+    {
+        private string lastError = "";
+        private List<String> markedTasks = new List<String>();
+
+        private int matchCount;
+        private int totalCount;
+        private float score;
+
+        #region ISPACriteria Members
+
+        public string CriteriaName()
+        {
+            return "Tasks Without Assigned Resources";
+        }
+
+        public string Author()
+        {
+            return CriteriaGlobals.Author;
+        }
+
+        public string Description()
+        {
+            return "A resource loaded project schedule should have resources assigned to all discrete tasks and "+
+                "should not have resources assigned to summary tasks. Resource planning requires that all discrete " +
+                "tasks be resource loaded in order to analyze and identify resource constraints or overloaded resources.\r\n\r\n" +
+                    "Calculation is tasks without assigned resources as a percentage of incomplete tasks.";
+
+        }
+
+        public string Version()
+        {
+            return CriteriaGlobals.CriteriaVersion;
+        }
+
+        public string id()
+        {
+            return "{E782515F-4A61-4652-B734-FBBA9629DBCA}";
+        }
+
+        public bool PerformCalculation(List<IBelrovelTask> tasks)
+        {
+            bool bReturn = true;
+            CriteriaUtils Utils = new CriteriaUtils();
+            Reset();
+
+            foreach (IBelrovelTask tk in tasks)
+            {
+                if (tk != null)
+                {
+                    if (Utils.IsNoAssignedResourceTask(tk))
+                    {
+                        matchCount++;
+                        markedTasks.Add(tk.UniqueID);
+                    }
+
+                    if (Utils.IsIncompleteTask(tk))
+                    {
+                        totalCount++;
+                    }
+                }
+            }
+
+            if (totalCount > 0)
+            {
+                score = ((float)matchCount / (float)totalCount) * (float)100.0;
+            }
+
+            return bReturn;
+        }
+
+        public float GetScore()
+        {
+            return score;
+        }
+
+        public int GetMatched()
+        {
+            return matchCount;
+        }
+
+        public int GetTotal()
+        {
+            return totalCount;
+        }
+
+        public List<string> GetMarkedTasks()
+        {
+            return markedTasks;
+        }
+
+        public void Reset()
+        {
+            ResetLastError();
+            markedTasks.Clear();
+            score = 0;
+            matchCount = 0;
+            totalCount = 0;
+        }
+
+        public string LastError()
+        {
+            return lastError;
+        }
+
+        private void ResetLastError()
+        {
+            lastError = "";
+        }
+
+        #endregion
+        #region Other Functions
+        public bool HasInputs()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Returns a List<CriteriaInput> of the collection of currently
+        /// selected collection options. These options provide choices for
+        /// the user to alter their query. An example is "1,2,3 days".
+        /// </summary>
+        public List<CriteriaInput> GetInputs()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Set the current selections of options for the collection. These options
+        /// must match one or more ids returned by the defautl collection options.
+        /// </summary>
+        /// <param name="inputs"></param>
+        public void SetInputs(List<CriteriaInput> inputs)
+        {
+        }
+
+        /// <summary>
+        /// Gets the default thresholds for this criteria.
+        /// </summary>
+        public ScoringStructure GetDefaultScoring()
+        {
+            ScoringStructure retVal = new ScoringStructure();
+            retVal.GradeType = GradingType.ABCDF;
+            retVal.Left = 5;
+            retVal.Middle = 10;
+            retVal.Right = 0;
+            return retVal;
+        }
+
+        /// <summary>
+        /// Returns additional information that should be shown in a tooltip.
+        /// If no information should be shown, return empty string or null.
+        /// </summary>
+        public string AdditionalInformation()
+        {
+            return "";
+        }
+
+        /// <summary>
+        /// Gets what type of score shold be associated with the criteria.
+        /// </summary>
+        public ScoreType CriteriaScoreType()
+        {
+            return ScoreType.Percentage;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using SPACommon;
+
+namespace SPACriteria {
+public class NoFinishToStartPred : ISPACriteria {
+    private string lastError="";
+    private List<String> markedTasks = new List<String>();
+
+    private int matchCount;
+    private int totalCount;
+    private float score;
+
+    #region ISPACriteria Members
+
+    public string CriteriaName() {
+        return "Tasks Without Finish-To-Start Predecessors";
+    }
+
+    public string Author() {
+        return CriteriaGlobals.Author;
+    }
+
+    public string Description() {
+        return "The majority of the task dependencies should be Finish-to-Start. Since most of the tasks represent work that will have a start and an end date resulting in some product or document that is needed by someone else, the work is performed in some sequence most of the time. If the majority of the tasks require parallel linkages the tasks may be at too high a level.\r\n\r\n" +
+                    "Calculation is tasks without finish-to-start predecessors as a percentage of effort tasks.";
+
+    }
+
+    public string Version() {
+        return CriteriaGlobals.CriteriaVersion;
+    }
+
+    public string id() {
+        return "{1098F5C3-BAD7-4c34-8C40-35520AEA8086}";
+    }
+
+    public bool PerformCalculation(List<IBelrovelTask> tasks) {
+        bool bReturn=true;
+
+        Reset();
+
+        CriteriaUtils Utils = new CriteriaUtils();
+        foreach (IBelrovelTask tk in tasks) {
+            if(tk!=null) {
+                if (Utils.WithNonFinishToStartPredecessors(tk)) {
+                    matchCount++;
+                    markedTasks.Add(tk.UniqueID);
+                }
+                totalCount++;
+            }
+        }
+
+        if (totalCount > 0) {
+            score = ((float)matchCount / (float)totalCount) * (float)100.0;
+        }
+
+        return bReturn;
+    }
+
+    public float GetScore() {
+        return score;
+    }
+
+    public int GetMatched() {
+        return matchCount;
+    }
+
+    public int GetTotal() {
+        return totalCount;
+    }
+
+    public List<string> GetMarkedTasks()
+    {
+        return markedTasks;
+    }
+
+    public void Reset() {
+        ResetLastError();
+        markedTasks.Clear();
+        score = 0;
+        matchCount = 0;
+        totalCount = 0;
+    }
+
+    public string LastError() {
+        return lastError;
+    }
+
+    private void ResetLastError() {
+        lastError = "";
+    }
+
+    #endregion
+
+    public bool HasInputs()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// Returns a List<CriteriaInput> of the collection of currently
+    /// selected collection options. These options provide choices for
+    /// the user to alter their query. An example is "1,2,3 days".
+    /// </summary>
+    public List<CriteriaInput> GetInputs()
+    {
+        return null;
+    }
+
+    /// <summary>
+    /// Set the current selections of options for the collection. These options
+    /// must match one or more ids returned by the defautl collection options.
+    /// </summary>
+    /// <param name="inputs"></param>
+    public void SetInputs(List<CriteriaInput> inputs)
+    {
+    }
+
+    /// <summary>
+    /// Gets the default thresholds for this criteria.
+    /// </summary>
+    public ScoringStructure GetDefaultScoring()
+    {
+        ScoringStructure retVal = new ScoringStructure();
+        retVal.GradeType = GradingType.ABCDF;
+        retVal.Left = 15;
+        retVal.Middle = 25;
+        retVal.Right = 0;
+        return retVal;
+    }
+
+    /// <summary>
+    /// Returns additional information that should be shown in a tooltip.
+    /// If no information should be shown, return empty string or null.
+    /// </summary>
+    public string AdditionalInformation()
+    {
+        return "";
+    }
+
+    /// <summary>
+    /// Gets what type of score shold be associated with the criteria.
+    /// </summary>
+    public ScoreType CriteriaScoreType()
+    {
+        return ScoreType.Percentage;
+    }
+}
+}

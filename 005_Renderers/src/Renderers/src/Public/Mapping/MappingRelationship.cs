@@ -1,0 +1,12 @@
+namespace Renderers
+{
+    public enum MappingRelationship
+    {
+        NotIdentified,
+        FlagField,
+        TextField,
+        Filter
+    }
+
+  
+}

@@ -1,0 +1,108 @@
+using System;
+using SPACommon.Objects;
+using SPACommon;
+using SPACommon.Enums;
+using System.Drawing;
+
+namespace SPAInternal
+{
+    public class ScoringHelper
+    {
+        public static Color GetScoreColor(Criteria crit, Score score)
+        {
+            Color color = Color.Green;
+            double scoreValue;
+            switch (crit.ScoreType)
+            {
+                case ScoreType.IntegerBasedScore:
+                    scoreValue = score.Matched;
+                    break;
+                case ScoreType.RawScore:
+                    scoreValue = score.Raw;
+                    break;
+                default:
+                    scoreValue = score.Percent;
+                    break;
+            }
+            if (!score.PrerequisitesSatisfied)
+            {
+                return Color.Gray;
+            }
+            else if (crit.Grading == GradingType.Range)
+            {
+                color = Color.Red;
+                double val = crit.LeftValue;
+                double radius = crit.MiddleValue;
+                double clearance = crit.EndValue;
+
+                double tlr = val - radius;
+                double urr = val + radius;
+
+                double tlc = tlr - clearance;
+                double urc = urr + clearance;
+
+                if (scoreValue >= tlr && scoreValue <= urr)
+                {
+                    color = Color.Green;
+                }
+                if (scoreValue > urr && scoreValue <= urc)
+                {
+                    color = Color.Yellow;
+                }
+                if (scoreValue < tlr && scoreValue >= tlc)
+                {
+                    color = Color.Yellow;
+                }
+            }
+            else if (crit.Grading == GradingType.Presence)
+            {
+                if (scoreValue != 0.0)
+                {
+                    color = Color.Red;
+                }
+                else
+                {
+                    color = Color.Green;
+                }
+            }
+            else
+            {
+                if (scoreValue <= crit.LeftValue)
+                {
+                    color = crit.Grading == GradingType.Lower ? Color.Green : Color.Red;
+                }
+                else if (scoreValue < crit.MiddleValue)
+                {
+                    color = Color.Yellow;
+                }
+                else
+                {
+                    color = crit.Grading == GradingType.Lower ? Color.Red : Color.Green;
+                }
+            }
+            if (crit.ScoreColorCount == 2 && color == Color.Yellow)
+            {
+                color = (crit.Grading == GradingType.Lower ? Color.Green : Color.Red);
+            }
+            return color;
+        }
+
+        public static double GetScoringValue(Criteria crit, Score score)
+        {
+            double scoreValue =0.0;
+            switch (crit.ScoreType)
+            {
+                case ScoreType.IntegerBasedScore:
+                    scoreValue = score.Matched;
+                    break;
+                case ScoreType.RawScore:
+                    scoreValue = score.Raw;
+                    break;
+                default:
+                    scoreValue = score.Percent;
+                    break;
+            }
+            return scoreValue;
+        }
+    }
+}

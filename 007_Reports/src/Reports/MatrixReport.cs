@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Drawing;
+using SPACommon;
+using Microsoft.Office.Interop.Excel;
+using SPAInternal;
+using Microsoft.Office.Interop.Word;
+using SPAInternal.ReportOld;
+using SPAInternal.IPC;
+using System.Windows;
+using SPACommon.Objects;
+using SPAInternal.PipeExtensions;
+using SPACommon.Services;
+using Font = System.Drawing.Font;
+using Application = Microsoft.Office.Interop.Excel.Application;
+
+namespace Reports
+{
+    public class MatrixReport : ISPAReport
+    {
+        #region ISPAReport Members
+
+        public string Id => ReportTypeIds.MatrixId;
+
+        public string ReportName => "Matrix";
+
+        public string ReportDescription => "A table based report where the results of two criteria are cross sectioned.";
+
+        public bool RunReport(Dictionary<string, List<IBelrovelTask>> tasks, Dictionary<string, List<Score>> scores, List<string> inputNames, object data)
+        {
+            return true;
+        }
+
+        public bool DisplayReport()
+        {
+            return true;
+        }
+
+        private bool hadError = false;
+        public bool HadError { get { return hadError; } }
+
+        private string lastError = "";
+        public string LastError { get { return lastError; } }
+
+        public bool NeedsReportSettings { get { return true; } }
+
+        public bool BuiltInRenderer { get { return false; } }
+
+        public List<string> SupportedRenderers
+        {
+            get
+            {
+                return new List<string>() { "{50B01824-30A3-453c-8E3B-B6A9690840F9}", "{6F7CCEF9-C347-4e4a-9009-1C9F2D3470CF}",
+                  "{92E010F0-5618-4c00-B5B4-39D58A4E1894}", "{6C818566-AED2-43eb-B7ED-43518425623C}"};
+            }
+        }
+
+        #endregion
+    }
+}

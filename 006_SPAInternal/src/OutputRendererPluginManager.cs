@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SPACommon;
-using Microsoft.Office.Interop.Word;
-using Microsoft.Office.Interop.Excel;
-using SPACommon.Interfaces;
-using SPACommon.Enums;
-using SPACommon.Settings;
 using SPACommon.Objects;
 using PluginManager;
 

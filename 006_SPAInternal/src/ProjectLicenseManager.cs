@@ -1,8 +1,5 @@
 using System.Collections;
-using SPACommon.Collections;
 using PluginManager;
-using SPACommon.Settings;
-using SPACommon.Logging;
 using System;
 using SPACommon;
 using System.Globalization;

@@ -9,8 +9,6 @@ using pculib;
 using PluginManager;
 using SPACommon.Objects;
 using SPAInternal.Objects;
-using SPACommon.Enums;
-using SPACommon.Interfaces;
 
 namespace SPAInternal
 {

@@ -1,7 +1,6 @@
 using System;
 using SPACommon.Objects;
 using SPACommon;
-using SPACommon.Enums;
 using System.Drawing;
 
 namespace SPAInternal

@@ -5,18 +5,11 @@ using SPACommon;
 using pculib;
 using SPACommon.Objects;
 using PluginManager;
-using SPACommon.Interfaces;
-using PluginManager.Items;
-using SPACommon.Settings;
-using SPACommon.Enums;
 using System.Xml.Serialization;
-using SPACommon.Collections;
-using SPACommon.Logging;
 using System.Security.Policy;
 using System.Reflection;
 using System.Drawing.Printing;
 using SPAInternal.Objects;
-using SPAInternal.Interfaces;
 using Microsoft.Office.Interop.MSProject;
 
 namespace SPAInternal

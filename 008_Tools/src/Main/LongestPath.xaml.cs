@@ -60,7 +60,7 @@ namespace SPA.Tools
 		#region Event Handling
 		private void Window_Loaded(object sender, RoutedEventArgs e)
 		{
-			log = new SPLog(System.IO.Path.Combine(settings.ApplicationFolder, "cp.log"), LogType.Normal);
+			log = new SPLog(System.IO.Path.Combine(settings.ApplicationFolder, "cp.log"), LogType.Info);
 
 			if (app == null)
 			{

@@ -45,7 +45,7 @@ namespace SPA.Tools
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            log = new SPAInternal.SPLog(appDataFolder, "dcma14pt.log", LogType.Debug);
+            log = new SPAInternal.SPLog(appDataFolder, "dcma14pt.log", LogType.Verbose);
             if (this.app == null)
             {
                 PCUtil pcu = new PCUtil();
@@ -635,9 +635,9 @@ namespace SPA.Tools
             }
             catch (Exception ex)
             {
-                log.WriteLogLine(LogType.Critical, "Exception in ButtonHelp_Click");
-                log.WriteLogLine(LogType.Critical, ex.Message);
-                log.WriteLogLine(LogType.Critical, ex.StackTrace);
+                log.WriteLogLine(LogType.Error, "Exception in ButtonHelp_Click");
+                log.WriteLogLine(LogType.Error, ex.Message);
+                log.WriteLogLine(LogType.Error, ex.StackTrace);
             }
         }
     }

@@ -102,7 +102,7 @@ namespace SPA.Tools
             project = app.ActiveProject;
 			toolUtils = new ToolUtils(project,false,appDataFolder);
 
-			log = new SPLog(appDataFolder,"dc.log",LogType.Debug);
+			log = new SPLog(appDataFolder,"dc.log",LogType.Verbose);
 
 			this.Activate();
 		}

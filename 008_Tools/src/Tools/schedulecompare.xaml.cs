@@ -61,7 +61,7 @@ namespace SPA.Tools {
 
         #region Events
         private void Window_Loaded(object sender, RoutedEventArgs e) {
-            this.log = new SPLog(this.appDataFolder, "schedulecompare.log", LogType.Debug);
+            this.log = new SPLog(this.appDataFolder, "schedulecompare.log", LogType.Verbose);
 
             if (this.app == null) {
                 PCUtil util = new PCUtil();

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using SPAInternal.Interfaces;
 using SPACommon.Objects;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;

@@ -58,7 +58,7 @@ namespace SPA.Tools.criticalpath {
 		// constructor
 		public CriticalPath(MSP.Project project, string appDataFolder) {
 			this.project = project;
-			log = new SPLog(appDataFolder, "cp.log", LogType.DEBUG);
+			log = new SPLog(appDataFolder, "cp.log", LogType.Verbose);
             toolUtils = new ToolUtils(project, excludeSummaries, appDataFolder);
 		}
 
@@ -103,9 +103,9 @@ namespace SPA.Tools.criticalpath {
                 }
             }
             catch (Exception e) {
-                log.WriteLogLine(LogType.ERROR, "Exception locating longest path");
-                log.WriteLogLine(LogType.ERROR, e.Message);
-                log.WriteLogLine(LogType.ERROR, e.StackTrace);
+                log.WriteLogLine(LogType.Error, "Exception locating longest path");
+                log.WriteLogLine(LogType.Error, e.Message);
+                log.WriteLogLine(LogType.Error, e.StackTrace);
             }
 
             // calculate total of all duplicate longest paths
@@ -288,9 +288,9 @@ namespace SPA.Tools.criticalpath {
 					}
 				}
 				catch (Exception e) {
-					log.WriteLogLine(LogType.ERROR, "Exception locating dependency: ");
-					log.WriteLogLine(LogType.ERROR, e.Message);
-					log.WriteLogLine(LogType.ERROR, e.StackTrace);
+					log.WriteLogLine(LogType.Error, "Exception locating dependency: ");
+					log.WriteLogLine(LogType.Error, e.Message);
+					log.WriteLogLine(LogType.Error, e.StackTrace);
 				}
                 // make sure dependency is not deleted
                 int newLen = 0;
@@ -426,9 +426,9 @@ namespace SPA.Tools.criticalpath {
 				}
 			}
 			catch (Exception e) {
-                log.WriteLogLine(LogType.ERROR, "Exception in getDuration(): " );
-                log.WriteLogLine(LogType.ERROR, e.Message);
-                log.WriteLogLine(LogType.ERROR, e.StackTrace);
+                log.WriteLogLine(LogType.Error, "Exception in getDuration(): " );
+                log.WriteLogLine(LogType.Error, e.Message);
+                log.WriteLogLine(LogType.Error, e.StackTrace);
 			}
 			return duration;
 		}
@@ -448,9 +448,9 @@ namespace SPA.Tools.criticalpath {
                 }
             }
             catch (Exception e) {
-                this.log.WriteLogLine(LogType.ERROR, "Exception in calcSmallestSlack: ");
-                this.log.WriteLogLine(LogType.ERROR, e.Message);
-                this.log.WriteLogLine(LogType.ERROR, e.StackTrace);
+                this.log.WriteLogLine(LogType.Error, "Exception in calcSmallestSlack: ");
+                this.log.WriteLogLine(LogType.Error, e.Message);
+                this.log.WriteLogLine(LogType.Error, e.StackTrace);
             }
             return this.smallestSlack;
         }
@@ -461,9 +461,9 @@ namespace SPA.Tools.criticalpath {
                 tmp = toolUtils.slack(task.UniqueID.ToString());
             }
             catch (Exception e) {
-                this.log.WriteLogLine(LogType.ERROR, "Exception in slackOfTask: ");
-                this.log.WriteLogLine(LogType.ERROR, e.Message);
-                this.log.WriteLogLine(LogType.ERROR, e.StackTrace);
+                this.log.WriteLogLine(LogType.Error, "Exception in slackOfTask: ");
+                this.log.WriteLogLine(LogType.Error, e.Message);
+                this.log.WriteLogLine(LogType.Error, e.StackTrace);
             }
             return tmp;
         }
@@ -600,9 +600,9 @@ namespace SPA.Tools.criticalpath {
 				}
 			}
 			catch (Exception e) {
-                log.WriteLogLine(LogType.ERROR, "Exception in inUserRange(): ");
-				log.WriteLogLine(LogType.ERROR, e.Message);
-				log.WriteLogLine(LogType.ERROR, e.StackTrace);
+                log.WriteLogLine(LogType.Error, "Exception in inUserRange(): ");
+				log.WriteLogLine(LogType.Error, e.Message);
+				log.WriteLogLine(LogType.Error, e.StackTrace);
 			}
 			return false;
 		}

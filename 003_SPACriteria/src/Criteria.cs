@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SPACommon;
+using MSProject = Microsoft.Office.Interop.MSProject;
 
 namespace SPACriteria
 {
@@ -188,7 +189,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.TasksNotStarted;
+            defaultScoringStructure.GradeType = GradingType.LowerIsBetter;
             defaultScoringStructure.Left = 5;
             defaultScoringStructure.Middle = 10;
             defaultScoringStructure.Right = 0;
@@ -327,7 +328,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.LeftIdealTopRight;
+            defaultScoringStructure.GradeType = GradingType.HigherIsBetter;
             defaultScoringStructure.Left = 60;
             defaultScoringStructure.Middle = 70;
             defaultScoringStructure.Right = 0;
@@ -488,7 +489,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.TasksNotStarted;
+            defaultScoringStructure.GradeType = GradingType.LowerIsBetter;
             defaultScoringStructure.Left = 25;
             defaultScoringStructure.Middle = 35;
             defaultScoringStructure.Right = 0;
@@ -773,7 +774,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.BracketBoolean;
+            defaultScoringStructure.GradeType = GradingType.BooleanGrade;
             defaultScoringStructure.Left = 0;
             defaultScoringStructure.Middle = 1;
             defaultScoringStructure.Right = 0;
@@ -787,7 +788,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Value;
+            return ScoreType.RawValue;
         }
     }
     public class SchedulePerformanceIndex : ISPACriteria
@@ -924,7 +925,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.LeftIdealTopRight;
+            defaultScoringStructure.GradeType = GradingType.HigherIsBetter;
             defaultScoringStructure.Left = 0;
             defaultScoringStructure.Middle = 0.95;
             defaultScoringStructure.Right = 0;
@@ -942,7 +943,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Index;
+            return ScoreType.RawValue;
         }
     }
     public class PerformanceIndex : ISPACriteria
@@ -959,8 +960,8 @@ namespace SPACriteria
         public PerformanceIndex() {
 
             inputs = new List<CriteriaInput>();
-            inputs.Add(new CriteriaInput("Numerator", CriteriaInputType.MSProjectTaskField, CriteriaFieldType.BCWP));
-            inputs.Add(new CriteriaInput("Denominator", CriteriaInputType.MSProjectTaskField, CriteriaFieldType.BCWS));
+            inputs.Add(new CriteriaInput("Numerator", CriteriaInputType.Field, CriteriaFieldType.BCWP));
+            inputs.Add(new CriteriaInput("Denominator", CriteriaInputType.Field, CriteriaFieldType.BCWS));
         }
 
         #region name
@@ -1094,7 +1095,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.LeftIdealTopRight;
+            defaultScoringStructure.GradeType = GradingType.HigherIsBetter;
             defaultScoringStructure.Left = 0.85;
             defaultScoringStructure.Middle = 0.95;
             defaultScoringStructure.Right = 0;
@@ -1108,7 +1109,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Index;
+            return ScoreType.RawValue;
         }
     }
     public class BaselineExecutionIndex : ISPACriteria
@@ -1260,7 +1261,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.LeftIdealTopRight;
+            defaultScoringStructure.GradeType = GradingType.HigherIsBetter;
             defaultScoringStructure.Left = 0.85;
             defaultScoringStructure.Middle = 0.95;
             defaultScoringStructure.Right = 0;
@@ -1274,7 +1275,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Index;
+            return ScoreType.RawValue;
         }
     }
     public class NegativeLag
@@ -1409,7 +1410,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Value;
+            return ScoreType.RawValue;
         }
     }
     public class Duration20Days : ISPACriteria
@@ -1548,7 +1549,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure defaultScoringStructure = new ScoringStructure();
-            defaultScoringStructure.GradeType = GradingType.TasksNotStarted;
+            defaultScoringStructure.GradeType = GradingType.LowerIsBetter;
             defaultScoringStructure.Left = 5;
             defaultScoringStructure.Middle = 10;
             defaultScoringStructure.Right = 0;

@@ -122,19 +122,19 @@ namespace SPAInternal
         public static List<string> GetUserDefinableFlagFields()
         {
             ProjectCriteriaManager manager = new ProjectCriteriaManager();
-            return manager.GetUserFieldsOfType(CriteriaInputType.Flag).ConvertAll(p => p.FieldType.ToString()).ToList();
+            return manager.GetUserFieldsOfType(CriteriaInputType.Boolean).ConvertAll(p => p.FieldType.ToString()).ToList();
         }
         public static List<string> GetUserDefinableStringFields()
         {
             ProjectCriteriaManager manager = new ProjectCriteriaManager();
-            return manager.GetUserFieldsOfType(CriteriaInputType.Text).ConvertAll(p => p.FieldType.ToString()).ToList();
+            return manager.GetUserFieldsOfType(CriteriaInputType.String).ConvertAll(p => p.FieldType.ToString()).ToList();
         }
         public static List<string> GetUserDefinableNumberFields()
         {
             ProjectCriteriaManager manager = new ProjectCriteriaManager();
             List<string> numberFields = new List<string>();
-            numberFields.AddRange(manager.GetUserFieldsOfType(CriteriaInputType.Numeric).ConvertAll(p => p.FieldType.ToString()).ToList());
-            numberFields.AddRange(manager.GetUserFieldsOfType(CriteriaInputType.Decimal).ConvertAll(p => p.FieldType.ToString()).ToList());
+            numberFields.AddRange(manager.GetUserFieldsOfType(CriteriaInputType.Integer).ConvertAll(p => p.FieldType.ToString()).ToList());
+            numberFields.AddRange(manager.GetUserFieldsOfType(CriteriaInputType.Double).ConvertAll(p => p.FieldType.ToString()).ToList());
             return numberFields;
         }
         public static List<CriteriaFieldType> GetUserDefinableFieldsOfFieldType(string fieldType)

@@ -13,10 +13,10 @@ namespace SPAInternal
             double scoreValue;
             switch (crit.ScoreType)
             {
-                case ScoreType.IntegerBasedScore:
+                case ScoreType.TaskCount:
                     scoreValue = score.Matched;
                     break;
-                case ScoreType.RawScore:
+                case ScoreType.RawValue:
                     scoreValue = score.Raw;
                     break;
                 default:
@@ -27,7 +27,7 @@ namespace SPAInternal
             {
                 return Color.Gray;
             }
-            else if (crit.Grading == GradingType.Range)
+            else if (crit.Grading == GradingType.Ideal)
             {
                 color = Color.Red;
                 double val = crit.LeftValue;
@@ -53,7 +53,7 @@ namespace SPAInternal
                     color = Color.Yellow;
                 }
             }
-            else if (crit.Grading == GradingType.Presence)
+            else if (crit.Grading == GradingType.BooleanGrade)
             {
                 if (scoreValue != 0.0)
                 {
@@ -68,7 +68,7 @@ namespace SPAInternal
             {
                 if (scoreValue <= crit.LeftValue)
                 {
-                    color = crit.Grading == GradingType.Lower ? Color.Green : Color.Red;
+                    color = crit.Grading == GradingType.LowerIsBetter ? Color.Green : Color.Red;
                 }
                 else if (scoreValue < crit.MiddleValue)
                 {
@@ -76,12 +76,12 @@ namespace SPAInternal
                 }
                 else
                 {
-                    color = crit.Grading == GradingType.Lower ? Color.Red : Color.Green;
+                    color = crit.Grading == GradingType.LowerIsBetter ? Color.Red : Color.Green;
                 }
             }
             if (crit.ScoreColorCount == 2 && color == Color.Yellow)
             {
-                color = (crit.Grading == GradingType.Lower ? Color.Green : Color.Red);
+                color = (crit.Grading == GradingType.LowerIsBetter ? Color.Green : Color.Red);
             }
             return color;
         }
@@ -91,10 +91,10 @@ namespace SPAInternal
             double scoreValue =0.0;
             switch (crit.ScoreType)
             {
-                case ScoreType.IntegerBasedScore:
+                case ScoreType.TaskCount:
                     scoreValue = score.Matched;
                     break;
-                case ScoreType.RawScore:
+                case ScoreType.RawValue:
                     scoreValue = score.Raw;
                     break;
                 default:

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MSProject;
+using Microsoft.Office.Interop.MSProject;
 
 namespace SPACriteria
 {

@@ -146,7 +146,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure retVal = new ScoringStructure();
-            retVal.GradeType = GradingType.ABCDF;
+            retVal.GradeType = GradingType.LowerIsBetter;
             retVal.Left = 5;
             retVal.Middle = 10;
             retVal.Right = 0;

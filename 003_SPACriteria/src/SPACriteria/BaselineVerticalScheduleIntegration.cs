@@ -142,7 +142,7 @@ public class BaselineVerticalScheduleIntegration : ISPACriteria {
     public ScoringStructure GetDefaultScoring()
     {
         ScoringStructure retVal = new ScoringStructure();
-        retVal.GradeType = GradingType.ABCDF;
+        retVal.GradeType = GradingType.LowerIsBetter;
         retVal.Left = 0;   
         retVal.Middle = 1;  
         retVal.Right = 0;  
@@ -163,7 +163,7 @@ public class BaselineVerticalScheduleIntegration : ISPACriteria {
     /// </summary>
     public ScoreType CriteriaScoreType()
     {
-        return ScoreType.Count;
+        return ScoreType.TaskCount;
     }
 }
 }

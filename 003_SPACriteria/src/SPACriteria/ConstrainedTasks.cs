@@ -125,7 +125,7 @@ public class ConstrainedTasks : ISPACriteria {
     public ScoringStructure GetDefaultScoring()
     {
         ScoringStructure retVal = new ScoringStructure();
-        retVal.GradeType = GradingType.ABCDF;
+        retVal.GradeType = GradingType.LowerIsBetter;
         retVal.Left = 15;
         retVal.Middle = 20;
         retVal.Right = 0;

@@ -145,7 +145,7 @@ public class Delinquent : ISPACriteria {
     public ScoringStructure GetDefaultScoring()
     {
         ScoringStructure retVal = new ScoringStructure();
-        retVal.GradeType = GradingType.Binary;
+        retVal.GradeType = GradingType.BooleanGrade;
         retVal.Left = 0;   // Fail
         retVal.Middle = 1;   // Pass
         retVal.Right = 0;   // not applicable
@@ -166,7 +166,7 @@ public class Delinquent : ISPACriteria {
     /// </summary>
     public ScoreType CriteriaScoreType()
     {
-        return ScoreType.Count;
+        return ScoreType.TaskCount;
     }
 }
 

@@ -125,7 +125,7 @@ public class IncompleteTasks : ISPACriteria {
     public ScoringStructure GetDefaultScoring()
     {
         ScoringStructure retVal = new ScoringStructure();
-        retVal.GradeType = GradingType.Auto;
+        retVal.GradeType = GradingType.HigherIsBetter;
         retVal.Left = 25;
         retVal.Middle = 50;
         retVal.Right = 0;

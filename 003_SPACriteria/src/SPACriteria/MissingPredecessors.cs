@@ -125,7 +125,7 @@ public class MissingPredecessors : ISPACriteria {
     public ScoringStructure GetDefaultScoring()
     {
         ScoringStructure retVal = new ScoringStructure();
-        retVal.GradeType = GradingType.ABCDF;
+        retVal.GradeType = GradingType.LowerIsBetter;
         retVal.Left = 2;
         retVal.Middle = 6;
         retVal.Right = 0;

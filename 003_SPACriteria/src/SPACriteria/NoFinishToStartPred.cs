@@ -123,7 +123,7 @@ public class NoFinishToStartPred : ISPACriteria {
     public ScoringStructure GetDefaultScoring()
     {
         ScoringStructure retVal = new ScoringStructure();
-        retVal.GradeType = GradingType.ABCDF;
+        retVal.GradeType = GradingType.LowerIsBetter;
         retVal.Left = 15;
         retVal.Middle = 25;
         retVal.Right = 0;

@@ -21,9 +21,9 @@ namespace SPACriteria
         {
             inputs = new List<CriteriaInput>();
             inputs.Add(new CriteriaInput("Days", CriteriaInputType.Integer, 0));
-            inputs.Add(new CriteriaInput("Comparison", CriteriaInputType.SelectList, CriteriaOperatorType.GreaterThan));
+            inputs.Add(new CriteriaInput("Comparison", CriteriaInputType.Operator, CriteriaOperatorType.GreaterThan));
             inputs.Add(new CriteriaInput("And Days", CriteriaInputType.Integer, 20));
-            inputs.Add(new CriteriaInput("Comparison", CriteriaInputType.SelectList, CriteriaOperatorType.LessThan));
+            inputs.Add(new CriteriaInput("Comparison", CriteriaInputType.Operator, CriteriaOperatorType.LessThan));
         }
 
         #endregion
@@ -100,19 +100,19 @@ namespace SPACriteria
 
             switch (opType)
             {
-                case CriteriaOperatorType.Equal:
+                case CriteriaOperatorType.EqualTo:
                     if (intSlack == days) bReturn = true;
                     break;
                 case CriteriaOperatorType.GreaterThan:
                     if (intSlack > days) bReturn = true;
                     break;
-                case CriteriaOperatorType.GreaterThanOrEqual:
+                case CriteriaOperatorType.GreaterThanOrEqualTo:
                     if (intSlack >= days) bReturn = true;
                     break;
                 case CriteriaOperatorType.LessThan:
                     if (intSlack < days) bReturn = true;
                     break;
-                case CriteriaOperatorType.LessThanOrEqual:
+                case CriteriaOperatorType.LessThanOrEqualTo:
                     if (intSlack <= days) bReturn = true;
                     break;
                 case CriteriaOperatorType.NotEqual:
@@ -189,7 +189,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure retVal = new ScoringStructure();
-            retVal.GradeType = GradingType.ABCDF;
+            retVal.GradeType = GradingType.LowerIsBetter;
             retVal.Left = 25;
             retVal.Middle = 35;
             retVal.Right = 0;
@@ -210,7 +210,7 @@ namespace SPACriteria
         /// </summary>
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Count;
+            return ScoreType.TaskCount;
         }
 
         private void ResetLastError()

@@ -111,7 +111,7 @@ public class ProjectHasStatus : ISPACriteria {
     public ScoringStructure GetDefaultScoring()
     {
         ScoringStructure retVal = new ScoringStructure();
-        retVal.GradeType = GradingType.Binary;
+        retVal.GradeType = GradingType.BooleanGrade;
         retVal.Left = 0;   // Fail
         retVal.Middle = 1;   // Pass
         retVal.Right = 0;   // not applicable
@@ -134,7 +134,7 @@ public class ProjectHasStatus : ISPACriteria {
     /// </summary>
     public ScoreType CriteriaScoreType()
     {
-        return ScoreType.Count;
+        return ScoreType.TaskCount;
     }
 }
 }

@@ -18,7 +18,7 @@ namespace SPAInternal
         public static Dictionary<string, InternalReportType> ReportType = new Dictionary<string, InternalReportType>()
         {
             {SimpleListId, InternalReportType.SimpleList},
-            {MatrixId, InternalReportType.GanttMatrix},
+            {MatrixId, InternalReportType.Matrix},
             {ComparisonId, InternalReportType.Comparison}
         };
     }

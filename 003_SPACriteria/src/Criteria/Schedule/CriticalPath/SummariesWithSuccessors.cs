@@ -133,7 +133,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Count;
+            return ScoreType.TaskCount;
         }
     }
 }

@@ -129,7 +129,7 @@ namespace SPACriteria
         {
             ScoringStructure ss = new ScoringStructure();
 
-            ss.GradeType = GradingType.LMRNegativeLinear;
+            ss.GradeType = GradingType.HigherIsBetter;
             ss.Left = 0;
             ss.Middle = 0.95;
             ss.Right = 0;
@@ -146,7 +146,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.MinMaxAvg;
+            return ScoreType.RawValue;
         }
     }
 }

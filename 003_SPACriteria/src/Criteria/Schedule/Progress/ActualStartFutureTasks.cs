@@ -41,7 +41,7 @@ namespace SPACriteria
         public ActualStartFutureTasks()
         {
             inputs = new List<CriteriaInput>();
-            inputs.Add(new CriteriaInput("Date", CriteriaInputType.Date, DateTime.MinValue.ToShortDateString()));
+            inputs.Add(new CriteriaInput("Date", CriteriaInputType.DateTime, DateTime.MinValue.ToShortDateString()));
         }
 
         public bool PerformCalculation(List<IBelrovelTask> tasks)
@@ -136,7 +136,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure ss = new ScoringStructure();
-            ss.GradeType = GradingType.LMRStandard;
+            ss.GradeType = GradingType.BooleanGrade;
             ss.Left = 0;
             ss.Middle = 1;
             ss.Right = 0;
@@ -150,7 +150,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Count;
+            return ScoreType.TaskCount;
         }
     }
 }

@@ -127,7 +127,7 @@ namespace SPACriteria
         {
             ScoringStructure ss = new ScoringStructure();
 
-            ss.GradeType = GradingType.LMRLinear;
+            ss.GradeType = GradingType.LowerIsBetter;
             ss.Left = 2;
             ss.Middle = 5;
             ss.Right = 0;
@@ -141,7 +141,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Percent;
+            return ScoreType.Percentage;
         }
     }
 }

@@ -124,7 +124,7 @@ namespace SPACriteria
         public ScoringStructure GetDefaultScoring()
         {
             ScoringStructure ss = new ScoringStructure();
-            ss.GradeType = GradingType.LMRStandard;
+            ss.GradeType = GradingType.BooleanGrade;
             ss.Left = 0;
             ss.Middle = 1;
             ss.Right = 0;
@@ -138,7 +138,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Count;
+            return ScoreType.TaskCount;
         }
     }
 }

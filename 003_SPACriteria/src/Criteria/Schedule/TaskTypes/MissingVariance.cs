@@ -1,4 +1,4 @@
-using MSProject;
+using Microsoft.Office.Interop.MSProject;
 using SPACommon;
 using System;
 using System.Collections.Generic;
@@ -174,7 +174,7 @@ namespace SPACriteria
         {
             ScoringStructure ss = new ScoringStructure();
 
-            ss.GradeType = GradingType.LMRLinear;
+            ss.GradeType = GradingType.LowerIsBetter;
             ss.Left = 2;
             ss.Middle = 5;
             ss.Right = 0;

@@ -252,7 +252,7 @@ namespace SPACriteria
         {
             ScoringStructure ss = new ScoringStructure();
 
-            ss.GradeType = GradingType.LMRStandard;
+            ss.GradeType = GradingType.BooleanGrade;
             ss.Left = 0;
             ss.Middle = 1;
             ss.Right = 0;
@@ -266,7 +266,7 @@ namespace SPACriteria
 
         public ScoreType CriteriaScoreType()
         {
-            return ScoreType.Count;
+            return ScoreType.TaskCount;
         }
 
         #endregion

@@ -66,7 +66,7 @@ namespace SPACriteria
 			{
 				if(task != null)
 				{
-					if(utils.DurationEvaluation(task, DurationUnits.Days, DurationEvalutator.LT, 5) &&
+					if(utils.DurationEvaluation(task, DurationUnits.Days, DurationEvalutator.LessThan, 5) &&
 					   !task.Milestone && !task.Summary)
 					{
 						matchCount++;
@@ -146,7 +146,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.LessThan;
+			scoring.GradeType = GradingType.LowerIsBetter;
 			scoring.Left = 25;
 			scoring.Middle = 35;
 			scoring.Right = 0;
@@ -160,7 +160,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.Percent;
+			return ScoreType.Percentage;
 		}
 
 		#endregion

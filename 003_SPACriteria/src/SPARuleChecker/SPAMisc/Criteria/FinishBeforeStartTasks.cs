@@ -140,7 +140,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.Boolean;
+			scoring.GradeType = GradingType.BooleanGrade;
 			scoring.Left = 0;
 			scoring.Middle = 1;
 			scoring.Right = 0;
@@ -154,7 +154,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.RawNumber;
+			return ScoreType.RawValue;
 		}
 
 		#endregion

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SPACommon;
-using MSProject;
+using Microsoft.Office.Interop.MSProject;
 
 namespace SPACriteria
 {
@@ -153,7 +153,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.RawNumber;
+			return ScoreType.RawValue;
 		}
 		#endregion
 	}

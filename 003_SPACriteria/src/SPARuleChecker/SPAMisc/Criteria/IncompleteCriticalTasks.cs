@@ -142,7 +142,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.LessThan;
+			scoring.GradeType = GradingType.LowerIsBetter;
 			scoring.Left = 15;
 			scoring.Middle = 25;
 			scoring.Right = 0;
@@ -156,7 +156,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.Percent;
+			return ScoreType.Percentage;
 		}
 
 		#endregion

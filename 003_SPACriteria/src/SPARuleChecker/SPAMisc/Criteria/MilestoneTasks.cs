@@ -135,7 +135,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.LessThan;
+			scoring.GradeType = GradingType.LowerIsBetter;
 			scoring.Left = 20;
 			scoring.Middle = 30;
 			scoring.Right = 0;
@@ -149,7 +149,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.Percent;
+			return ScoreType.Percentage;
 		}
 
 		#endregion

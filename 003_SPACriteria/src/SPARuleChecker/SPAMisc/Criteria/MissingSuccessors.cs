@@ -143,7 +143,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.LessThan;
+			scoring.GradeType = GradingType.LowerIsBetter;
 			scoring.Left = 2;
 			scoring.Middle = 6;
 			scoring.Right = 0;
@@ -157,7 +157,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.Percent;
+			return ScoreType.Percentage;
 		}
 
 		#endregion

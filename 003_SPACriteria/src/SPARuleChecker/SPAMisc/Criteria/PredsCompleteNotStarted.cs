@@ -173,7 +173,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.LessThan;
+			scoring.GradeType = GradingType.LowerIsBetter;
 			scoring.Left = 10;
 			scoring.Middle = 15;
 			scoring.Right = 0;
@@ -187,7 +187,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.Percent;
+			return ScoreType.Percentage;
 		}
 		#endregion
 	}

@@ -30,7 +30,7 @@ namespace SPACriteria
 		{
 			inputs = new List<CriteriaInput>();
 			inputs.Add(new CriteriaInput("Comparison", CriteriaInputType.Operator, CriteriaOperatorType.LessThan));
-			inputs.Add(new CriteriaInput("Days", CriteriaInputType.WholeNumber, 20));
+			inputs.Add(new CriteriaInput("Days", CriteriaInputType.Integer, 20));
 			inputs.Add(new CriteriaInput("Actual Finish = NA", CriteriaInputType.Boolean, false));
 		}
 
@@ -137,7 +137,7 @@ namespace SPACriteria
 					if (slackDays > days)
 						matched = true;
 					break;
-				case CriteriaOperatorType.GreaterThanOrEqual:
+				case CriteriaOperatorType.GreaterThanOrEqualTo:
 					if (slackDays >= days)
 						matched = true;
 					break;
@@ -145,7 +145,7 @@ namespace SPACriteria
 					if (slackDays < days)
 						matched = true;
 					break;
-				case CriteriaOperatorType.LessThanOrEqual:
+				case CriteriaOperatorType.LessThanOrEqualTo:
 					if (slackDays <= days)
 						matched = true;
 					break;
@@ -221,7 +221,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.LessThan;
+			scoring.GradeType = GradingType.LowerIsBetter;
 			scoring.Left = 10;
 			scoring.Middle = 15;
 			scoring.Right = 0;
@@ -235,7 +235,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.Percent;
+			return ScoreType.Percentage;
 		}
 
 		#endregion

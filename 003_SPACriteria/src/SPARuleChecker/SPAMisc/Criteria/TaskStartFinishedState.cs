@@ -9,7 +9,7 @@ namespace SPACriteria
 	///     Score Type - Raw number
 	///     Score - Number of tasks of criteria type
 	/// </summary>
-	public class TaskStartFinishedState
+	public class TaskStartFinishedState : ISPACriteria
 	{
 		#region Private
 
@@ -39,10 +39,10 @@ namespace SPACriteria
 			inputs.Add(new CriteriaInput("Finished", CriteriaInputType.Boolean, false));
 			inputs.Add(new CriteriaInput("Starts", CriteriaInputType.Boolean, true));		// Default value is true
 			inputs.Add(new CriteriaInput("Within", CriteriaInputType.Operator, CriteriaOperatorType.GreaterThan));
-			inputs.Add(new CriteriaInput("Days", CriteriaInputType.WholeNumber, 0));
+			inputs.Add(new CriteriaInput("Days", CriteriaInputType.Integer, 0));
 			inputs.Add(new CriteriaInput("Finishes", CriteriaInputType.Boolean, false)); // Default value = false
 			inputs.Add(new CriteriaInput("Within", CriteriaInputType.Operator, CriteriaOperatorType.GreaterThan));
-			inputs.Add(new CriteriaInput("Days", CriteriaInputType.WholeNumber, 0));
+			inputs.Add(new CriteriaInput("Days", CriteriaInputType.Integer, 0));
 		}
 		#endregion
 
@@ -168,7 +168,7 @@ namespace SPACriteria
 		public ScoringStructure GetDefaultScoring()
 		{
 			ScoringStructure scoring = new ScoringStructure();
-			scoring.GradeType = GradingType.LessThan;
+			scoring.GradeType = GradingType.LowerIsBetter;
 			scoring.Left = 25;
 			scoring.Middle = 35;
 			scoring.Right = 0;
@@ -182,7 +182,7 @@ namespace SPACriteria
 
 		public ScoreType CriteriaScoreType()
 		{
-			return ScoreType.RawNumber;
+			return ScoreType.RawValue;
 		}
 
 		#endregion

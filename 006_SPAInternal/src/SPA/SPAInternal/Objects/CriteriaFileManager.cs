@@ -90,11 +90,11 @@ namespace SPAInternal.Objects
                                             bool countOnly = Convert.ToBoolean(reader.GetAttribute("CountOnly"));
                                             if (countOnly)
                                             {
-                                                criteria.ScoreType = ScoreType.Counting;
+                                                criteria.ScoreType = ScoreType.TaskCount;
                                             }
                                             else
                                             {
-                                                criteria.ScoreType = ScoreType.Scoring;
+                                                criteria.ScoreType = ScoreType.Percentage;
                                             }
                                         }
 

@@ -276,7 +276,7 @@ namespace SPACommon
 			bool result = false;
 
 			bool summary = task.Summary;
-			string wbs = "";
+			string wbs = task.WBS;
 			
 			if(wbs == "" && !summary) result = true;
 

@@ -90,6 +90,7 @@ namespace Microsoft.Office.Interop.MSProject
         Project ActiveProject { get; }
         Selection ActiveSelection { get; }
         PjCalculation Calculation { get; set; }
+        bool Visible { get; set; }
 
         bool FileOpen(object Name = null, object ReadOnly = null, object Merge = null, object TaskInformation = null, object Table = null,
             object Sheet = null, object NoAuto = null, object UserID = null, object DatabasePassWord = null, object FormatID = null,
@@ -181,6 +182,8 @@ namespace Microsoft.Office.Interop.MSProject
         }
 
         public PjCalculation Calculation { get; set; }
+
+        public bool Visible { get; set; }
 
         public bool FileOpen(object Name = null, object ReadOnly = null, object Merge = null, object TaskInformation = null, object Table = null,
             object Sheet = null, object NoAuto = null, object UserID = null, object DatabasePassWord = null, object FormatID = null,

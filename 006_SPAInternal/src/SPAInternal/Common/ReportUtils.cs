@@ -20,6 +20,11 @@ namespace SPAInternal
         object otrue = (object)true;
         object ofalse = (object)false;
 
+        public Word._Application StartWord()
+        {
+            return OfficeUtils.GetWordInstance();
+        }
+
         public Excel.Worksheet CreateExcelTaskWorksheet(Excel._Application app, List<TaskInformation> taskInformation, string worksheetName)
         {
             ResetError();

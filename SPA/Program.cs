@@ -32,8 +32,21 @@ namespace SPA
                 Console.Error.WriteLine("SPA is not licensed to run.");
                 return 2;
             }
-            Console.Error.WriteLine("The command '" + command + "' is not available yet.");
-            return 1;
+            bool done = false;
+            switch (command)
+            {
+                case "score":
+                    done = automation.DoScore(fileName);
+                    break;
+                default:
+                    automation.ErrorList.Add("The command '" + command + "' is not available yet.");
+                    break;
+            }
+            foreach (string error in automation.ErrorList)
+            {
+                Console.Error.WriteLine(error);
+            }
+            return done ? 0 : 1;
         }
     }
 }

@@ -27,6 +27,7 @@ namespace Microsoft.Office.Interop.MSProject
         string WBSPredecessors { get; }
         string WBSSuccessors { get; }
         TaskDependencies TaskDependencies { get; }
+        Tasks OutlineChildren { get; }
         object Marked { get; set; }
         object BaselineDurationEstimated { get; }
         string ResourceGroup { get; }
@@ -154,11 +155,18 @@ namespace Microsoft.Office.Interop.MSProject
         int Count { get; }
     }
 
+    public interface PayRate
+    {
+        object StandardRate { get; }
+        object OvertimeRate { get; }
+        object CostPerUse { get; }
+        object EffectiveDate { get; }
+    }
+
     public interface Resource
     {
-        /// <summary>Rows of cost rate table A (&lt;Rates&gt;&lt;Rate&gt; with RateTable 0): a List of
-        /// Dictionary&lt;string, object&gt; with StandardRate, OvertimeRate, CostPerUse (double) and EffectiveDate (RatesFrom, a Date).</summary>
-        object PayRates { get; }
+        /// <summary>The rows of cost rate table A (&lt;Rates&gt;&lt;Rate&gt; with RateTable 0), as PayRate items.</summary>
+        IEnumerable PayRates { get; }
         string UniqueID { get; }
         object AccrueAt { get; }
         object ActualCost { get; }
@@ -428,6 +436,7 @@ namespace Microsoft.Office.Interop.MSProject
         public string ResourceInitials => string.Join(",", this.AssignedResources.Select(r => r.Initials));
         public string ResourceNames => string.Join(",", this.AssignedResources.Select(r => r.Name));
         public Resources Resources => new ItemList(this.AssignedResources);
+        public Tasks OutlineChildren => new ItemList(this.project.Tasks.Cast<MspTask>().Where(t => t.Parent == this).ToList());
 
         public object Marked
         {
@@ -561,7 +570,7 @@ namespace Microsoft.Office.Interop.MSProject
 
     internal class MspResource : FieldValues, Resource
     {
-        private readonly List<Dictionary<string, object>> payRates = new List<Dictionary<string, object>>();
+        private readonly List<PayRate> payRates = new List<PayRate>();
 
         internal MspResource(XElement element, Dictionary<string, string> fieldNames)
         {
@@ -573,22 +582,16 @@ namespace Microsoft.Office.Interop.MSProject
             }
             foreach (XElement rate in MspProject.Children(MspProject.Child(element, "Rates"), "Rate"))
             {
-                FieldValues row = new FieldValues();
+                MspPayRate row = new MspPayRate();
                 row.Read(rate, "");
                 if (row.Text("RateTable").Trim() == "" || row.Text("RateTable").Trim() == "0")
                 {
-                    this.payRates.Add(new Dictionary<string, object>
-                    {
-                        { "StandardRate", row.Number("StandardRate") },
-                        { "OvertimeRate", row.Number("OvertimeRate") },
-                        { "CostPerUse", row.Number("CostPerUse") },
-                        { "EffectiveDate", row.Date("RatesFrom") }
-                    });
+                    this.payRates.Add(row);
                 }
             }
         }
 
-        public object PayRates => this.payRates;
+        public IEnumerable PayRates => this.payRates;
         public string UniqueID => Text("UID");
         public object AccrueAt => Integer();
         public object ActualCost => Number();
@@ -666,5 +669,13 @@ namespace Microsoft.Office.Interop.MSProject
         public string Text16 => Text(); public string Text17 => Text(); public string Text18 => Text(); public string Text19 => Text(); public string Text20 => Text();
         public string Text21 => Text(); public string Text22 => Text(); public string Text23 => Text(); public string Text24 => Text(); public string Text25 => Text();
         public string Text26 => Text(); public string Text27 => Text(); public string Text28 => Text(); public string Text29 => Text(); public string Text30 => Text();
+    }
+
+    internal class MspPayRate : FieldValues, PayRate
+    {
+        public object StandardRate => Number();
+        public object OvertimeRate => Number();
+        public object CostPerUse => Number();
+        public object EffectiveDate => Date("RatesFrom");
     }
 }

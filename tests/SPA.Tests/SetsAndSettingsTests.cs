@@ -67,6 +67,20 @@ namespace SPA.Tests
         }
 
         [Fact]
+        public void AMissingItemSetIsCopiedFromTheShippedDefault()
+        {
+            string file = Path.Combine(Globals.AppDataFolder, "ItemSet.xml");
+            Directory.CreateDirectory(Globals.AppDataFolder);
+            File.Delete(file);
+
+            ReportItem report = ((ReportSetItem)new TreeSetItemManager().LoadTreeItems(file)[0].SetItem).ReportItems[0];
+
+            Assert.Equal(ReportTypeIds.SimpleListId, report.ReportId);
+            Assert.Equal("{6C818566-AED2-43eb-B7ED-43518425623C}", report.TargetOutputs[0].RendererId);
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
         public void CriteriaListsAreSavedAndOpened()
         {
             string file = Path.GetTempFileName();

@@ -308,7 +308,7 @@ namespace Renderers
                                 case InternalReportType.Matrix:
                                     result = ProcessMatrixReport(app, outputCriteria, reportOutput, key);
                                     break;
-                                case InternalReportType.Simple:
+                                case InternalReportType.SimpleList:
                                     result = ProcessSimpleReport(app, outputCriteria, reportOutput, key);
                                     break;
                                 case InternalReportType.Comparison:
@@ -695,7 +695,7 @@ namespace Renderers
                                 {
                                     ReportOutputItem output = outputCriteria[indexName];
 
-                                    cell.Value2 = RendererCommon.GetFieldText(commandName.ToLower(), InternalReportType.Simple, output, key);
+                                    cell.Value2 = RendererCommon.GetFieldText(commandName.ToLower(), InternalReportType.SimpleList, output, key);
                                 }
                             }
                             else
@@ -779,7 +779,7 @@ namespace Renderers
                                             Excel.Range cell2 = rowCell.Cells[1, colIndex] as Excel.Range;
 
                                         
-                                            string commandOutput = RendererCommon.GetFieldText(command, InternalReportType.Simple, item, key);
+                                            string commandOutput = RendererCommon.GetFieldText(command, InternalReportType.SimpleList, item, key);
                                             cell2.Value2 = commandOutput;
 
                                             if (createTaskSheet && command == "Name")

@@ -117,7 +117,7 @@ namespace Renderers
                 InternalReportType type = ReportTypeIds.ReportType[reportOutput.ReportTypeId];
                 switch (type)
                 {
-                    case InternalReportType.Simple:
+                    case InternalReportType.SimpleList:
                         GenerateSimpleReport(doc);
                         break;
                     case InternalReportType.Matrix:
@@ -358,7 +358,7 @@ namespace Renderers
                                         string fieldName = (cell as DispHTMLTableCell).innerText.Substring(pos + 1, (cell as DispHTMLTableCell).innerText.Length - pos - 1).Trim(trimChars);
                                         ReportOutputItem columnOutputItem = itemIndices[name];
 
-                                        (cell as DispHTMLTableCell).innerText = RendererCommon.GetFieldText(fieldName.ToLower(), InternalReportType.Simple, columnOutputItem, key);
+                                        (cell as DispHTMLTableCell).innerText = RendererCommon.GetFieldText(fieldName.ToLower(), InternalReportType.SimpleList, columnOutputItem, key);
                                     }
                                     else
                                     {
@@ -420,7 +420,7 @@ namespace Renderers
                                                     if (cloneCell is HTMLTableCell)
                                                     {
                                                         HTMLTableCell cloneTableCell = cloneCell as HTMLTableCell;
-                                                        (cloneTableCell as DispHTMLTableCell).innerText = RendererCommon.GetFieldText(fieldNames[i], InternalReportType.Simple, columnOutputItem, key);
+                                                        (cloneTableCell as DispHTMLTableCell).innerText = RendererCommon.GetFieldText(fieldNames[i], InternalReportType.SimpleList, columnOutputItem, key);
                                                         i++;
                                                     }
                                                 }

@@ -10,7 +10,7 @@ namespace SPAInternal
     {
         public static string GetSPALocation()
         {
-            return Path.GetDirectoryName(typeof(Win32Helper).Assembly.Location);
+            return Path.GetDirectoryName(new Uri(typeof(Win32Helper).Assembly.CodeBase).LocalPath);
         }
 
         public static string GetLocalPath(string relativePath)

@@ -132,16 +132,16 @@ namespace Reports
 				{
 					switch (task.ConstraintType)
 					{
-						case ConstraintType.MustFinishOn:
+						case ConstraintType.MFO:
 							mfo.Add(task.UniqueID, task);
 							break;
-						case ConstraintType.MustStartOn:
+						case ConstraintType.MSO:
 							mso.Add(task.UniqueID, task);
 							break;
-						case ConstraintType.StartNoLaterThan:
+						case ConstraintType.SNLT:
 							snlt.Add(task.UniqueID, task);
 							break;
-						case ConstraintType.FinishNoLaterThan:
+						case ConstraintType.FNLT:
 							fnlt.Add(task.UniqueID, task);
 							break;
 					}

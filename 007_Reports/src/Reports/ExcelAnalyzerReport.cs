@@ -4,7 +4,6 @@ using Microsoft.Office.Interop.Excel;
 using SPACommon;
 using SPACommon.Objects;
 using SPAInternal;
-using SPAInternal.IPC;
 using Window = System.Windows.Window;
 
 namespace Reports

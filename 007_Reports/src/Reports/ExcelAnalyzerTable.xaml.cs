@@ -6,7 +6,6 @@ using System.Windows;
 using Microsoft.Office.Interop.Excel;
 using SPACommon.Objects;
 using SPAInternal;
-using SPAInternal.PipeExtensions;
 using Window = System.Windows.Window;
 using System.Drawing;
 using SPACommon;
@@ -148,7 +147,7 @@ namespace Reports
 
             switch (criteria.Grading)
             {
-                case GradingType.OneSided:
+                case GradingType.BooleanGrade:
 
                     if (color == greenBackground)
                         text = "0";
@@ -160,12 +159,12 @@ namespace Reports
                         text = "> 1";
 
                     break;
-                case GradingType.GreenStart:
-                case GradingType.RedStart:
+                case GradingType.HigherIsBetter:
+                case GradingType.LowerIsBetter:
 
                     if (color == greenBackground)
                     {
-                        if (criteria.Grading == GradingType.GreenStart)
+                        if (criteria.Grading == GradingType.HigherIsBetter)
                             text = GetPercentString(criteria.MiddleValue) + " - 100%";
                         else
                             text = "0% - " + GetPercentString(criteria.LeftValue);
@@ -181,14 +180,14 @@ namespace Reports
 
                     if (color == redBackground)
                     {
-                        if (criteria.Grading == GradingType.GreenStart)
+                        if (criteria.Grading == GradingType.HigherIsBetter)
                             text = "0% - " + GetPercentString(criteria.LeftValue);
                         else
                             text = GetPercentString(criteria.MiddleValue) + " - 100%";
                     }
 
                     break;
-                case GradingType.OneSidedCenter:
+                case GradingType.Ideal:
 
                     double leftValue = criteria.LeftValue, middleValue = criteria.MiddleValue, endValue = criteria.EndValue;
                     double greenLow = leftValue - middleValue, greenHigh = leftValue + middleValue, 
@@ -216,7 +215,7 @@ namespace Reports
                     }
 
                     break;
-                case GradingType.MiddleTransition:
+                case GradingType.NoGrade:
                     text = "N/A";
                     break;
             }

@@ -4,12 +4,8 @@ using SPACommon;
 using Microsoft.Office.Interop.Excel;
 using SPAInternal;
 using Microsoft.Office.Interop.Word;
-using SPAInternal.ReportOld;
-using SPAInternal.IPC;
 using System.Windows;
 using SPACommon.Objects;
-using SPAInternal.PipeExtensions;
-using SPACommon.Services;
 using Font = System.Drawing.Font;
 using Application = Microsoft.Office.Interop.Excel.Application;
 

@@ -26,11 +26,8 @@ namespace PluginManager
 
         private string GetPluginLocation()
         {
-            string cbString = Assembly.GetExecutingAssembly().CodeBase;
-            cbString = cbString.Substring(8);
-            cbString = cbString.Substring(0,cbString.LastIndexOf('/'));
-            cbString = cbString.Replace('/', '\\');
-            return cbString + "\\" + "Plugins";
+            string cbString = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
+            return Path.Combine(Path.GetDirectoryName(cbString), "Plugins");
         }
 
         public List<T> GetPluginList<T>(Type Interface)

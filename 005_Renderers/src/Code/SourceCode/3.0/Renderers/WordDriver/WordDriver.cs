@@ -198,7 +198,7 @@ namespace Renderers
                 switch (reportType)
                 {
                     // handle the scorecard report
-                    case InternalReportType.Simple:
+                    case InternalReportType.SimpleList:
                         mergeResult = DoSimpleReport(doc, reportOutput, key);
                         break;
 
@@ -470,7 +470,7 @@ namespace Renderers
                         if (outputItemDictionary.ContainsKey(containerItemName))
                         {
                             ReportOutputItem repOut = outputItemDictionary[containerItemName];
-                            string output = RendererCommon.GetFieldText(fieldName, InternalReportType.Simple, repOut, key);
+                            string output = RendererCommon.GetFieldText(fieldName, InternalReportType.SimpleList, repOut, key);
 
                             // select the merge field and type the text
                             // we do this instead of using replace, since we may need to add hyperlinks
@@ -513,10 +513,10 @@ namespace Renderers
                                 {
                                     if (f.Code.Text.StartsWith(" MERGEFIELD"))
                                     {
-                                        int pos2 = f.Code.Text.IndexOf("\\");
-                                        int len = f.Code.Text.Length;
+                                        int pos3 = f.Code.Text.IndexOf("\\");
+                                        int len2 = f.Code.Text.Length;
 
-                                        string fieldText2 = f.Code.Text.Substring(11, pos2 - 11);   // get the field name
+                                        string fieldText2 = f.Code.Text.Substring(11, pos3 - 11);   // get the field name
                                         fieldText2 = fieldText2.Trim();
                                         fieldText2 = fieldText2.Trim(new char[] { '"' });
                                         tableFields.Add(fieldText2);
@@ -558,7 +558,7 @@ namespace Renderers
                                     foreach (string field2 in tableFields)
                                     {
                                         Cell cell = newRow.Cells[cellCounter];
-                                        string output = RendererCommon.GetFieldText(field2, InternalReportType.Simple, repOut, key);
+                                        string output = RendererCommon.GetFieldText(field2, InternalReportType.SimpleList, repOut, key);
                                         if (repOut.Score[key].MatchedTasks.Count > 0 && createTaskSheet && !addedHyperLink)
                                         {
                                             addedHyperLink = true;
@@ -666,7 +666,7 @@ namespace Renderers
 
         private string GetDefaultTemplate(string reportId)
         {
-            string template = Path.Combine(Win32Helper.GetSPALocation(), "Templates\\Style 1");
+            string template = Path.Combine(Win32Helper.GetSPALocation(), "Templates", "Style 1");
             if (reportId == ReportTypeIds.SimpleListId)
             {
                 template = Path.Combine(template, "ScorecardTemplate.dot");

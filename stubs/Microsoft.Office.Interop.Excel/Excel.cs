@@ -2,8 +2,8 @@
 // Excel cannot run on this Linux machine, so this is a small in-memory Excel with just the types and members the
 // Belrovel Project Analyzer calls (shared/inventory/office.md section 2), behaving as section 5 of that page says.
 //
-// - Application is a concrete class; every instance is "started" when constructed and stays in a process-wide list until
-//   Quit(). Application.Running is the most recently started one still running (or null).
+// - Application is a concrete class; every instance is "started" when constructed and stays in a process-wide list.
+//   Application.Running is the most recently started one (or null).
 // - A visible application shows its workbooks the only way a headless machine can: when the process exits it writes a
 //   plain-text view of each open workbook to standard output (workbook name, each sheet's name, then each used row
 //   with its cells separated by " | ").
@@ -45,8 +45,6 @@ namespace Microsoft.Office.Interop.Excel
         bool Visible { get; set; }
         Workbooks Workbooks { get; }
         Workbook ActiveWorkbook { get; }
-        Window ActiveWindow { get; }
-        void Quit();
     }
 
     public class Application : _Application
@@ -101,16 +99,6 @@ namespace Microsoft.Office.Interop.Excel
         public Window ActiveWindow
         {
             get { return activeBook == null ? null : window; }
-        }
-
-        public void Quit()
-        {
-            lock (running)
-            {
-                running.Remove(this);
-            }
-            books.Clear();
-            activeBook = null;
         }
 
         private static void ShowVisible()
@@ -870,11 +858,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public object Bold
         {
-            get
-            {
-                Cell cell = range.sheet.Get(range.top, range.left);
-                return cell != null && cell.Bold == true;
-            }
             set
             {
                 foreach (Cell cell in range.EditCells())
@@ -884,14 +867,9 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        /// <summary>The font colour as a Win32 BGR number (0, black, by default).</summary>
+        /// <summary>The font colour as a Win32 BGR number.</summary>
         public object Color
         {
-            get
-            {
-                Cell cell = range.sheet.Get(range.top, range.left);
-                return cell == null || cell.FontColor == null ? 0.0 : cell.FontColor.Value;
-            }
             set
             {
                 foreach (Cell cell in range.EditCells())
@@ -911,14 +889,9 @@ namespace Microsoft.Office.Interop.Excel
             this.range = range;
         }
 
-        /// <summary>The fill colour as a Win32 BGR number (16777215, white, by default).</summary>
+        /// <summary>The fill colour as a Win32 BGR number.</summary>
         public object Color
         {
-            get
-            {
-                Cell cell = range.sheet.Get(range.top, range.left);
-                return cell == null || cell.InteriorColor == null ? 16777215.0 : cell.InteriorColor.Value;
-            }
             set
             {
                 foreach (Cell cell in range.EditCells())
@@ -968,11 +941,6 @@ namespace Microsoft.Office.Interop.Excel
         /// <summary>Freezes the rows above and the columns left of the active sheet's selection.</summary>
         public bool FreezePanes
         {
-            get
-            {
-                Worksheet sheet = app.activeBook.activeSheet;
-                return sheet.freezeRows > 0 || sheet.freezeColumns > 0;
-            }
             set
             {
                 Worksheet sheet = app.activeBook.activeSheet;

@@ -5,7 +5,7 @@
 // Application: `new Application()` starts one "MS Project" (pculib.PCUtil.LaunchProject() keeps one per process).
 // FileOpen(Name, ...) reads a Microsoft Project XML file (MSPDI) and makes it the ActiveProject; re-opening an open path
 // re-activates the same Project object; a missing or unreadable file throws COMException. After FileOpen the applied filter
-// is "All Tasks" and the selection is empty (ActiveSelection.Tasks.Count == 0 until SelectAll or SelectTasks).
+// is "All Tasks" and the selection is empty (ActiveSelection.Tasks.Count == 0 until SelectAll).
 //
 // The file format read (the MSPDI subset; every other element is ignored):
 //   <Project xmlns="http://schemas.microsoft.com/project">
@@ -257,12 +257,6 @@ namespace Microsoft.Office.Interop.MSProject
         public bool About()
         {
             return true;
-        }
-
-        /// <summary>Sets the active project's selection, as a user does before starting a tool inside MS Project.</summary>
-        public void SelectTasks(params Task[] tasks)
-        {
-            this.RequireProject().Selection = new List<Task>(tasks);
         }
 
         private MspProject RequireProject()

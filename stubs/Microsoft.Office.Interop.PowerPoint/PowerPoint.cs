@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.PowerPoint, which cannot be had on this machine: a small in-memory PowerPoint.
-// It declares only the types and members the project calls (PowerPointDriver), plus Application.Running,
-// Presentations' enumeration and Presentation.FullName, which let the product and tests reach the live application.
+// It declares only the types and members the project calls (PowerPointDriver), plus Application.Running, which lets the
+// product and tests reach the live application.
 //
 // Starting PowerPoint: "new Application()". Started, not-yet-quit instances are kept in a process-wide list;
 // Application.Running is the most recently started one still running, or null. Quit closes its presentations and
@@ -103,7 +103,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public class Presentations : IEnumerable
+    public class Presentations
     {
         internal readonly List<Presentation> list = new List<Presentation>();
 
@@ -113,11 +113,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             Presentation presentation = new Presentation(this, FileName);
             list.Add(presentation);
             return presentation;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return list.GetEnumerator();
         }
     }
 
@@ -163,12 +158,6 @@ namespace Microsoft.Office.Interop.PowerPoint
                 }
                 slides.list.Add(slide);
             }
-        }
-
-        /// <summary>The full path of the file last opened or saved.</summary>
-        public string FullName
-        {
-            get { return fullName; }
         }
 
         public Slides Slides

@@ -1,17 +1,16 @@
 // Stand-in for Microsoft.Office.Interop.Word, which cannot be had on this machine: a small in-memory Microsoft Word.
 // It declares the types and members the project calls (WordDriver, HardContraintsReport, ReportUtils) with their exact call
 // shapes (every optional argument is "ref object" and is only read, never assigned). A few more members let the product and
-// tests reach and inspect the live documents: Application.Running, _Application.ActiveDocument and Quit, Documents' Count
-// and enumeration, Document.Name/FullName/Content, Tables/Rows/Hyperlinks/Bookmarks Count and enumeration, Font.Bold get,
-// Hyperlink.Address/SubAddress/ScreenTip/TextToDisplay/Range, Bookmarks.Exists and Bookmark.Name/Range.
+// tests reach and inspect the live documents: Application.Running, Application.ActiveDocument, Hyperlinks' enumeration
+// and Hyperlink.SubAddress/TextToDisplay.
 //
-// Starting Word: "new Application()". Started, not-yet-quit instances are kept in a process-wide list; Application.Running
-// is the most recently started one still running, or null. Quit (its arguments are read as "do not save") removes it.
+// Starting Word: "new Application()". Started instances are kept in a process-wide list; Application.Running is the most
+// recently started one, or null.
 // Showing: a headless machine has no screen, so when the process exits every running application whose Visible is true
 // writes a plain-text view of each open document to standard output: a line with the document's name, then each paragraph
 // as a line (fields and hyperlinks as their result text, a page break as a "----- page break -----" line) and each table
-// row as a line of cells separated by " | ". Range.Text of Document.Content, a table or a row gives the same view, with
-// lines separated by "\r"; Range.Text of a cell is the cell's text alone (no end-of-cell marks).
+// row as a line of cells separated by " | ". Range.Text of a table or a row gives the same view, with lines separated by
+// "\r"; Range.Text of a cell is the cell's text alone (no end-of-cell marks).
 //
 // Model: the main story is a list of paragraphs and tables (it always ends with a paragraph). A paragraph, and every table
 // cell, holds runs of text, fields (code text and result text), hyperlinks (HYPERLINK fields) and page breaks. Bookmarks
@@ -88,10 +87,8 @@ namespace Microsoft.Office.Interop.Word
     {
         bool Visible { get; set; }
         Documents Documents { get; }
-        Document ActiveDocument { get; }
         Window ActiveWindow { get; }
         Selection Selection { get; }
-        void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument);
     }
 
     public class Application : _Application
@@ -143,11 +140,6 @@ namespace Microsoft.Office.Interop.Word
             get { return ActiveWindow.Selection; }
         }
 
-        public void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
-        {
-            running.Remove(this);
-        }
-
         private static void ShowVisible()
         {
             foreach (Application app in running.ToArray())
@@ -156,7 +148,7 @@ namespace Microsoft.Office.Interop.Word
                 {
                     continue;
                 }
-                foreach (Document doc in app.documents)
+                foreach (Document doc in app.documents.list)
                 {
                     Console.WriteLine("===== Microsoft Word: " + doc.FullName + " =====");
                     foreach (string line in doc.View())
@@ -169,16 +161,11 @@ namespace Microsoft.Office.Interop.Word
         }
     }
 
-    public class Documents : IEnumerable
+    public class Documents
     {
-        private readonly List<Document> list = new List<Document>();
+        internal readonly List<Document> list = new List<Document>();
         private int untitled;
         internal Document Active;
-
-        public int Count
-        {
-            get { return list.Count; }
-        }
 
         public Document Add(ref object Template, ref object NewTemplate, ref object DocumentType, ref object Visible)
         {
@@ -215,11 +202,6 @@ namespace Microsoft.Office.Interop.Word
             return Activate(doc);
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return list.ToList().GetEnumerator();
-        }
-
         private Document Activate(Document doc)
         {
             list.Add(doc);
@@ -244,17 +226,12 @@ namespace Microsoft.Office.Interop.Word
             window = new Window(this);
         }
 
-        public string Name
-        {
-            get { return name; }
-        }
-
-        public string FullName
+        internal string FullName
         {
             get { return Path ?? name; }
         }
 
-        public Range Content
+        internal Range Content
         {
             get { return new Range(this); }
         }
@@ -909,10 +886,9 @@ namespace Microsoft.Office.Interop.Word
             this.range = range;
         }
 
-        // Word's int convention: -1 (True) when bold, 0 when not; any non-zero value sets bold.
+        // Word's int convention: any non-zero value sets bold.
         public int Bold
         {
-            get { return range.Cells().All(c => c.Bold) ? -1 : 0; }
             set
             {
                 foreach (Cell cell in range.Cells())
@@ -979,11 +955,6 @@ namespace Microsoft.Office.Interop.Word
         internal Tables(Document doc)
         {
             this.doc = doc;
-        }
-
-        public int Count
-        {
-            get { return doc.Blocks.OfType<Table>().Count(); }
         }
 
         // Inserts a table of empty cells at the range (a text span of the main story), replacing its content.
@@ -1073,11 +1044,6 @@ namespace Microsoft.Office.Interop.Word
         internal Rows(Table table)
         {
             this.table = table;
-        }
-
-        public int Count
-        {
-            get { return table.RowList.Count; }
         }
 
         public Row this[int Index]
@@ -1250,11 +1216,6 @@ namespace Microsoft.Office.Interop.Word
             this.doc = doc;
         }
 
-        public int Count
-        {
-            get { return doc.Content.Inlines().Count(i => i.Link != null); }
-        }
-
         // The anchor (a cell or a text span) is replaced by a hyperlink showing TextToDisplay.
         public Hyperlink Add(object Anchor, ref object Address, ref object SubAddress, ref object ScreenTip, ref object TextToDisplay, ref object Target)
         {
@@ -1302,7 +1263,7 @@ namespace Microsoft.Office.Interop.Word
             this.screenTip = screenTip;
         }
 
-        public string Address
+        internal string Address
         {
             get { return address; }
         }
@@ -1312,7 +1273,7 @@ namespace Microsoft.Office.Interop.Word
             get { return subAddress; }
         }
 
-        public string ScreenTip
+        internal string ScreenTip
         {
             get { return screenTip; }
         }
@@ -1320,11 +1281,6 @@ namespace Microsoft.Office.Interop.Word
         public string TextToDisplay
         {
             get { return inline.Text; }
-        }
-
-        public Range Range
-        {
-            get { return new Range(inline, false); }
         }
 
         // A HYPERLINK field showing text.
@@ -1337,23 +1293,13 @@ namespace Microsoft.Office.Interop.Word
         }
     }
 
-    public class Bookmarks : IEnumerable
+    public class Bookmarks
     {
         private readonly Document doc;
 
         internal Bookmarks(Document doc)
         {
             this.doc = doc;
-        }
-
-        public int Count
-        {
-            get { return Live().Count; }
-        }
-
-        public bool Exists(string Name)
-        {
-            return Live().Any(b => string.Equals(b.Name, Name, StringComparison.OrdinalIgnoreCase));
         }
 
         // Marks a whole table (Range = table.Range); adding an existing name moves the bookmark.
@@ -1374,16 +1320,6 @@ namespace Microsoft.Office.Interop.Word
             doc.BookmarkList.Add(bookmark);
             return bookmark;
         }
-
-        public IEnumerator GetEnumerator()
-        {
-            return Live().GetEnumerator();
-        }
-
-        private List<Bookmark> Live()
-        {
-            return doc.BookmarkList.Where(b => doc.Contains(b.Table)).ToList();
-        }
     }
 
     public class Bookmark
@@ -1397,14 +1333,9 @@ namespace Microsoft.Office.Interop.Word
             Table = table;
         }
 
-        public string Name
+        internal string Name
         {
             get { return name; }
-        }
-
-        public Range Range
-        {
-            get { return new Range(Table); }
         }
     }
 

@@ -579,7 +579,7 @@ namespace SPACriteria
         #region get calculation results
         public float GetScore()
         {
-            return matchCount;
+            return score;
         }
         public int GetMatched()
         {
@@ -1188,7 +1188,7 @@ namespace SPACriteria
                             shouldBeFinishedCount++;
                         }
                     }
-                    else if (task.BaselineFinish <= now)
+                    else if (criteriaUtils.IsIncompleteTask(task) && task.BaselineFinish <= now)
                     {
                         shouldBeFinishedCount++;
                         notFinishedButShouldBeCount++;

@@ -71,7 +71,7 @@ namespace SPA.Tests
             Assert.Equal("0.0", comparison.Rows[2].Cells[3].Range.Text);
         }
 
-        private static ReportItem Report(string reportId, params ReportItemInformation[] criteria)
+        internal static ReportItem Report(string reportId, params ReportItemInformation[] criteria)
         {
             ReportItem report = new ReportItem { ReportId = reportId };
             report.ReportItems.AddRange(criteria);
@@ -79,7 +79,7 @@ namespace SPA.Tests
             return report;
         }
 
-        private static void Run(ReportItem report, params string[] files)
+        internal static void Run(ReportItem report, params string[] files)
         {
             ProjectSetItem projectSet = new ProjectSetItem { Name = "Projects" };
             projectSet.ProjectFiles.AddRange(files.Select(f => new ProjectFileSet { FileName = f }));

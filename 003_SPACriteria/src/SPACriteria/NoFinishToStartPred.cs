@@ -47,7 +47,7 @@ public class NoFinishToStartPred : ISPACriteria {
                     matchCount++;
                     markedTasks.Add(tk.UniqueID);
                 }
-                totalCount++;
+                if (Utils.IsEffortTask(tk)) totalCount++;
             }
         }
 

@@ -68,6 +68,7 @@ namespace SPACriteria
             CriteriaOperatorType operationGreaterThan = (CriteriaOperatorType)inputs[1].InputValue;
             int daysLessThan = System.Convert.ToInt32(inputs[2].InputValue.ToString(), 10);
             CriteriaOperatorType operationLessThan = (CriteriaOperatorType)inputs[3].InputValue;
+            Reset();
             foreach (IBelrovelTask tk in tasks)
             {
                 if (tk != null && !tk.Summary && !tk.Milestone &&

@@ -38,10 +38,11 @@ public class ProjectHasStatus : ISPACriteria {
         bool bReturn = true;
         Reset();
 
-        DateTime statDate=DateTime.Now;
+        DateTime statDate = tasks.Count > 0 ? tasks[0].StatusDate : DateTime.MinValue;
 
         if (statDate != DateTime.MinValue) {
             score = 0;
+            statusDate = statDate.ToString();
         } else { score = -1; }
 
         return bReturn;

@@ -228,6 +228,7 @@ namespace SPACriteria
             ResetLastError();
 
             markedTasks.Clear();
+            additionalInformation = "";
             score = (float)0.00;
             matchCount = 0;
             totalCount = 0;

@@ -88,6 +88,7 @@ namespace SPACriteria
 			bool WithinFinish = System.Convert.ToBoolean(inputs[5].InputValue.ToString());
 			int inputFinDays = System.Convert.ToInt32(inputs[7].InputValue.ToString(), 10);
 			CriteriaOperatorType operatorTypeFin = (CriteriaOperatorType)inputs[6].InputValue;
+			Reset();
 
 			foreach (IBelrovelTask task in tasks)
 			{
@@ -116,6 +117,7 @@ namespace SPACriteria
 				}
 			}
 
+			score = matchCount;
 			return true;
 		}
 

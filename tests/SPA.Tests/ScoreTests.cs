@@ -12,11 +12,11 @@ namespace SPA.Tests
 {
     public class ScoreTests
     {
-        private const string MissingWBS = "{BD5BCDE9-8BC5-4f97-A708-9A31E4E5DBF1}";
-        private const string MissingPredecessors = "{B024FB4D-97D7-4ad7-8DEC-870A5289E562}";
+        internal const string MissingWBS = "{BD5BCDE9-8BC5-4f97-A708-9A31E4E5DBF1}";
+        internal const string MissingPredecessors = "{B024FB4D-97D7-4ad7-8DEC-870A5289E562}";
 
         // Design has a WBS and no predecessor, Build follows Design, Ship has no predecessor.
-        private static string Plan()
+        internal static string Plan()
         {
             return ProjectFiles.Write(ProjectFiles.Task(1, "Design", "<WBS>1</WBS>"), ProjectFiles.Task(2, "Build", ProjectFiles.Link(1)),
                 ProjectFiles.Task(3, "Ship", "<Milestone>1</Milestone><Duration>PT0H0M0S</Duration>"));

@@ -612,7 +612,7 @@ namespace Renderers
 
         private string GetDefaultTemplate(string reportId)
         {
-            string templatePath = System.IO.Path.Combine(Win32Helper.GetSPALocation(), "Templates\\Style 1");
+            string templatePath = System.IO.Path.Combine(Win32Helper.GetSPALocation(), "Templates", "Style 1");
             if (reportId == ReportTypeIds.SimpleListId)
                 templatePath = System.IO.Path.Combine(templatePath, "ScorecardTemplate.ppt");
             else

@@ -176,7 +176,7 @@ namespace SPAInternal
                 errorList.Add("The renderer " + target.TargetName + " is not installed.");
                 return;
             }
-            Dictionary<string, string> settings = target.RendererSettings ?? renderer.GetDefaultSettings(reportOutput.ReportTypeId);
+            Dictionary<string, string> settings = target.RendererSettings ?? renderer.GetDefaultSettings(reportOutput.ReportTypeId) ?? new Dictionary<string, string>();
             FinalReportOutputInformation outputInformation = new FinalReportOutputInformation { ReportData = reportOutput };
             if (!renderer.Initialize(settings) || !renderer.RenderOutput(reportOutput, outputInformation)
                 || (renderer.HasOutputFile && !renderer.DoOutputFile(outputInformation.FileName)))

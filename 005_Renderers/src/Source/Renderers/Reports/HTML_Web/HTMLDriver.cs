@@ -233,7 +233,7 @@ namespace Renderers
 
         private string GetDefaultTemplate(string reportId)
         {
-            string fileName = System.IO.Path.Combine(Win32Helper.GetSPALocation(), @"Templates\Style 1");
+            string fileName = System.IO.Path.Combine(Win32Helper.GetSPALocation(), "Templates", "Style 1");
             if (reportId == ReportTypeIds.SimpleListId)
             {
                 fileName = System.IO.Path.Combine(fileName, "ScorecardTemplate.htm");
@@ -252,7 +252,7 @@ namespace Renderers
         private List<string> GetAdditionalFiles(string reportId)
         {
             List<string> files = new List<string>();
-            string baseFileName = System.IO.Path.Combine(Win32Helper.GetSPALocation(), @"Templates\Style 1");
+            string baseFileName = System.IO.Path.Combine(Win32Helper.GetSPALocation(), "Templates", "Style 1");
             files.Add(System.IO.Path.Combine(baseFileName, "ScorecardTemplate_Bottom.png"));
             files.Add(System.IO.Path.Combine(baseFileName, "ScorecardTemplate_Top.png"));
             return files;

@@ -90,7 +90,10 @@ namespace Renderers
         {
             foreach (string key in reportOutput.ProjectKeys)
             {
-                ProcessReport(reportOutput, key);
+                if (!ProcessReport(reportOutput, key))
+                {
+                    return false;
+                }
             }
             return true;
         }
@@ -104,7 +107,7 @@ namespace Renderers
                 return false;
             }
 
-            if (this.PPkgMappingRelationship == MappingRelationship.Unknown || this.LOEMappingRelationship == MappingRelationship.Unknown || this.DiscreteMappingRelationship == MappingRelationship.Unknown)
+            if (this.PPkgMappingRelationship == MappingRelationship.NotIdentified || this.LOEMappingRelationship == MappingRelationship.NotIdentified || this.DiscreteMappingRelationship == MappingRelationship.NotIdentified)
             {
                 lastError = "One or more of task mappings are not defined.  Please click the links above to resolve";
                 return false;
@@ -342,7 +345,7 @@ namespace Renderers
             int durationValue = 0;
             DateTime dateValue = DateTime.MinValue;
             bool matched = false;
-            utils.GetFieldValue(selectedThresholdField, task, ref numberValue, ref textValue, ref flagValue, ref durationValue, ref dateValue);
+            utils.GetFieldValue(selectedThresholdField, task, out numberValue, out textValue, out flagValue, out durationValue, out dateValue);
 
             if (flagField)
             {

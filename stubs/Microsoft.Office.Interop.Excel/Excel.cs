@@ -14,8 +14,9 @@
 //     <sheet name="NAME" freezeRows="N" freezeColumns="N">      one per sheet, in order; freeze* optional (default 0)
 //       <column index="N" width="W"/>              column width in characters (set by AutoFit), optional
 //       <cell row="R" col="C" value="TEXT" type="number|bool" bold="true|false" fontColor="BGR" interiorColor="BGR"
-//             format="NUMBER FORMAT">              row and col are 1-based; every other attribute is optional;
-//                                                  type is absent for text; the colours are Win32 BGR integers
+//             format="NUMBER FORMAT" borders="9:1 10:1">   row and col are 1-based; every other attribute is optional;
+//                                                  type is absent for text; the colours are Win32 BGR integers;
+//                                                  borders lists XlBordersIndex:XlLineStyle numbers
 //         <hyperlink address="" subAddress="'Sheet2'!A1" screenTip="3 tasks"/>   optional; the cell's value is its text
 //       </cell>
 //     </sheet>
@@ -307,6 +308,11 @@ namespace Microsoft.Office.Interop.Excel
                     cell.FontColor = (double?)c.Attribute("fontColor");
                     cell.InteriorColor = (double?)c.Attribute("interiorColor");
                     cell.NumberFormat = (string)c.Attribute("format");
+                    string borders = (string)c.Attribute("borders");
+                    if (borders != null)
+                    {
+                        cell.Borders = new SortedDictionary<int, int>(borders.Split(' ').Select(b => b.Split(':')).ToDictionary(b => int.Parse(b[0]), b => int.Parse(b[1])));
+                    }
                     XElement link = c.Element("hyperlink");
                     if (link != null)
                     {
@@ -374,6 +380,10 @@ namespace Microsoft.Office.Interop.Excel
                     if (cell.NumberFormat != null)
                     {
                         c.Add(new XAttribute("format", cell.NumberFormat));
+                    }
+                    if (cell.Borders != null)
+                    {
+                        c.Add(new XAttribute("borders", string.Join(" ", cell.Borders.Select(b => b.Key + ":" + b.Value))));
                     }
                     if (cell.Link != null)
                     {
@@ -564,11 +574,12 @@ namespace Microsoft.Office.Interop.Excel
         public double? FontColor;
         public double? InteriorColor;
         public string NumberFormat;
+        public SortedDictionary<int, int> Borders;
         public Link Link;
 
         public bool IsEmpty
         {
-            get { return Value == null && Bold == null && FontColor == null && InteriorColor == null && NumberFormat == null && Link == null; }
+            get { return Value == null && Bold == null && FontColor == null && InteriorColor == null && NumberFormat == null && Borders == null && Link == null; }
         }
 
         public void CopyFormat(Cell from)
@@ -577,6 +588,7 @@ namespace Microsoft.Office.Interop.Excel
             FontColor = from == null ? null : from.FontColor;
             InteriorColor = from == null ? null : from.InteriorColor;
             NumberFormat = from == null ? null : from.NumberFormat;
+            Borders = from == null || from.Borders == null ? null : new SortedDictionary<int, int>(from.Borders);
         }
     }
 
@@ -665,6 +677,11 @@ namespace Microsoft.Office.Interop.Excel
         public Interior Interior
         {
             get { return new Interior(this); }
+        }
+
+        public Borders Borders
+        {
+            get { return new Borders(this); }
         }
 
         public Hyperlinks Hyperlinks
@@ -902,6 +919,48 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
+    public class Borders
+    {
+        private readonly Range range;
+
+        internal Borders(Range range)
+        {
+            this.range = range;
+        }
+
+        public Border this[XlBordersIndex Index]
+        {
+            get { return new Border(range, Index); }
+        }
+    }
+
+    public class Border
+    {
+        private readonly Range range;
+        private readonly XlBordersIndex index;
+
+        internal Border(Range range, XlBordersIndex index)
+        {
+            this.range = range;
+            this.index = index;
+        }
+
+        /// <summary>The line style (an XlLineStyle) of this edge of the range, kept on the cells along that edge.</summary>
+        public object LineStyle
+        {
+            set
+            {
+                foreach (var a in range.Addresses().Where(p => index == XlBordersIndex.xlEdgeLeft ? p.Item2 == range.left : index == XlBordersIndex.xlEdgeRight
+                    ? p.Item2 == range.right : index == XlBordersIndex.xlEdgeTop ? p.Item1 == range.top : p.Item1 == range.bottom))
+                {
+                    Cell cell = range.sheet.Edit(a.Item1, a.Item2);
+                    cell.Borders = cell.Borders ?? new SortedDictionary<int, int>();
+                    cell.Borders[(int)index] = Convert.ToInt32(value);
+                }
+            }
+        }
+    }
+
     public class Hyperlinks
     {
         internal Hyperlinks()
@@ -960,13 +1019,16 @@ namespace Microsoft.Office.Interop.Excel
         xlPasteSpecialOperationNone = -4142
     }
 
-    /// <summary>Only named by an alias in FloatDistribution.cs; no member is used.</summary>
     public enum XlBordersIndex
     {
+        xlEdgeLeft = 7,
+        xlEdgeTop = 8,
+        xlEdgeBottom = 9,
+        xlEdgeRight = 10
     }
 
-    /// <summary>Only named by an alias in FloatDistribution.cs; no member is used.</summary>
     public enum XlLineStyle
     {
+        xlContinuous = 1
     }
 }

@@ -79,7 +79,7 @@ namespace SPA.Tests
             return report;
         }
 
-        private static void Run(ReportItem report, params string[] files)
+        internal static void Run(ReportItem report, params string[] files)
         {
             ProjectSetItem projectSet = new ProjectSetItem { Name = "Projects" };
             projectSet.ProjectFiles.AddRange(files.Select(f => new ProjectFileSet { FileName = f }));

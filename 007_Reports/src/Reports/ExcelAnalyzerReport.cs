@@ -18,8 +18,11 @@ namespace Reports
 
         public string ReportDescription => "An Excel based report where the criteria and scores are formatted similarly to the Scorecard.";
 
+        private ReportOutput reportOutput;
+
         public bool RunReport(Dictionary<string, List<IBelrovelTask>> tasks, Dictionary<string, List<Score>> scores, List<string> inputNames, object data)
         {
+            reportOutput = data as ReportOutput;
             return true;
         }
 
@@ -43,6 +46,7 @@ namespace Reports
 
         public bool DisplayReport()
         {
+            new ExcelAnalyzerTable(reportOutput).ShowDialog();
             return true;
         }
 

@@ -71,6 +71,44 @@ namespace Reports
 
         #region private methods
 
+        private bool GenerateExcelForProjectKey(ReportOutput reportOutput, string key)
+        {
+            try
+            {
+                if (app == null)
+                    app = SPAInternal.OfficeUtils.GetExcelInstance();
+
+                app.Workbooks.Add(missing);
+                var worksheet = (Worksheet)app.ActiveWorkbook.ActiveSheet;
+                SetupColumnHeaders(worksheet);
+
+                var rowIndex = 2;
+                foreach (var reportOutputItem in reportOutput.OutputItems)
+                {
+                    var cells = CreateReportItemCells(reportOutputItem, key);
+                    cells.Insert(0, new CellInformation { CellText = (rowIndex - 1).ToString() });
+
+                    for (int i = 1; i < cells.Count + 1; i++)
+                        SetCell(worksheet, rowIndex, i, cells[i - 1], checkBoxAutoSizeColumns.IsChecked == true);
+
+                    if (checkBoxCreateTaskSheets.IsChecked == true)
+                        reportUtils.CreateExcelTaskWorksheet(app, reportOutputItem.Score[key].MatchedTasks, reportOutputItem.Criteria.Name);
+
+                    rowIndex++;
+                }
+
+                worksheet.Activate();
+                SPAInternal.OfficeUtils.ForceExcelToForeground(app);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Title);
+                return false;
+            }
+
+            return true;
+        }
+
         private List<CellInformation> CreateReportItemCells(ReportOutputItem reportOutputItem, string key)
         {
             var reportOutputCells = new List<CellInformation>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace SPA
@@ -12,6 +13,16 @@ namespace SPA
             "  compare                    compare two schedules\n" +
             "  circular <project.xml>     check a project for circular dependencies\n" +
             "  dcma <project.xml>         run the DCMA 14 point assessment on a project";
+
+        /// <summary>
+        /// The tools that work on the given project file, opened in MS Project first.
+        /// </summary>
+        private static readonly Dictionary<string, Action<SPAAutomation>> ProjectTools = new Dictionary<string, Action<SPAAutomation>>
+        {
+            { "longestpath", automation => automation.RunLongestPath() },
+            { "circular", automation => automation.RunCircularDependencyCheck() },
+            { "dcma", automation => automation.RunDCMAAssessment() }
+        };
 
         [STAThread]
         public static int Main(string[] args)
@@ -32,16 +43,24 @@ namespace SPA
                 Console.Error.WriteLine("SPA is not licensed to run.");
                 return 2;
             }
-            bool done = false;
-            switch (command)
+            bool done;
+            if (command == "score")
             {
-                case "score":
-                    done = automation.DoScore(fileName);
-                    break;
-                default:
-                    automation.ErrorList.Add("The command '" + command + "' is not available yet.");
-                    break;
+                done = automation.DoScore(fileName);
             }
+            else
+            {
+                if (command == "compare")
+                {
+                    automation.RunScheduleCompare();
+                }
+                else if (automation.OpenProject(fileName))
+                {
+                    ProjectTools[command](automation);
+                }
+                done = automation.ErrorList.Count == 0;
+            }
+            automation.Return();
             foreach (string error in automation.ErrorList)
             {
                 Console.Error.WriteLine(error);

@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Interop;
+using pculib;
+using SPA.Tools;
+using SPA.Tools.criticalpath;
 using SPAInternal;
 using SPAInternal.Objects;
 
@@ -9,7 +15,7 @@ namespace SPA
     /// <summary>
     /// The program's own surface: the licence check, then scoring and the tools.
     /// </summary>
-    public class SPAAutomation
+    public class SPAAutomation : ISPAAutomation
     {
         private List<string> errorList = new List<string>();
 
@@ -50,6 +56,88 @@ namespace SPA
             });
             errorList = reportCaller.ErrorList;
             return scored;
+        }
+
+        /// <summary>
+        /// Opens a project file in MS Project as its active project, the one the tools work on. Returns false if it cannot be
+        /// opened; ErrorList says why.
+        /// </summary>
+        public bool OpenProject(string fileName)
+        {
+            try
+            {
+                new PCUtil().LaunchProject().FileOpen(Path.GetFullPath(fileName), true);
+                return true;
+            }
+            catch (COMException ex)
+            {
+                errorList.Add(ex.Message);
+                return false;
+            }
+        }
+
+        public void RunLongestPath()
+        {
+            LongestPathSettings settings = new LongestPathSettings
+            {
+                LongestPathUseProjectStart = true,
+                LongestPathUseProjectEnd = true,
+                ApplicationDirectory = Win32Helper.GetSPALocation(),
+                ApplicationFolder = Globals.AppDataFolder,
+                ApplicationTitle = Globals.ApplicationTitle
+            };
+            ShowTool("Trace Tool", () => new LongestPath(new PCUtil().LaunchProject(), settings));
+        }
+
+        public void RunScheduleCompare()
+        {
+            ShowTool("Schedule Comparison Tool", () => new ScheduleCompare(new PCUtil().LaunchProject(), Globals.AppDataFolder, Globals.ApplicationTitle));
+        }
+
+        public void RunCircularDependencyCheck()
+        {
+            ShowTool("Circular Dependency Checker", () => new CircularDependencyChecker(new PCUtil().LaunchProject(), Globals.AppDataFolder, Globals.ApplicationTitle));
+        }
+
+        public void RunDCMAAssessment()
+        {
+            ShowTool("DCMA 14 Point Assessment", () => new DCMA14ptAssessment(new PCUtil().LaunchProject(), Globals.AppDataFolder, Globals.ApplicationTitle));
+        }
+
+        public void Return()
+        {
+            System.Windows.Forms.Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Shows a tool window until the user closes it; a window that cannot be shown (as under Mono, which has no WPF) is
+        /// reported in ErrorList.
+        /// </summary>
+        private void ShowTool(string toolName, Func<Window> createWindow)
+        {
+            try
+            {
+                ShowWindow(createWindow);
+            }
+            catch (Exception ex)
+            {
+                errorList.Add("The " + toolName + " window could not be shown: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Shows a tool window as a dialog. The tool windows take the application's main window as their owner: here an
+        /// invisible one, created (not shown) with the application.
+        /// </summary>
+        private static void ShowWindow(Func<Window> createWindow)
+        {
+            if (System.Windows.Application.Current == null)
+            {
+                System.Windows.Application application = new System.Windows.Application();
+                application.MainWindow = new Window();
+                new WindowInteropHelper(application.MainWindow).EnsureHandle();
+            }
+            createWindow().ShowDialog();
         }
 
         private static void AddReportSets(IEnumerable<TreeSetItem> items, List<ReportSetItem> reportSets)

@@ -454,7 +454,7 @@ namespace SPA.Tools
 		{
 			try
 			{
-				string htmlHelpPath = Win32Helper.GetLocalPath("help\\tools\\longestpath\\default.htm");
+				string htmlHelpPath = Win32Helper.GetLocalPath(System.IO.Path.Combine("help", "tools", "longestpath", "default.htm"));
 				System.Windows.Forms.Help.ShowHelp(null, htmlHelpPath);
 			}
 			catch (Exception ex)

@@ -630,7 +630,7 @@ namespace SPA.Tools
         {
             try
             {
-                string htmHelpPath = Win32Helper.GetLocalPath("help\\tools\\dcma14ptassessment\\default.htm");
+                string htmHelpPath = Win32Helper.GetLocalPath(System.IO.Path.Combine("help", "tools", "dcma14ptassessment", "default.htm"));
                 System.Windows.Forms.Help.ShowHelp(null, htmHelpPath);
             }
             catch (Exception ex)

@@ -783,7 +783,7 @@ namespace SPA.Tools
 		{
 			try
 			{
-				string helpPath = SPAInternal.Win32Helper.GetLocalPath(@"help\tools\dependency\default.htm");
+				string helpPath = SPAInternal.Win32Helper.GetLocalPath(System.IO.Path.Combine("help", "tools", "dependency", "default.htm"));
 				System.Windows.Forms.Help.ShowHelp(null, helpPath);
 			}
 			catch (Exception ex)

@@ -72,19 +72,19 @@ namespace SPA.Tools {
             this.buttonPrint.IsEnabled = false;
 
             List<CriteriaFieldType> comboBoxValues = new List<CriteriaFieldType>();
-            comboBoxValues.Add(CriteriaFieldType.UniqueIdentifier);
+            comboBoxValues.Add(CriteriaFieldType.UniqueID);
             comboBoxValues.AddRange(ProjectUtils.GetUserDefinableFieldsOfFieldType("Text"));
             comboBoxValues.AddRange(ProjectUtils.GetUserDefinableFieldsOfFieldType("Number"));
             this.comboBoxFile1.ItemsSource = comboBoxValues;
             this.comboBoxFile2.ItemsSource = comboBoxValues;
-            this.comboBoxFile1.SelectedValue = CriteriaFieldType.UniqueIdentifier;
-            this.comboBoxFile2.SelectedValue = CriteriaFieldType.UniqueIdentifier;
+            this.comboBoxFile1.SelectedValue = CriteriaFieldType.UniqueID;
+            this.comboBoxFile2.SelectedValue = CriteriaFieldType.UniqueID;
             this.Activate();
         }
 
         private void ButtonHelp_Click(object sender, RoutedEventArgs e) {
             try {
-                string helpFile = Win32Helper.GetLocalPath(@"help\tools\scheduleCompare\default.htm");
+                string helpFile = Win32Helper.GetLocalPath(System.IO.Path.Combine("help", "tools", "scheduleCompare", "default.htm"));
                 System.Windows.Forms.Help.ShowHelp(null, helpFile);
             }
             catch (Exception ex) {

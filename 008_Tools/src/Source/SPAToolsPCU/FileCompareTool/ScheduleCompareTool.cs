@@ -263,7 +263,7 @@ namespace SPA.Tools.filecompare
 
             switch(uniqueFieldType)
             {
-                case CriteriaFieldType.Uid:
+                case CriteriaFieldType.UniqueID:
                     returnVal = task.UniqueID;
                     break;
                 case CriteriaFieldType.Number1:

@@ -53,7 +53,7 @@ namespace SPA.Tests
                 ProjectFiles.Task(5, "Later", "<TotalSlack>288000</TotalSlack><Start>2024-06-03T08:00:00</Start>")));
 
             Excel.Worksheet sheet = (Excel.Worksheet)Excel.Application.Running.ActiveWorkbook.ActiveSheet;
-            Assert.Equal("Total Tasks: 4", Cell(sheet, 3, 1));
+            Assert.Equal("Total Tasks: 4", ReportUtilsTests.Cell(sheet, 3, 1));
             Assert.Equal(new[] { "Negative", "1", "25.0", "1", "25.0", "0", "0.0", "0", "0.0" }, Row(sheet, 6));
             Assert.Equal(new[] { "0 days", "1", "25.0", "1", "25.0", "1", "25.0", "0", "0.0" }, Row(sheet, 7));
             Assert.Equal(new[] { "Over 44 days", "0", "0.0", "1", "25.0", "0", "0.0", "1", "25.0" }, Row(sheet, 11));
@@ -75,12 +75,7 @@ namespace SPA.Tests
 
         private static IEnumerable<string> Row(Excel.Worksheet sheet, int row)
         {
-            return Enumerable.Range(1, 9).Select(column => Cell(sheet, row, column));
-        }
-
-        private static string Cell(Excel.Worksheet sheet, int row, int column)
-        {
-            return Convert.ToString(((Excel.Range)sheet.Cells[row, column]).Value2);
+            return Enumerable.Range(1, 9).Select(column => ReportUtilsTests.Cell(sheet, row, column));
         }
     }
 }

@@ -21,7 +21,7 @@ namespace SPA.Tests
         [Fact]
         public void ExcelSimpleListFillsARowPerCriterionWithItsTaskSheet()
         {
-            Assert.Empty(Run(Report(ReportTypeIds.SimpleListId, ExcelId, null, MissingWBS, MissingPredecessors), ScoreTests.Plan()));
+            ScoreTests.Run(Report(ReportTypeIds.SimpleListId, ExcelId, null, MissingWBS, MissingPredecessors), ScoreTests.Plan());
 
             Excel.Worksheet sheet = Sheet("Sheet1");
             Assert.Equal(new[] { "Tasks With Missing WBS", "2", "66.7" }, Row(sheet, 4, 1, 3, 7));
@@ -38,7 +38,7 @@ namespace SPA.Tests
             ReportItem report = Report(ReportTypeIds.MatrixId, ExcelId, null);
             report.ReportItems.Add(new ReportItemInformation(MissingWBS) { RowNumber = 1 });
             report.ReportItems.Add(new ReportItemInformation(MissingPredecessors) { ColumnNumber = 1 });
-            Assert.Empty(Run(report, ScoreTests.Plan()));
+            ScoreTests.Run(report, ScoreTests.Plan());
 
             Excel.Worksheet sheet = Sheet("Sheet1");
             Assert.Equal(new[] { "Missing Predecessors" }, Row(sheet, 2, 2));
@@ -50,7 +50,7 @@ namespace SPA.Tests
         {
             string half = ProjectFiles.Write(ProjectFiles.Task(1, "Design", "<WBS>1</WBS>"), ProjectFiles.Task(2, "Build"));
             string none = ProjectFiles.Write(ProjectFiles.Task(1, "Design", "<WBS>1</WBS>"));
-            Assert.Empty(Run(Report(ReportTypeIds.ComparisonId, ExcelId, null, MissingWBS), half, none));
+            ScoreTests.Run(Report(ReportTypeIds.ComparisonId, ExcelId, null, MissingWBS), half, none);
 
             Excel.Worksheet sheet = Sheet("Sheet1");
             Assert.Equal(new[] { Path.GetFileName(half), Path.GetFileName(none) }, Row(sheet, 2, 2, 3));
@@ -61,7 +61,7 @@ namespace SPA.Tests
         public void PowerPointSimpleListSavesARowPerCriterion()
         {
             string folder = NewFolder();
-            Assert.Empty(Run(Report(ReportTypeIds.SimpleListId, PowerPointId, PowerPointSettings("ScorecardTemplate.ppt", folder), MissingWBS, MissingPredecessors), ScoreTests.Plan()));
+            ScoreTests.Run(Report(ReportTypeIds.SimpleListId, PowerPointId, PowerPointSettings("ScorecardTemplate.ppt", folder), MissingWBS, MissingPredecessors), ScoreTests.Plan());
 
             List<string[]> rows = SavedTable(folder);
             Assert.Equal(3, rows.Count);
@@ -76,7 +76,7 @@ namespace SPA.Tests
             ReportItem report = Report(ReportTypeIds.MatrixId, PowerPointId, PowerPointSettings("ScorecardTemplate_Matrix.ppt", folder));
             report.ReportItems.Add(new ReportItemInformation(MissingWBS) { RowNumber = 1 });
             report.ReportItems.Add(new ReportItemInformation(MissingPredecessors) { ColumnNumber = 1 });
-            Assert.Empty(Run(report, ScoreTests.Plan()));
+            ScoreTests.Run(report, ScoreTests.Plan());
 
             List<string[]> rows = SavedTable(folder);
             Assert.Equal(new[] { "", "Missing Predecessors" }, rows[0]);
@@ -97,8 +97,8 @@ namespace SPA.Tests
                 { "DiscreteMappingRelationship", "TextField" }, { "DiscreteFieldName", "Text1" }, { "DiscreteFieldValue", "D" }
             };
             Assert.Equal(new List<string> { "Statistics Report: One or more of task mappings are not defined.  Please click the links above to resolve" },
-                Run(Report(ReportTypeIds.SimpleListId, StatisticsId, null, MissingPredecessors), plan));
-            Assert.Empty(Run(Report(ReportTypeIds.SimpleListId, StatisticsId, settings, MissingPredecessors), plan));
+                ScoreTests.RunErrors(Report(ReportTypeIds.SimpleListId, StatisticsId, null, MissingPredecessors), plan));
+            ScoreTests.Run(Report(ReportTypeIds.SimpleListId, StatisticsId, settings, MissingPredecessors), plan);
 
             Excel.Worksheet sheet = (Excel.Worksheet)Excel.Application.Running.ActiveWorkbook.ActiveSheet;
             Assert.Equal("3 total tasks = 0 summary task(s) + 3 detail task(s)", Cell(sheet, 7, 1).Value2);
@@ -114,7 +114,7 @@ namespace SPA.Tests
             SerializableDictionary<string, string> settings = new SerializableDictionary<string, string> { { "TemplateFile", "Missing.xml" }, { "OutputDirectory", NewFolder() } };
 
             Assert.Equal(new List<string> { rendererName + ": Unable to locate template file " + Path.Combine(Win32Helper.GetSPALocation(), "Missing.xml") },
-                Run(Report(ReportTypeIds.SimpleListId, rendererId, settings, MissingWBS), ScoreTests.Plan()));
+                ScoreTests.RunErrors(Report(ReportTypeIds.SimpleListId, rendererId, settings, MissingWBS), ScoreTests.Plan()));
         }
 
         private static ReportItem Report(string reportId, string rendererId, SerializableDictionary<string, string> settings, params string[] criteria)
@@ -123,20 +123,6 @@ namespace SPA.Tests
             report.ReportItems.AddRange(criteria.Select(c => new ReportItemInformation(c)));
             report.TargetOutputs.Add(new TargetOutputItem { RendererId = rendererId, RendererSettings = settings });
             return report;
-        }
-
-        /// <summary>
-        /// Runs the report on the files through ReportCaller and returns its errors.
-        /// </summary>
-        private static List<string> Run(ReportItem report, params string[] files)
-        {
-            ReportSetItem reportSet = new ReportSetItem();
-            reportSet.ReportItems.Add(report);
-            ProjectSetItem projectSet = new ProjectSetItem { Name = "Projects" };
-            projectSet.ProjectFiles.AddRange(files.Select(f => new ProjectFileSet { FileName = f }));
-            ReportCaller caller = new ReportCaller();
-            caller.Run(new AnalysisSetItem { ProjectSets = new List<ProjectSetItem> { projectSet }, ReportItems = new List<ReportSetItem> { reportSet } });
-            return caller.ErrorList;
         }
 
         private static string NewFolder()

@@ -36,9 +36,9 @@ namespace SPA.Tests
                 "<Start>2024-01-08T08:00:00</Start><Finish>2024-01-09T17:00:00</Finish><Duration>PT16H0M0S</Duration>" + fields + "</Task>";
         }
 
-        public static string Link(int predecessorUid, int lagTenthsOfMinutes = 0)
+        public static string Link(int predecessorUid, int lagTenthsOfMinutes = 0, int type = 1)
         {
-            return "<PredecessorLink><PredecessorUID>" + predecessorUid + "</PredecessorUID><Type>1</Type><LinkLag>" + lagTenthsOfMinutes + "</LinkLag></PredecessorLink>";
+            return "<PredecessorLink><PredecessorUID>" + predecessorUid + "</PredecessorUID><Type>" + type + "</Type><LinkLag>" + lagTenthsOfMinutes + "</LinkLag></PredecessorLink>";
         }
 
         public static string Text1(string value)

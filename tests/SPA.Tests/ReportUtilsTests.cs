@@ -49,7 +49,7 @@ namespace SPA.Tests
             Assert.Equal("Back to scorecard", link.TextToDisplay);
         }
 
-        private static string Cell(Excel.Worksheet sheet, int row, int column)
+        internal static string Cell(Excel.Worksheet sheet, int row, int column)
         {
             return Convert.ToString(((Excel.Range)sheet.Cells[row, column]).Value2);
         }

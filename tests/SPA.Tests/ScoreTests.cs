@@ -81,14 +81,22 @@ namespace SPA.Tests
 
         internal static void Run(ReportItem report, params string[] files)
         {
+            Assert.Empty(RunErrors(report, files));
+        }
+
+        /// <summary>
+        /// Runs the report on the files through ReportCaller and returns its errors.
+        /// </summary>
+        internal static List<string> RunErrors(ReportItem report, params string[] files)
+        {
             ProjectSetItem projectSet = new ProjectSetItem { Name = "Projects" };
             projectSet.ProjectFiles.AddRange(files.Select(f => new ProjectFileSet { FileName = f }));
             ReportSetItem reportSet = new ReportSetItem();
             reportSet.ReportItems.Add(report);
             ReportCaller caller = new ReportCaller();
 
-            Assert.True(caller.Run(new AnalysisSetItem { ProjectSets = new List<ProjectSetItem> { projectSet }, ReportItems = new List<ReportSetItem> { reportSet } }),
-                string.Join("\n", caller.ErrorList));
+            caller.Run(new AnalysisSetItem { ProjectSets = new List<ProjectSetItem> { projectSet }, ReportItems = new List<ReportSetItem> { reportSet } });
+            return caller.ErrorList;
         }
 
         /// <summary>

@@ -23,9 +23,9 @@ namespace SPA.Tests
             Project project = Open(ProjectFiles.WriteProject("<StartDate>2024-01-08T08:00:00</StartDate><FinishDate>2024-01-16T17:00:00</FinishDate>",
                 "<Task><UID>0</UID><ID>0</ID><Name>Plan</Name><Summary>1</Summary>" + Baseline(Monday, 9) + "</Task>",
                 Task(1, "A", Monday, 2, Baseline(Monday, 2)),
-                Task(2, "B", Monday.AddDays(2), 3, Baseline(Monday.AddDays(2), 3) + Link(1)),
-                Task(3, "C", Monday.AddDays(2), 1, Baseline(Monday.AddDays(2), 3) + Link(1)),
-                Task(4, "D", Monday.AddDays(7), 2, Baseline(Monday.AddDays(7), 2) + Link(2) + Link(3))));
+                Task(2, "B", Monday.AddDays(2), 3, Baseline(Monday.AddDays(2), 3) + ProjectFiles.Link(1)),
+                Task(3, "C", Monday.AddDays(2), 1, Baseline(Monday.AddDays(2), 3) + ProjectFiles.Link(1)),
+                Task(4, "D", Monday.AddDays(7), 2, Baseline(Monday.AddDays(7), 2) + ProjectFiles.Link(2) + ProjectFiles.Link(3))));
             string folder = Folder();
 
             CriticalPath current = new CriticalPath(project, folder);
@@ -62,7 +62,7 @@ namespace SPA.Tests
 
             Project taskWithoutBaseline = Open(ProjectFiles.WriteProject("",
                 "<Task><UID>0</UID><ID>0</ID><Name>Plan</Name><Summary>1</Summary>" + Baseline(Monday, 5) + "</Task>",
-                Task(1, "A", Monday, 2, Baseline(Monday, 2)), Task(2, "B", Monday.AddDays(2), 3, Link(1))));
+                Task(1, "A", Monday, 2, Baseline(Monday, 2)), Task(2, "B", Monday.AddDays(2), 3, ProjectFiles.Link(1))));
             CriticalPath noTaskBaseline = new CriticalPath(taskWithoutBaseline, Folder()) { UseBaseline = true };
             Assert.Equal(-1, noTaskBaseline.calculatePath(Monday, Monday.AddDays(5)));
             Assert.EndsWith("At least one task is missing a baseline value.\r\nTask: (uid = 2) B", noTaskBaseline.CalcError);
@@ -103,18 +103,18 @@ namespace SPA.Tests
                 "<EarlyStart>" + Xml(today.AddDays(day)) + "</EarlyStart>" + Baseline(today.AddDays(day), days, work) + fields);
             Project project = Open(ProjectFiles.WriteProject("<StatusDate>" + Xml(DateTime.Today) + "</StatusDate>",
                 Task(1, "Kickoff", today.AddDays(-10), 2, Done(today.AddDays(-10), today.AddDays(-9)) + Baseline(today.AddDays(-10), 2, work)),
-                Task(2, "Late", today.AddDays(-8), 2, Done(today.AddDays(-8), today.AddDays(-7)) + Baseline(today.AddDays(-9), 2, work) + Link(1)),
-                Task(3, "Behind", today.AddDays(-3), 2, "<ActualStart>" + Xml(today.AddDays(-3)) + "</ActualStart>" + Baseline(today.AddDays(-4), 2, work) + Link(2)),
-                future(4, "Lead", 1, 2, Link(3, 1, -4800)),
-                future(5, "Lag", 3, 2, Link(4, 1, 4800)),
-                future(6, "StartToStart", 3, 2, Link(5, 3)),
-                future(7, "Constrained", 5, 2, Link(6) + "<ConstraintType>3</ConstraintType>"),
-                future(8, "HighFloat", 7, 2, Link(7) + "<TotalSlack>220000</TotalSlack>"),
-                future(9, "NegativeFloat", 9, 2, Link(8) + "<TotalSlack>-4800</TotalSlack>"),
-                future(10, "Long", 11, 50, Link(9)),
-                future(11, "Invalid", 61, 2, Link(10) + "<ActualStart>" + Xml(today.AddDays(61)) + "</ActualStart>"),
-                Task(12, "NoResources", today.AddDays(63), 2, "<EarlyStart>" + Xml(today.AddDays(63)) + "</EarlyStart>" + Baseline(today.AddDays(63), 2) + Link(11)),
-                future(13, "Finish", 65, 2, Link(12) + "<TotalSlack>4800</TotalSlack>")));
+                Task(2, "Late", today.AddDays(-8), 2, Done(today.AddDays(-8), today.AddDays(-7)) + Baseline(today.AddDays(-9), 2, work) + ProjectFiles.Link(1)),
+                Task(3, "Behind", today.AddDays(-3), 2, "<ActualStart>" + Xml(today.AddDays(-3)) + "</ActualStart>" + Baseline(today.AddDays(-4), 2, work) + ProjectFiles.Link(2)),
+                future(4, "Lead", 1, 2, ProjectFiles.Link(3, -4800)),
+                future(5, "Lag", 3, 2, ProjectFiles.Link(4, 4800)),
+                future(6, "StartToStart", 3, 2, ProjectFiles.Link(5, 0, 3)),
+                future(7, "Constrained", 5, 2, ProjectFiles.Link(6) + "<ConstraintType>3</ConstraintType>"),
+                future(8, "HighFloat", 7, 2, ProjectFiles.Link(7) + "<TotalSlack>220000</TotalSlack>"),
+                future(9, "NegativeFloat", 9, 2, ProjectFiles.Link(8) + "<TotalSlack>-4800</TotalSlack>"),
+                future(10, "Long", 11, 50, ProjectFiles.Link(9)),
+                future(11, "Invalid", 61, 2, ProjectFiles.Link(10) + "<ActualStart>" + Xml(today.AddDays(61)) + "</ActualStart>"),
+                Task(12, "NoResources", today.AddDays(63), 2, "<EarlyStart>" + Xml(today.AddDays(63)) + "</EarlyStart>" + Baseline(today.AddDays(63), 2) + ProjectFiles.Link(11)),
+                future(13, "Finish", 65, 2, ProjectFiles.Link(12) + "<TotalSlack>4800</TotalSlack>")));
             DCMATool tool = new DCMATool(project, Folder(), null);
 
             Assert.True(tool.calculate());
@@ -198,8 +198,8 @@ namespace SPA.Tests
         {
             return ProjectFiles.Write(ProjectFiles.Task(11, "Phase", "<ID>1</ID><Summary>1</Summary>"),
                 ProjectFiles.Task(12, "Design", "<ID>2</ID><OutlineLevel>2</OutlineLevel>"),
-                ProjectFiles.Task(13, "Build", "<ID>3</ID><OutlineLevel>2</OutlineLevel>" + Link(12, 3, 4800)),
-                ProjectFiles.Task(14, "Test", "<ID>4</ID>" + Link(13, 1, 9600) + Link(11)));
+                ProjectFiles.Task(13, "Build", "<ID>3</ID><OutlineLevel>2</OutlineLevel>" + ProjectFiles.Link(12, 4800, 3)),
+                ProjectFiles.Task(14, "Test", "<ID>4</ID>" + ProjectFiles.Link(13, 9600) + ProjectFiles.Link(11)));
         }
 
         private static string Folder()
@@ -222,11 +222,6 @@ namespace SPA.Tests
         private static string Done(DateTime start, DateTime finishDay)
         {
             return "<ActualStart>" + Xml(start) + "</ActualStart><ActualFinish>" + Xml(finishDay.AddHours(9)) + "</ActualFinish>";
-        }
-
-        private static string Link(int predecessorUid, int type = 1, int lagTenthsOfMinutes = 0)
-        {
-            return "<PredecessorLink><PredecessorUID>" + predecessorUid + "</PredecessorUID><Type>" + type + "</Type><LinkLag>" + lagTenthsOfMinutes + "</LinkLag></PredecessorLink>";
         }
 
         private static string Xml(DateTime date)

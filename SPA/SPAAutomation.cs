@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Interop;
 using pculib;
 using SPA.Tools;
 using SPA.Tools.criticalpath;
@@ -117,27 +116,12 @@ namespace SPA
         {
             try
             {
-                ShowWindow(createWindow);
+                Win32Helper.ShowDialog(createWindow);
             }
             catch (Exception ex)
             {
                 errorList.Add("The " + toolName + " window could not be shown: " + ex.Message);
             }
-        }
-
-        /// <summary>
-        /// Shows a tool window as a dialog. The tool windows take the application's main window as their owner: here an
-        /// invisible one, created (not shown) with the application.
-        /// </summary>
-        private static void ShowWindow(Func<Window> createWindow)
-        {
-            if (System.Windows.Application.Current == null)
-            {
-                System.Windows.Application application = new System.Windows.Application();
-                application.MainWindow = new Window();
-                new WindowInteropHelper(application.MainWindow).EnsureHandle();
-            }
-            createWindow().ShowDialog();
         }
 
         private static void AddReportSets(IEnumerable<TreeSetItem> items, List<ReportSetItem> reportSets)

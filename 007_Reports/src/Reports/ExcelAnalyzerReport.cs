@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows;
 using Microsoft.Office.Interop.Excel;
@@ -46,8 +47,17 @@ namespace Reports
 
         public bool DisplayReport()
         {
-            new ExcelAnalyzerTable(reportOutput).ShowDialog();
-            return true;
+            try
+            {
+                Win32Helper.ShowDialog(() => new ExcelAnalyzerTable(reportOutput));
+                return true;
+            }
+            catch (Exception ex)
+            {
+                hadError = true;
+                lastError = "The Excel Analyzer window could not be shown: " + ex.Message;
+                return false;
+            }
         }
 
         #endregion

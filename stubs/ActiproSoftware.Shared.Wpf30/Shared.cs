@@ -1,6 +1,6 @@
 // Stand-in for Actipro's WPF Shared Library (ActiproSoftware.Shared.Wpf30), which cannot be had here. It declares, on top of
-// the standard WPF controls, only the members the tool windows' code and XAML use, so that they compile; WPF does not run on
-// this machine, so nothing here is shown.
+// the standard WPF controls, only the members the tool windows' code and XAML use: DateTimePicker works as WPF's DatePicker,
+// the others only compile. WPF does not run on this machine, so nothing here is shown.
 using System;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -31,9 +31,13 @@ namespace ActiproSoftware.Windows.Controls
 
 namespace ActiproSoftware.Windows.Controls.Calendar
 {
-    /// <summary>Picks a date and time; Value is null when none is picked.</summary>
-    public class DateTimePicker : Control
+    /// <summary>Picks a date with WPF's DatePicker; Value is the picked date, null when none is picked.</summary>
+    public class DateTimePicker : DatePicker
     {
-        public DateTime? Value { get; set; }
+        public DateTime? Value
+        {
+            get { return SelectedDate; }
+            set { SelectedDate = value; }
+        }
     }
 }

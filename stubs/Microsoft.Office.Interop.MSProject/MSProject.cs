@@ -4,7 +4,7 @@
 //
 // Application: `new Application()` starts one "MS Project" (pculib.PCUtil.LaunchProject() keeps one per process).
 // FileOpen(Name, ...) reads a Microsoft Project XML file (MSPDI) and makes it the ActiveProject; re-opening an open path
-// re-activates the same Project object; a missing or unreadable file throws COMException. After FileOpen the applied filter
+// re-activates the same Project object, as Project.Activate() does; a missing or unreadable file throws COMException. After FileOpen the applied filter
 // is "All Tasks" and the selection is empty (ActiveSelection.Tasks.Count == 0 until SelectAll).
 //
 // The file format read (the MSPDI subset; every other element is ignored):
@@ -132,6 +132,7 @@ namespace Microsoft.Office.Interop.MSProject
         object BaselineFinish { get; }
         object Duration { get; }
         object BaselineDuration { get; }
+        void Activate();
     }
 
     public interface Selection
@@ -159,7 +160,7 @@ namespace Microsoft.Office.Interop.MSProject
     public class Application : _MSProject
     {
         private readonly Dictionary<string, MspProject> openProjects = new Dictionary<string, MspProject>(StringComparer.Ordinal);
-        private MspProject activeProject;
+        internal MspProject activeProject;
 
         public Application()
         {
@@ -379,6 +380,11 @@ namespace Microsoft.Office.Interop.MSProject
         public Application Application
         {
             get { return this.application; }
+        }
+
+        public void Activate()
+        {
+            this.application.activeProject = this;
         }
 
         public List TaskFilterList

@@ -50,6 +50,26 @@ namespace SPA.Tests
         }
 
         [Fact]
+        public void TheTraceToolCountsTheCutPartOfATaskAndBaselineDurationsAcrossAStartToStartLink()
+        {
+            Project project = Open(ProjectFiles.WriteProject("",
+                "<Task><UID>0</UID><ID>0</ID><Name>Plan</Name><Summary>1</Summary>" + Baseline(Monday, 5) + "</Task>",
+                Task(1, "A", Monday, 2, Baseline(Monday, 2)),
+                Task(2, "B", Monday.AddDays(2), 3, Baseline(Monday.AddDays(2), 2) + ProjectFiles.Link(1)),
+                Task(3, "C", Monday.AddDays(2), 1, Baseline(Monday.AddDays(2), 3) + ProjectFiles.Link(2, 0, 3))));
+
+            // From Tuesday 08:00, A counts its last 9 hours: 0.375 days at 480 minutes.
+            CriticalPath fromTuesday = new CriticalPath(project, Folder());
+            Assert.Equal(0, fromTuesday.calculatePath(Monday.AddDays(1), Monday.AddDays(10)));
+            Assert.Equal(180 + 1440, fromTuesday.LongestPathLength);
+
+            CriticalPath baseline = new CriticalPath(project, Folder()) { UseBaseline = true };
+            Assert.Equal(0, baseline.calculatePath());
+            Assert.Equal(960 + 960 - 960 + 1440, baseline.LongestPathLength);
+            Assert.Equal("1,2,3", Paths(baseline));
+        }
+
+        [Fact]
         public void TheTraceToolSaysWhyItCannotCalculate()
         {
             Project withoutBaseline = Open(WriteLinkedPhase());
@@ -138,6 +158,26 @@ namespace SPA.Tests
             Assert.Equal(32160f / 31680f, tool.CpliScore);
             Assert.Equal(new[] { 3 }, tool.BEITasks.Keys);
             Assert.Equal(2f / 3f, tool.BEIScore);
+        }
+
+        [Fact]
+        public void TheDCMAAssessmentCountsOnlyDetailTasksAndRealLinks()
+        {
+            DateTime today = DateTime.Today.AddHours(8);
+            Project project = Open(ProjectFiles.WriteProject("<StatusDate>" + Xml(DateTime.Today) + "</StatusDate>",
+                Task(1, "Done", today.AddDays(-10), 2, Done(today.AddDays(-10), today.AddDays(-9)) + Baseline(today.AddDays(-10), 2)),
+                Task(2, "Unlinked", today.AddDays(1), 44, Baseline(today.AddDays(1), 44)),
+                Task(3, "Both", today.AddDays(1), 2, Baseline(today.AddDays(1), 2) + ProjectFiles.Link(1, 0, 3) + ProjectFiles.Link(2)),
+                Task(4, "Phase", today.AddDays(-10), 2, "<Summary>1</Summary>" + Done(today.AddDays(-10), today.AddDays(-9))),
+                Task(5, "Gate", today.AddDays(60), 1, "<Milestone>1</Milestone>")));
+            DCMATool tool = new DCMATool(project, Folder(), null);
+
+            Assert.True(tool.calculate());
+            Assert.Equal(new[] { 1, 1 }, new[] { tool.BEINumerator, tool.BEIDenominator });
+            Assert.Empty(tool.BEITasks);
+            Assert.Equal(new[] { 1, 1 }, new[] { tool.getLinksByType("FS"), tool.getLinksByType("SS") });
+            Assert.Equal(new[] { 3 }, tool.RelTypeTasks.Keys);
+            Assert.Empty(tool.HighDurationTasks);
         }
 
         [Fact]

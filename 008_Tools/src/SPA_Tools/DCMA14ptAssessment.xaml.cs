@@ -277,7 +277,7 @@ namespace SPA.Tools
                 sb.AppendLine("The Finish-to-Start relationship should account for at least 90% of the links between tasks.  Relationship types like Start-to-Finish should only be used with good justification.<p>");
                 sb.AppendLine("Score: ");
                 float relScore = dcmaTool.RelTypeScore;
-                bool relNoncomp = relScore <= 90;
+                bool relNoncomp = relScore < 90;
                 string relCompStr = relNoncomp ? "noncompliant" : "compliant";
 
                 sb.Append("<span class=\"" + relCompStr + "\">");

@@ -261,7 +261,7 @@ namespace SPA.Tools {
             // Summary
             resultsFile.AppendLine("<a name=\"summary\"></a>");
             resultsFile.AppendLine("<h2>Summary</h2>");
-            resultsFile.AppendLine("<p><i>Note: The Status Date of the second schedule is used in comparisons. For example, \"Scheduled to Start\" includes tasks scheduled to start by " + (tool.P2StatusDate == DateTime.MinValue ? DateTime.Now.ToShortDateString() : tool.P2StatusDate.ToShortDateString()) + ".</i></p>");
+            resultsFile.AppendLine("<p><i>Note: The Status Date of the second schedule is used in comparisons. For example, \"Scheduled to Start\" includes tasks scheduled to start by " + (tool.P2StatusDate == DateTime.MinValue ? file2Access.ToShortDateString() : tool.P2StatusDate.ToShortDateString()) + ".</i></p>");
             resultsFile.AppendLine("<p><table width=\"95%\" border=\"1\" cellspacing=\"0\" cellpadding=\"4\">");
 
             // Put the header row in.
@@ -756,6 +756,7 @@ namespace SPA.Tools {
 
             // Bring the project to the foreground to try to avoid some COM issues.
             OfficeUtils.ForceProjectToForeground(app.Application);
+            switchProject.Activate();
 
             // Turn off calculation.
             PjCalculation calcSetting = switchProject.Application.Calculation;

@@ -305,7 +305,7 @@ namespace SPA.Tools.criticalpath {
 							continue;
 						break;
 					case MSP.PjTaskLinkType.pjStartToStart:
-						newLen = topColor - this.toolUtils.duration(uid) + getDuration(suid) + (int)dependency.Lag;
+						newLen = topColor - getDuration(uid) + getDuration(suid) + (int)dependency.Lag;
 						if (cplen.ContainsKey(suid) && newLen < cplen[suid])
 							continue;
 						break;
@@ -472,7 +472,7 @@ namespace SPA.Tools.criticalpath {
 		private static int calculateDuration(DateTime start, DateTime finish) {
             long c = finish.Ticks - start.Ticks;
 			TimeSpan ts = new TimeSpan(c);
-			double time = ts.TotalDays * 8.0 * 60.0 * 10.0;
+			double time = ts.TotalDays * 8.0 * 60.0;
 			return (int) time;
 		}
 

@@ -197,6 +197,7 @@ namespace SPA.Tools.dcma
 				bool hasBaseline = false;
 				bool valid = false;
 				string linkType = "";
+				bool otherLinkType = false;
 				if (task != null && task.Subproject.Length <= 0)
 				{
 					// get the attributes to use in the if/then statements below
@@ -283,7 +284,7 @@ namespace SPA.Tools.dcma
 						// determine what kind of links the task has.
 						string predecessors = task.UniqueIDPredecessors;
 						char[] splitChars = { ',' };
-						string[] preds = predecessors.Split(splitChars);
+						string[] preds = predecessors.Split(splitChars, StringSplitOptions.RemoveEmptyEntries);
 						foreach (string pred in preds)
 						{
 							// isolate the type of the dependency (FS, SS, FF, SF).
@@ -301,6 +302,7 @@ namespace SPA.Tools.dcma
 							linkType = "FS";
 							if (foundType)
 								linkType = predUpper[numChars] + predUpper[numChars + 1].ToString();
+							otherLinkType |= linkType != "FS";
 
 
 							switch (linkType)
@@ -324,7 +326,7 @@ namespace SPA.Tools.dcma
 						// Is its link type other than FS?
 						if (valid && incompleteTasks.ContainsKey(task.UniqueID))
 						{
-							if (linkType != "FS")
+							if (otherLinkType)
 							{
 								relTypeTasks.Add(task.UniqueID, task);
 							}
@@ -351,7 +353,7 @@ namespace SPA.Tools.dcma
 					}
 
 					// is of high duration?
-					bool isHighDuration = duration >= 21120;
+					bool isHighDuration = duration > 21120;
 					if (valid && incompleteTasks.ContainsKey(task.UniqueID) && isHighDuration)
 					{
 						highDurationTasks.Add(task.UniqueID, task);
@@ -382,10 +384,10 @@ namespace SPA.Tools.dcma
 					}
 
 					// BEI numerator/denominator
-					bool isBEINumerator = actualFinish != DateTime.MinValue && actualFinish <= statusDate;
+					bool isBEINumerator = valid && actualFinish != DateTime.MinValue && actualFinish <= statusDate;
 					if (isBEINumerator)
 						beiNumerator++;
-					bool isBEIDenominator = baselineFinish <= statusDate;
+					bool isBEIDenominator = valid && baselineFinish <= statusDate;
 					if (isBEIDenominator)
 						beiDenominator++;
 					if (isBEIDenominator && !isBEINumerator)

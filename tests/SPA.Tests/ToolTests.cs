@@ -21,7 +21,7 @@ namespace SPA.Tests
         public void TheTraceToolFindsTheLongestPaths()
         {
             Project project = Open(ProjectFiles.WriteProject("<StartDate>2024-01-08T08:00:00</StartDate><FinishDate>2024-01-16T17:00:00</FinishDate>",
-                "<Task><UID>0</UID><ID>0</ID><Name>Plan</Name><Summary>1</Summary>" + Baseline(Monday, 9) + "</Task>",
+                ProjectBaseline(9),
                 Task(1, "A", Monday, 2, Baseline(Monday, 2)),
                 Task(2, "B", Monday.AddDays(2), 3, Baseline(Monday.AddDays(2), 3) + ProjectFiles.Link(1)),
                 Task(3, "C", Monday.AddDays(2), 1, Baseline(Monday.AddDays(2), 3) + ProjectFiles.Link(1)),
@@ -53,7 +53,7 @@ namespace SPA.Tests
         public void TheTraceToolCountsTheCutPartOfATaskAndBaselineDurationsAcrossAStartToStartLink()
         {
             Project project = Open(ProjectFiles.WriteProject("",
-                "<Task><UID>0</UID><ID>0</ID><Name>Plan</Name><Summary>1</Summary>" + Baseline(Monday, 5) + "</Task>",
+                ProjectBaseline(5),
                 Task(1, "A", Monday, 2, Baseline(Monday, 2)),
                 Task(2, "B", Monday.AddDays(2), 3, Baseline(Monday.AddDays(2), 2) + ProjectFiles.Link(1)),
                 Task(3, "C", Monday.AddDays(2), 1, Baseline(Monday.AddDays(2), 3) + ProjectFiles.Link(2, 0, 3))));
@@ -81,7 +81,7 @@ namespace SPA.Tests
             Assert.Equal("The project baseline start or finish date was not set.", noProjectBaseline.CalcError);
 
             Project taskWithoutBaseline = Open(ProjectFiles.WriteProject("",
-                "<Task><UID>0</UID><ID>0</ID><Name>Plan</Name><Summary>1</Summary>" + Baseline(Monday, 5) + "</Task>",
+                ProjectBaseline(5),
                 Task(1, "A", Monday, 2, Baseline(Monday, 2)), Task(2, "B", Monday.AddDays(2), 3, ProjectFiles.Link(1))));
             CriticalPath noTaskBaseline = new CriticalPath(taskWithoutBaseline, Folder()) { UseBaseline = true };
             Assert.Equal(-1, noTaskBaseline.calculatePath(Monday, Monday.AddDays(5)));
@@ -251,6 +251,14 @@ namespace SPA.Tests
         {
             return "<Task><UID>" + uid + "</UID><ID>" + uid + "</ID><Name>" + name + "</Name><OutlineLevel>1</OutlineLevel><Start>" + Xml(start) +
                 "</Start><Finish>" + Xml(start.AddDays(days - 1).AddHours(9)) + "</Finish><Duration>PT" + (days * 8) + "H0M0S</Duration>" + fields + "</Task>";
+        }
+
+        /// <summary>
+        /// The project summary task (UID 0), with the project's baseline from Monday over the given days.
+        /// </summary>
+        private static string ProjectBaseline(int days)
+        {
+            return "<Task><UID>0</UID><ID>0</ID><Name>Plan</Name><Summary>1</Summary>" + Baseline(Monday, days) + "</Task>";
         }
 
         private static string Baseline(DateTime start, int days, string work = "")

@@ -4,8 +4,8 @@
 //
 // Application: `new Application()` starts one "MS Project" (pculib.PCUtil.LaunchProject() keeps one per process).
 // FileOpen(Name, ...) reads a Microsoft Project XML file (MSPDI) and makes it the ActiveProject; re-opening an open path
-// re-activates the same Project object, as Project.Activate() does; a missing or unreadable file throws COMException. After FileOpen the applied filter
-// is "All Tasks" and the selection is empty (ActiveSelection.Tasks.Count == 0 until SelectAll).
+// re-activates the same Project object, as Project.Activate() does; a missing or unreadable file throws COMException. After
+// FileOpen the applied filter is "All Tasks" and the selection is empty (ActiveSelection.Tasks.Count == 0 until SelectAll).
 //
 // The file format read (the MSPDI subset; every other element is ignored):
 //   <Project xmlns="http://schemas.microsoft.com/project">

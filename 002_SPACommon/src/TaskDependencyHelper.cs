@@ -39,6 +39,7 @@ namespace SPACommon
             }
         }
 
+        // the type of each link that is not finish-to-start, keyed by "predecessor UniqueID\successor UniqueID"
         public Dictionary<string, TaskRelationship> TaskLinkTypes
         {
             get
@@ -102,7 +103,7 @@ namespace SPACommon
                             }
                             else if (suc.Contains("\\"))
                             {
-                                key = ConvertSuccessor(suc);
+                                key = ConvertSuccessor(s);
                             }
 
                             TaskRelationship linkType = TaskRelationship.FinishToStart;
@@ -134,9 +135,9 @@ namespace SPACommon
                             if (taskKeys.ContainsKey(key) && (!ids.Contains(taskKeys[key])))
                             {
                                 // add only if we have the key
-                                if (linkType != TaskRelationship.FinishToStart && (!this.TaskLinkTypes.ContainsKey(taskKeys[key])))
+                                if (linkType != TaskRelationship.FinishToStart && (!this.TaskLinkTypes.ContainsKey(t.UniqueID + "\\" + taskKeys[key])))
                                 {
-                                    this.TaskLinkTypes.Add(taskKeys[key], linkType);
+                                    this.TaskLinkTypes.Add(t.UniqueID + "\\" + taskKeys[key], linkType);
                                 }
 
                                 ids.Add(taskKeys[key]);

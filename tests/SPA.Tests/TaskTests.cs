@@ -89,8 +89,8 @@ namespace SPA.Tests
             TaskDependencyHelper helper = new TaskDependencyHelper(tasks);
 
             Assert.Equal(new List<string> { tasks[1].UniqueID, tasks[2].UniqueID }, helper.Successors[tasks[0].UniqueID]);
-            Assert.Equal(TaskRelationship.StartToStart, helper.TaskLinkTypes[tasks[2].UniqueID]);
-            Assert.False(helper.TaskLinkTypes.ContainsKey(tasks[1].UniqueID));
+            Assert.Equal(TaskRelationship.StartToStart, helper.TaskLinkTypes[tasks[0].UniqueID + "\\" + tasks[2].UniqueID]);
+            Assert.False(helper.TaskLinkTypes.ContainsKey(tasks[0].UniqueID + "\\" + tasks[1].UniqueID));
             Assert.Equal(new List<string> { tasks[0].UniqueID }, helper.Predecessors[tasks[2].UniqueID]);
         }
 

@@ -69,7 +69,9 @@ namespace SPACommon.Objects
             this.scoringSource = x.scoringSource;
             this.criteriaId = x.criteriaId;
             this.filterId = x.filterId;
-            this.prerequisiteCriteria = x.prerequisiteCriteria;
+            this.prerequisiteCriteria = new List<PrerequisiteCriteriaItem>(x.prerequisiteCriteria);
+            this.filters = new List<Filter>(x.Filters);
+            this.criteriaInputs = new List<CriteriaInput>(x.CriteriaInputs);
             this.scoreColorCount = x.scoreColorCount;
             this.scoreType = x.scoreType;
             this.scaleLeft = x.scaleLeft;

@@ -97,9 +97,9 @@ namespace SPACriteria
 
                         // Figure out what the type of link is between the predecessor and the task
                         TaskRelationship relationship =  TaskRelationship.FinishToStart;
-                        if (dh.TaskLinkTypes.ContainsKey(task.UniqueID.ToString()))
+                        if (dh.TaskLinkTypes.ContainsKey(pred_id + "\\" + task.UniqueID))
                         {
-                            relationship = dh.TaskLinkTypes[task.UniqueID.ToString()];
+                            relationship = dh.TaskLinkTypes[pred_id + "\\" + task.UniqueID];
                         }
 
                         switch (relationship)

@@ -922,7 +922,7 @@ namespace SPACommon
 				
 				case CriteriaFieldType.HyperlinkAddress:
 							
-					if(task.Hyperlink != null) stringVal = task.Hyperlink.ToString(); break;
+					if(task.HyperlinkAddress != null) stringVal = task.HyperlinkAddress.ToString(); break;
 				
 				case CriteriaFieldType.HyperlinkHREF:
 							

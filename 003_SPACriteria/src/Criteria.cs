@@ -1159,9 +1159,10 @@ namespace SPACriteria
 
             Reset();
             DateTime now = DateTime.Today;
-            if (tasks.Count > 0)
+            IBelrovelTask first = tasks.Find(t => t != null);
+            if (first != null)
             {
-                now = tasks[0].StatusDate;
+                now = first.StatusDate;
             }
             
             CriteriaUtils criteriaUtils = new CriteriaUtils();

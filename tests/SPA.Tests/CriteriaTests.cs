@@ -110,6 +110,33 @@ namespace SPA.Tests
             Assert.Single(sequence.AdditionalInformation().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries));
         }
 
+        /// <summary>
+        /// C started while A, its finish-to-start predecessor, is unfinished; its start-to-start link from B is kept.
+        /// </summary>
+        [Fact]
+        public void OutOfSequenceTakesEachLinksOwnType()
+        {
+            string started = "<ActualStart>2024-01-08T08:00:00</ActualStart>";
+            string file = ProjectFiles.Write(ProjectFiles.Task(1, "A", started), ProjectFiles.Task(2, "B", started),
+                ProjectFiles.Task(3, "C", started + ProjectFiles.Link(1) + ProjectFiles.Link(2, 0, 3)));
+
+            Assert.Equal("3: 1.0", Result(new OutOfSequenceTasks(), Tasks(file)));
+        }
+
+        /// <summary>
+        /// Delinquent tasks are due by the project's status date (2024-01-12), not by today; a blank first row is no status date.
+        /// </summary>
+        [Fact]
+        public void RulesTakeTheStatusDateOfTheTasks()
+        {
+            string file = ProjectFiles.Write(ProjectFiles.Task(1, "Due"), ProjectFiles.Task(2, "Next", "<Start>2024-01-15T08:00:00</Start><Finish>2024-01-16T17:00:00</Finish>"));
+            Assert.Equal("1: 1.0", Result(new Delinquent(), Tasks(file)));
+
+            List<IBelrovelTask> values = Tasks(ValuePlan());
+            values.Insert(0, null);
+            Assert.Equal("3: 0.5", Result(new BaselineExecutionIndex(), values));
+        }
+
         private static string LinksPlan()
         {
             return ProjectFiles.Write(ProjectFiles.Task(1, "Phase", "<Summary>1</Summary>" + ProjectFiles.Link(5)),

@@ -51,6 +51,11 @@ namespace SPA.Tests
             Project chain = Open(ProjectFiles.Task(1, "A"), ProjectFiles.Task(2, "B", ProjectFiles.Link(1)), ProjectFiles.Task(3, "C", ProjectFiles.Link(2)));
             criteria.PerformCalculation(chain, null);
             Assert.Equal(0, criteria.GetMatched());
+
+            // a loop of links with a type and a lag ("1SS", "2FS+1 day") that no task without predecessors leads to
+            Project typedLoop = Open(ProjectFiles.Task(1, "A", ProjectFiles.Link(2, 0, 3)), ProjectFiles.Task(2, "B", ProjectFiles.Link(1, 4800)));
+            criteria.PerformCalculation(typedLoop, null);
+            Assert.Equal(new List<int> { 1, 2, 1 }, criteria.GetMarkedTasks());
         }
 
         internal static Project Open(params string[] tasks)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Microsoft.Office.Interop.MSProject;
 
 namespace SPACriteria
@@ -43,6 +44,13 @@ namespace SPACriteria
                 }
                 surf(project, task, new List<Task>());
             }
+
+            // a loop that no task without predecessors leads to
+            foreach (Task task in tasks)
+            {
+                if (!found_loop && task != null && task.Subproject.Length <= 0 && !reached.Contains(task.UniqueID))
+                    surf(project, task, new List<Task>());
+            }
         }
 
         public void surf(Project project, Task t, List<Task> cp_in)
@@ -69,6 +77,7 @@ namespace SPACriteria
             }
 
             cp.Add(t);
+            reached.Add(t.UniqueID);
             List<Task> successors = GetSuccessors(project, t);
 
 
@@ -144,14 +153,15 @@ namespace SPACriteria
                             String[] successorArray = item.Successors.Split(',');
                             foreach (String successor in successorArray)
                             {
-                                String sName = successor;
+                                // without the link type and lag, e.g. "3SS+2 days" -> "3"
+                                String sName = Regex.Replace(successor, @"(FS|SS|FF|SF)?([+-][^\\]*)?$", "");
                                 if (!successor.Contains("\\"))
                                 {
                                     sName = item.Project + "\\" + sName;
                                 }
                                 else if (successor.Contains("\\"))
                                 {
-                                    sName = convertSuccessor(successor);
+                                    sName = convertSuccessor(sName);
                                 }
 
                                 if (taskDict.ContainsKey(sName))
@@ -184,5 +194,6 @@ namespace SPACriteria
         }
 
         private List<Task> thePath = new List<Task>();
+        private HashSet<int> reached = new HashSet<int>();
     }
 }

@@ -49,6 +49,10 @@ public class Delinquent : ISPACriteria {
         DateTime statusDate=DateTime.Now;
         DateTime current=DateTime.Now;
         CriteriaUtils Utils = new CriteriaUtils();
+        IBelrovelTask first = tasks.Find(t => t != null);
+        if (first != null && first.StatusDate != DateTime.MinValue) {
+            statusDate = first.StatusDate;
+        }
         
         bool bReturn=true;
 

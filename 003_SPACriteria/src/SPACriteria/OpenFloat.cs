@@ -96,7 +96,7 @@ namespace SPACriteria
             {
                 return bReturn;
             }
-            int intSlack = System.Convert.ToInt32(slack.ToString(), 10);
+            int intSlack = System.Convert.ToInt32(slack);
             intSlack = (intSlack / (60 * 8)); // Converts to days.
 
             switch (opType)

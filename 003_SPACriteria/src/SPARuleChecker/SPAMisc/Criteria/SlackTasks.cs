@@ -122,8 +122,7 @@ namespace SPACriteria
 				return matched;
 
 			// Get the int value
-			string val = slack.ToString();
-			Int32 slackDays = System.Convert.ToInt32(val, 10);
+			Int32 slackDays = System.Convert.ToInt32(slack);
 			// Convert to days
 			slackDays = slackDays / 480;
 

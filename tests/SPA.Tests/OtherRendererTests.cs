@@ -104,6 +104,24 @@ namespace SPA.Tests
             Assert.Equal("3 total tasks = 0 summary task(s) + 3 detail task(s)", Cell(sheet, 7, 1).Value2);
             Assert.Equal(new[] { "Missing Predecessors", "2 (" + 1.0.ToString("p") + ")", "1 (" + 0.5.ToString("p") + ")", "1 (" + 0.5.ToString("p") + ")", "0 (" + 0.0.ToString("p") + ")" },
                 Row(sheet, 10, 1, 2, 3, 4, 5));
+
+            // LOE tasks are those the Milestones filter shows: Ship, one of the two tasks without a predecessor
+            settings["LOEMappingRelationship"] = "Filter";
+            settings["LOEFieldName"] = "Milestones";
+            ScoreTests.Run(Report(ReportTypeIds.SimpleListId, StatisticsId, settings, MissingPredecessors), ScoreTests.Plan());
+            sheet = (Excel.Worksheet)Excel.Application.Running.ActiveWorkbook.ActiveSheet;
+            Assert.Equal(new[] { "Missing Predecessors", "1 (" + 0.5.ToString("p") + ")" }, Row(sheet, 10, 1, 4));
+        }
+
+        [Fact]
+        public void ExcelFillsTheSheetItsSettingsName()
+        {
+            string folder = NewFolder(), template = Path.Combine(folder, "Scores.xls");
+            File.WriteAllText(template, "<workbook><sheet name=\"Scores\"><cell row=\"1\" col=\"1\" value=\"{Name}\"/><cell row=\"1\" col=\"2\" value=\"{Score}\"/></sheet></workbook>");
+            SerializableDictionary<string, string> settings = new SerializableDictionary<string, string> { { "TemplateFile", template }, { "OutputDirectory", folder }, { "SheetName", "Scores" } };
+            ScoreTests.Run(Report(ReportTypeIds.SimpleListId, ExcelId, settings, MissingWBS), ScoreTests.Plan());
+
+            Assert.Equal(new[] { "Tasks With Missing WBS", "66.7" }, Row(Sheet("Scores"), 1, 1, 2));
         }
 
         [Theory]

@@ -30,7 +30,7 @@ namespace SPA.Tests
 
             Dictionary<string, Word.Row> rows = RowsByName(ScorecardTable());
             int criteriaCount = new PluginLoader().GetPluginList<ISPACriteria>(typeof(ISPACriteria)).Count;
-            Assert.Equal(criteriaCount + 2, rows.Count);
+            Assert.Equal(criteriaCount + 1, rows.Count);
             Assert.Equal("2", rows["Tasks With Missing WBS"].Cells[3].Range.Text);
             Assert.Equal("66.7", rows["Tasks With Missing WBS"].Cells[7].Range.Text);
         }
@@ -69,6 +69,20 @@ namespace SPA.Tests
             Assert.Equal("Tasks With Missing WBS", comparison.Rows[2].Cells[1].Range.Text);
             Assert.Equal("50.0", comparison.Rows[2].Cells[2].Range.Text);
             Assert.Equal("0.0", comparison.Rows[2].Cells[3].Range.Text);
+        }
+
+        [Fact]
+        public void WordFillsMergeFieldsWithoutASwitch()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string template = Path.Combine(folder, "Plain.dot");
+            File.WriteAllText(template, "<document><table><row><cell><field code=\" MERGEFIELD name \">«name»</field></cell>" +
+                "<cell><field code=\" MERGEFIELD score \">«score»</field></cell></row></table><p/></document>");
+            ReportItem report = Report(ReportTypeIds.SimpleListId, new ReportItemInformation(MissingWBS));
+            report.TargetOutputs[0].RendererSettings = new SerializableDictionary<string, string> { { "TemplateFile", template }, { "OutputDirectory", folder } };
+            Run(report, Plan());
+
+            Assert.Equal("Tasks With Missing WBS | 66.7", ScorecardTable().Range.Text);
         }
 
         internal static ReportItem Report(string reportId, params ReportItemInformation[] criteria)

@@ -186,7 +186,10 @@ namespace Renderers
             settings.TryGetValue("SheetName", out sheetName);
             settings.TryGetValue("CreateTaskSheets", out taskSheetResult);
 
-            sheetName = "Sheet1";
+            if (String.IsNullOrEmpty(sheetName))
+            {
+                sheetName = "Sheet1";
+            }
             
             if (!String.IsNullOrEmpty(taskSheetResult))
             {
@@ -335,6 +338,9 @@ namespace Renderers
                         if (outputSheet != null)
                             outputSheet.Select();
 
+                        //Put Excel in the forground
+                        OfficeUtils.ForceExcelToForeground(app);
+
                         //Set app equal to null so that the shutdown routine doesn't close the app and delete it.
                         app = null;
                     }
@@ -350,15 +356,6 @@ namespace Renderers
                 lastError = ex.Message;
                 isError = true;
             }
-
-
-
-            if (!isError)
-            {
-                //Put Excel in the forground
-                OfficeUtils.ForceExcelToForeground(app);
-            }
-
             return !isError;
         }
 
@@ -615,6 +612,7 @@ namespace Renderers
 
                         //Get all scores associated with this project
                         var scores = item.FullScoresByProject[p];
+                        rowCellColumn++;
 
                         //Find the score associated with this major criteria
                         foreach (var score in scores)
@@ -626,7 +624,6 @@ namespace Renderers
                             }
 
                                 //Output the raw datapoint
-                                rowCellColumn++;
                                 rowCell = sheet.Cells[rowCellRow, rowCellColumn] as Excel.Range;
                                 rowCell.Value2 = score.Raw;
                                 if (score.Raw > 0 && createTaskSheet)
@@ -670,6 +667,9 @@ namespace Renderers
 
             //Range of characters to trim off of commands
             char[] charsToTrim = { '{', '}' };
+
+            var thread = System.Threading.Thread.CurrentThread;
+            var culture = thread.CurrentCulture;
 
             try
             {
@@ -729,9 +729,6 @@ namespace Renderers
                                     int maxColumn = -1;
                                     int baseRow = -1;
 
-                                    var thread = System.Threading.Thread.CurrentThread;
-                                    var culture = thread.CurrentCulture;
-
                                     thread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
                                     //Get the row
@@ -782,7 +779,7 @@ namespace Renderers
                                             string commandOutput = RendererCommon.GetFieldText(command, InternalReportType.SimpleList, item, key);
                                             cell2.Value2 = commandOutput;
 
-                                            if (createTaskSheet && command == "Name")
+                                            if (createTaskSheet && command.ToLower() == "name")
                                             {
                                                 //Add tasks & hyperlink to generate worksheet
                                                 Score score = item.Score[key];
@@ -827,6 +824,7 @@ namespace Renderers
             {
                 isError = true;
                 lastError = ex.Message;
+                thread.CurrentCulture = culture;
             }
             return !isError;
         }

@@ -48,6 +48,7 @@ namespace Renderers
                 foreach (string key in reportOutput.ProjectKeys)
                 {
                     this.key = key;
+                    outputFile = "";
                     htmlLoadDone = new ManualResetEvent(false);
                     htmlParseDone = new ManualResetEvent(false);
 
@@ -81,6 +82,7 @@ namespace Renderers
 
                     if (!outerExit)
                     {
+                        browser.LoadCompleted -= browser_LoadCompleted;
                         HandleReportOutput();
                     }
                 }
@@ -298,13 +300,13 @@ namespace Renderers
                                             foreach (var projectName in projectNames)
                                             {
                                                 var fileScores = item.FullScoresByProject[projectName];
+                                                IHTMLDOMNode cell2 = (doc as DispHTMLDocument).createElement("td") as IHTMLDOMNode;
+                                                row1.appendChild(cell2);
+                                                HTMLTableCell dataCell2 = cell2 as HTMLTableCell;
                                                 foreach (var fileScore in fileScores)
                                                 {
                                                     if (fileScore.CriteriaId == item.Criteria.FilterId)
                                                     {
-                                                        IHTMLDOMNode cell2 = (doc as DispHTMLDocument).createElement("td") as IHTMLDOMNode;
-                                                        row1.appendChild(cell2);
-                                                        HTMLTableCell dataCell2 = cell2 as HTMLTableCell;
                                                         (dataCell2 as DispHTMLTableCell).innerHTML = fileScore.Raw.ToString("f1");
                                                     }
                                                 }
@@ -386,7 +388,7 @@ namespace Renderers
                                                 if (fcell is HTMLTableCell)
                                                 {
                                                     HTMLTableCell columnCell = fcell as HTMLTableCell;
-                                                    fieldNames.Add((columnCell as DispHTMLTableCell).innerText.Trim(trimChars).ToLower());
+                                                    fieldNames.Add(((columnCell as DispHTMLTableCell).innerText ?? "").Trim(trimChars).ToLower());
                                                 }
                                             }
                                             // the first item is rendered into the matched template row itself

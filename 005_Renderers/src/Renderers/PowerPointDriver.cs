@@ -209,6 +209,8 @@ namespace Renderers
                 if (!ReportTypeIds.ReportType.ContainsKey(reportOutput.ReportTypeId))
                 {
                     lastError = "Unsupported report type of ID: " + reportOutput.ReportTypeId;
+                    presentation.Close();
+                    app.Quit();
                     return false;
                 }
                 InternalReportType reportType = ReportTypeIds.ReportType[reportOutput.ReportTypeId];
@@ -225,6 +227,8 @@ namespace Renderers
                         break;
                     default:
                         lastError = "Report type " + reportOutput.ReportTypeId + " is not supported by this output driver.";
+                        presentation.Close();
+                        app.Quit();
                         return false;
                 }
 
@@ -390,8 +394,8 @@ namespace Renderers
                                                             if (score.CriteriaId == outputItem.Criteria.FilterId)
                                                             {
                                                                 rowItem.Cells[ptr].Shape.TextFrame.TextRange.Text = score.Raw.ToString("f1");
-                                                                ptr++;
                                                             }
+                                                        ptr++;
                                                     }
 
                                                 }

@@ -61,7 +61,7 @@ namespace SPAInternal
                 ReportTypeId = report.Id,
                 ReportName = report.ReportName,
                 RunDate = DateTime.Now,
-                ProjectSets = analysisSet.ProjectSets.ConvertAll(p => p.Name),
+                ProjectSets = tasksByFile.Keys.ToList(),
                 ProjectKeys = tasksByFile.Keys.ToList(),
                 Tasks = tasks.OfType<BelrovelTaskBase>().ToList(),
                 TotalTasks = tasks.Count

@@ -176,6 +176,7 @@ namespace Renderers
                 if (htmlGen.LastError.Length > 0)
                 {
                     lastError = htmlGen.LastError;
+                    htmlGen.Close();
                     return false;
                 }
 

@@ -155,11 +155,11 @@ namespace Renderers
                     }
                 );
             }
-            this.GenerateOutput(reportOutput, lineItems, key);
+            ret = !this.GenerateOutput(reportOutput, lineItems, key);
             return !ret;
         }
 
-        private void GenerateOutput(ReportOutput reportOutput, List<DetailLineItem> lineItems, string key)
+        private bool GenerateOutput(ReportOutput reportOutput, List<DetailLineItem> lineItems, string key)
         {
             bool error = false;
             office.Application excelApp = null;
@@ -230,6 +230,7 @@ namespace Renderers
             {
                 excelApp.Visible = true;
             }
+            return !error;
         }
 
         private void SetCellText(Microsoft.Office.Interop.Excel.Worksheet worksheet, int rowIndex, int columnIndex, string text, bool bold)
@@ -263,17 +264,19 @@ namespace Renderers
                         this.loeTasks.Add(task.UniqueID);
                     }
                 }
-                else
+                else if (task == reportOutput.Tasks[0])
                 {
+                    // the tasks the filter shows, read once
                     foreach (string projectFile in reportOutput.ProjectSets)
                     {
                         app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, (Microsoft.Office.Interop.MSProject.PjPoolOpen)4, missing, missing, missing, missing);
                         app.FilterApply("All Tasks", missing, missing, missing);
                         app.FilterApply(this.LOEFieldName, missing, missing, missing);
+                        app.SelectAll();
 
-                        foreach (Microsoft.Office.Interop.MSProject.Task loeTask in app.ActiveProject.Tasks)
+                        foreach (Microsoft.Office.Interop.MSProject.Task loeTask in app.ActiveSelection.Tasks)
                         {
-                            loeTasks.Add(loeTask.UniqueID.ToString());
+                            if (loeTask != null) loeTasks.Add(projectFile + "|" + loeTask.UniqueID);
                         }
                     }
                     
@@ -287,17 +290,19 @@ namespace Renderers
                         this.ppkgTasks.Add(task.UniqueID);
                     }
                 }
-                else
+                else if (task == reportOutput.Tasks[0])
                 {
+                    // the tasks the filter shows, read once
                     foreach (string projectFile in reportOutput.ProjectSets)
                     {
                         app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, (Microsoft.Office.Interop.MSProject.PjPoolOpen)4, missing, missing, missing, missing);
                         app.FilterApply("All Tasks", missing, missing, missing);
                         app.FilterApply(this.PPkgFieldName, missing, missing, missing);
+                        app.SelectAll();
 
-                        foreach (Microsoft.Office.Interop.MSProject.Task ppkgTask in app.ActiveProject.Tasks)
+                        foreach (Microsoft.Office.Interop.MSProject.Task ppkgTask in app.ActiveSelection.Tasks)
                         {
-                            ppkgTasks.Add(ppkgTask.UniqueID.ToString());
+                            if (ppkgTask != null) ppkgTasks.Add(projectFile + "|" + ppkgTask.UniqueID);
                         }
                     }
                     
@@ -311,17 +316,19 @@ namespace Renderers
                         this.discreteTasks.Add(task.UniqueID);
                     }
                 }
-                else
+                else if (task == reportOutput.Tasks[0])
                 {
+                    // the tasks the filter shows, read once
                     foreach (string projectFile in reportOutput.ProjectSets)
                     {
                         app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, (Microsoft.Office.Interop.MSProject.PjPoolOpen)4, missing, missing, missing, missing);
                         app.FilterApply("All Tasks", missing, missing, missing);
                         app.FilterApply(this.DiscreteFieldName, missing, missing, missing);
+                        app.SelectAll();
 
-                        foreach (Microsoft.Office.Interop.MSProject.Task discreteTask in app.ActiveProject.Tasks)
+                        foreach (Microsoft.Office.Interop.MSProject.Task discreteTask in app.ActiveSelection.Tasks)
                         {
-                            discreteTasks.Add(discreteTask.UniqueID.ToString());
+                            if (discreteTask != null) discreteTasks.Add(projectFile + "|" + discreteTask.UniqueID);
                         }
                     }
 

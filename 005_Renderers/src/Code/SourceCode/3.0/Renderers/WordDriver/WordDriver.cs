@@ -251,7 +251,7 @@ namespace Renderers
                 // see if this is the type of field we need to replace
                 if (code.StartsWith(" MERGEFIELD"))
                 {
-                    int pos2 = code.IndexOf("\\");
+                    int pos2 = code.Contains("\\") ? code.IndexOf("\\") : code.Length;
                     int len = code.Length;
 
                     string fieldText = code.Substring(11, pos2 - 11);   // get the field name
@@ -370,7 +370,7 @@ namespace Renderers
                 // see if this is the type of field we need to replace
                 if (code.StartsWith(" MERGEFIELD"))
                 {
-                    int pos2 = code.IndexOf("\\");
+                    int pos2 = code.Contains("\\") ? code.IndexOf("\\") : code.Length;
                     int len = code.Length;
 
                     string fieldText = code.Substring(11, pos2 - 11);   // get the field name
@@ -424,9 +424,8 @@ namespace Renderers
                                     if (score.CriteriaId != item.Criteria.FilterId) continue;
 
                                     table.Rows[rowCounter].Cells[colCounter].Range.Text = score.Raw.ToString("f1");
-
-                                    colCounter++;
                                 }
+                                colCounter++;
                             }
                             rowCounter++;
                         }
@@ -451,7 +450,7 @@ namespace Renderers
                 // see if this is the type of field we need to replace
                 if (code.StartsWith(" MERGEFIELD"))
                 {
-                    int pos2 = code.IndexOf("\\");
+                    int pos2 = code.Contains("\\") ? code.IndexOf("\\") : code.Length;
                     int len = code.Length;
                     string fieldText = code.Substring(11, pos2 - 11);   // get the field name
                     fieldText = fieldText.Trim();
@@ -513,7 +512,7 @@ namespace Renderers
                                 {
                                     if (f.Code.Text.StartsWith(" MERGEFIELD"))
                                     {
-                                        int pos3 = f.Code.Text.IndexOf("\\");
+                                        int pos3 = f.Code.Text.Contains("\\") ? f.Code.Text.IndexOf("\\") : f.Code.Text.Length;
                                         int len2 = f.Code.Text.Length;
 
                                         string fieldText2 = f.Code.Text.Substring(11, pos3 - 11);   // get the field name
@@ -582,8 +581,9 @@ namespace Renderers
                                     newRow = table.Rows.Add(ref rng);
                                 }
 
-                                // finally, delete the template row that holds the 
-                                // merge fields from the Word document table
+                                // finally, delete the row added after the last item and the template row
+                                // that holds the merge fields from the Word document table
+                                newRow.Delete();
                                 lastRow.Delete();
                             }
                             // if we have any hyperlinks to tables lets render the tables

@@ -70,7 +70,7 @@ namespace SPAInternal
             {
                 if (taskProvider.Id != "E42E8CE9-86BB-4e9a-9241-A5DA8D04CCD7")
                 {
-                    break;
+                    continue;
                 }
                 if (quickFilter)
                 {
@@ -223,6 +223,10 @@ namespace SPAInternal
                                     else
                                     {
                                         convertedTask = this.ConvertTask(task, fileName);
+                                        if (convertedTask == null)
+                                        {
+                                            continue;
+                                        }
                                         if (convertedTask.HadWarning)
                                         {
                                             this.WarningList.Add(convertedTask.LastMessage);

@@ -91,13 +91,14 @@ namespace SPA.Tests
             Assert.True(manager.Open(ref criteria, file));
             Assert.Equal(GradingType.BooleanGrade, criteria[0].Grading);
             Assert.Equal(2, criteria[0].LeftValue);
+            Assert.False(new CriteriaFileManager().Open(ref criteria, file + ".missing"));
         }
 
         [Fact]
         public void CriteriaListsInTheOldAttributeFormatAreRead()
         {
             string file = Path.GetTempFileName();
-            File.WriteAllText(file, "<CriteriaList><Criteria name=\"Missing Logic\" description=\"d\" criteriaId=\"{C1}\" ScoreType=\"\" CountOnly=\"true\">" +
+            File.WriteAllText(file, "<CriteriaList><Criteria name=\"Missing Logic\" description=\"d\" criteriaId=\"{C1}\" CountOnly=\"true\">" +
                 "<Filter name=\"Effort\" /><Grading type=\"LowerIsBetter\" left=\"5\" middle=\"10\" end=\"15\" /></Criteria></CriteriaList>");
 
             List<Criteria> criteria = new List<Criteria>();

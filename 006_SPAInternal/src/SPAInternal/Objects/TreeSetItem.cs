@@ -56,6 +56,7 @@ namespace SPAInternal.Objects
         public TreeSetItem(SetBase setItem, TreeSetItem parentItem)
         {
             this.setItem = setItem;
+            this.Parent = parentItem;
         }
 
         #endregion Constructor

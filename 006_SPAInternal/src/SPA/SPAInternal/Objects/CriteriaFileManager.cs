@@ -85,7 +85,7 @@ namespace SPAInternal.Objects
                                             criteria.CriteriaId = Guid.NewGuid().ToString();
                                         }
 
-                                        if (reader.MoveToAttribute("ScoreType"))
+                                        if (reader.MoveToAttribute("CountOnly"))
                                         {
                                             bool countOnly = Convert.ToBoolean(reader.GetAttribute("CountOnly"));
                                             if (countOnly)
@@ -159,6 +159,7 @@ namespace SPAInternal.Objects
             }
             catch (Exception)
             {
+                return false;
             }
 
             isFileOpen = true;

@@ -47,6 +47,14 @@ namespace SPA.Tests
             Assert.Equal(0, onePath.calculatePath());
             Assert.Equal(1, onePath.TotalPaths);
             Assert.Equal("1,2,4", Paths(onePath));
+
+            // C is longer than A, its finish-to-finish predecessor, and as long as the path from the milestone B: two paths, read twice
+            Project finishToFinish = Open(ProjectFiles.Write(Task(1, "A", Monday, 1, ""), ProjectFiles.Task(2, "B", "<Milestone>1</Milestone><Duration>PT0H0M0S</Duration>"),
+                Task(3, "C", Monday, 3, ProjectFiles.Link(1, 0, 0) + ProjectFiles.Link(2))));
+            CriticalPath tied = new CriticalPath(finishToFinish, folder);
+            Assert.Equal(0, tied.calculatePath(Monday, Monday.AddDays(5)));
+            Assert.Equal("3 2,3", Paths(tied));
+            Assert.Equal("3 2,3", Paths(tied));
         }
 
         [Fact]
@@ -67,6 +75,11 @@ namespace SPA.Tests
             Assert.Equal(0, baseline.calculatePath());
             Assert.Equal(960 + 960 - 960 + 1440, baseline.LongestPathLength);
             Assert.Equal("1,2,3", Paths(baseline));
+
+            // a task over the whole custom window counts the window, Tuesday 08:00 to Wednesday 17:00: 1.375 days at 480 minutes
+            CriticalPath window = new CriticalPath(Open(ProjectFiles.Write(Task(1, "Long", Monday, 5, ""))), Folder());
+            Assert.Equal(0, window.calculatePath(Monday.AddDays(1), Monday.AddDays(2).AddHours(9)));
+            Assert.Equal(660, window.LongestPathLength);
         }
 
         [Fact]
@@ -173,6 +186,7 @@ namespace SPA.Tests
             DCMATool tool = new DCMATool(project, Folder(), null);
 
             Assert.True(tool.calculate());
+            Assert.True(tool.calculate());
             Assert.Equal(new[] { 1, 1 }, new[] { tool.BEINumerator, tool.BEIDenominator });
             Assert.Empty(tool.BEITasks);
             Assert.Equal(new[] { 1, 1 }, new[] { tool.getLinksByType("FS"), tool.getLinksByType("SS") });
@@ -205,9 +219,9 @@ namespace SPA.Tests
 
             ScheduleCompareTool byUid = new ScheduleCompareTool(first, second, DateTime.Today, CriteriaFieldType.UniqueID, CriteriaFieldType.UniqueID, null);
             byUid.Calculate();
-            Assert.Equal(new object[] { 6, 5 }, byUid.AddedTasks.Keys);
-            Assert.Equal(new object[] { 2, 4 }, byUid.RemovedTasks.Keys);
-            Assert.Equal(new object[] { 3 }, byUid.StartChangedKeys);
+            Assert.Equal(new object[] { "6", "5" }, byUid.AddedTasks.Keys);
+            Assert.Equal(new object[] { "2", "4" }, byUid.RemovedTasks.Keys);
+            Assert.Equal(new object[] { "3" }, byUid.StartChangedKeys);
             Assert.Empty(byUid.DidNotStartKeys);
 
             ScheduleCompareTool byText = new ScheduleCompareTool(first, second, DateTime.Today, CriteriaFieldType.Text1, CriteriaFieldType.Text1, null);
@@ -219,6 +233,17 @@ namespace SPA.Tests
             Assert.Equal(new object[] { "B" }, byText.DurationChangedKeys);
             Assert.Equal(new object[] { "B" }, byText.DidNotStartKeys);
             Assert.Equal(new object[] { "B" }, byText.DidNotFinishKeys);
+
+            // UIDs matched with the numbers in Text1 of the other schedule, where two tasks share a blank Text1
+            Project numbered = Open(ProjectFiles.Write(ProjectFiles.Task(1, "Design", ProjectFiles.Text1("1")), ProjectFiles.Task(2, "Build"), ProjectFiles.Task(3, "Ship")));
+            ScheduleCompareTool uidToText = new ScheduleCompareTool(first, numbered, DateTime.Today, CriteriaFieldType.UniqueID, CriteriaFieldType.Text1, null);
+            uidToText.Calculate();
+            Assert.Equal(new object[] { "" }, uidToText.AddedTasks.Keys);
+            Assert.Equal(new object[] { "2", "3", "4" }, uidToText.RemovedTasks.Keys);
+            ScheduleCompareTool textToUid = new ScheduleCompareTool(numbered, first, DateTime.Today, CriteriaFieldType.Text1, CriteriaFieldType.UniqueID, null);
+            textToUid.Calculate();
+            Assert.Equal(new object[] { "2", "3", "4" }, textToUid.AddedTasks.Keys);
+            Assert.Equal(new object[] { "" }, textToUid.RemovedTasks.Keys);
         }
 
         /// <summary>

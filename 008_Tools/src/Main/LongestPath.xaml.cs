@@ -152,7 +152,7 @@ namespace SPA.Tools
 				{
 					radioButtonListStep2.SelectedIndex = 2;
 				}
-				else
+				else if (settings.LongestPathUseSelectedTask)
 				{
 					radioButtonListStep2.SelectedIndex = 0;
 				}
@@ -177,6 +177,11 @@ namespace SPA.Tools
 		public void calculate(bool fromProjectToolbar)
 		{
 			this.Cursor = System.Windows.Input.Cursors.Wait;
+			if (fromProjectToolbar && haveActiveTask)
+			{
+				radioButtonListStep2.SelectedIndex = 2;
+			}
+
 			settings.LongestPathUseBaseline = checkBoxStep3_1.IsChecked ?? false;
 			settings.LongestPathShowOnePath = checkBoxStep3_2.IsChecked ?? false;
 			settings.LongestPathStartDate = dateTimePickerStep1.Value != null ? (DateTime)dateTimePickerStep1.Value : DateTime.Now;
@@ -184,11 +189,6 @@ namespace SPA.Tools
 			settings.LongestPathUseProjectStart = (radioButtonListStep1.SelectedIndex == 0 ? 1 : 0) != 0;
 			settings.LongestPathUseProjectEnd = (radioButtonListStep2.SelectedIndex == 0 ? 1 : 0) != 0;
 			settings.LongestPathUseSelectedTask = (radioButtonListStep2.SelectedIndex == 2 ? 1 : 0) != 0;
-
-			if (fromProjectToolbar && haveActiveTask)
-			{
-				radioButtonListStep2.SelectedIndex = 2;
-			}
 
 			animatedProgressBar1.Value = 5;
 			textBoxProgress.AppendText(System.DateTime.Now + "\r\n");
@@ -271,7 +271,10 @@ namespace SPA.Tools
 				paths = cp.CriticalPaths;
 				string url = buildReport(settings.LongestPathShowOnePath);
 				
-				WebBrowserResults.Source =  new Uri(url);
+				if (url.Length > 0)
+				{
+					WebBrowserResults.Source =  new Uri(url);
+				}
 
 				buttonPrint.IsEnabled = true;
 				textBoxProgress.AppendText(System.DateTime.Now + "\r\n");
@@ -296,8 +299,8 @@ namespace SPA.Tools
 			double totalProgressValue = Math.Round(maxProgressBarValue / totalProcessCount, 2);
 			double workDone = (double)cp.ProcessCount;
 
-			double remaining = (totalProcessCount - workDone) * totalProgressValue;
-			animatedProgressBar1.Value = 15 + remaining;
+			double done = workDone * totalProgressValue;
+			animatedProgressBar1.Value = 15 + done;
 
 			textBoxProgress.AppendText(cp.Status + "\r\n");
 			textBoxProgress.ScrollToEnd();

@@ -116,6 +116,10 @@ namespace SPA.Tools
 		{
 			textBoxProgress.Text = "";
 			totalNodes = 0;
+			processed = null;
+			thePaths.Clear();
+			totalPaths = 0;
+			numPathsChecked = 0;
 			animatedProgressBar1.Value = 0.0;
 
 			displayTimer = new DispatcherTimer();
@@ -180,7 +184,10 @@ namespace SPA.Tools
 
 			string html = buildReport();
 
-			WebBrowserResults.Source = new Uri(html);
+			if (html.Length > 0)
+			{
+				WebBrowserResults.Source = new Uri(html);
+			}
 
 			buttonPrint.IsEnabled = true;
 

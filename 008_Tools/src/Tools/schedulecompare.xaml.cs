@@ -155,11 +155,16 @@ namespace SPA.Tools {
         }
 
         private void DoCompare() {
-            app.FileOpen(file1Path, true, false, true, false, missing, missing, missing, missing, missing, missing, PjPoolOpen.pjPromptPool, missing, missing, missing, missing);
+            bool opened = app.FileOpen(file1Path, true, false, true, false, missing, missing, missing, missing, missing, missing, PjPoolOpen.pjPromptPool, missing, missing, missing, missing);
             project1 = app.ActiveProject;
-            app.FileOpen(file2Path, true, false, true, false, missing, missing, missing, missing, missing, missing, PjPoolOpen.pjPromptPool, missing, missing, missing, missing);
+            opened = opened && app.FileOpen(file2Path, true, false, true, false, missing, missing, missing, missing, missing, missing, PjPoolOpen.pjPromptPool, missing, missing, missing, missing);
             project2 = app.ActiveProject;
             this.Activate();
+            if (!opened) {
+                this.displayTimer.Stop();
+                System.Windows.MessageBox.Show("The schedules could not both be opened.", appName);
+                return;
+            }
 
             FileInfo file1 = new FileInfo(this.file1Path);
             FileInfo file2 = new FileInfo(this.file2Path);

@@ -295,7 +295,7 @@ namespace SPA.Tools.criticalpath {
                 // make sure dependency is not deleted
                 int newLen = 0;
                 if (dependency == null) {
-                    return;
+                    continue;
                 }
                 Actions action = Actions.append;
 				switch ((MSP.PjTaskLinkType) dependency.Type) {
@@ -414,7 +414,7 @@ namespace SPA.Tools.criticalpath {
 				}
 				// task predates user custom start, is inProgress
 				else if (taskStart < this.userStart && taskFinish > this.userFinish) {
-                    return this.userDuration;
+                    return calculateDuration(this.userStart, this.userFinish);
 				}
 				// at least part of task is after the custom start
 				else if (taskStart < this.userStart && taskFinish <= this.userFinish) {
@@ -616,6 +616,7 @@ namespace SPA.Tools.criticalpath {
         public List<List<String>> CriticalPaths {
             get {
                 if (this.criticalPaths.Count != this.totalPaths) {
+                    criticalPaths.Clear();
                     foreach (String uid in longestNodes) {
                         buildPath(uid);
                         criticalPaths.AddRange(paths);

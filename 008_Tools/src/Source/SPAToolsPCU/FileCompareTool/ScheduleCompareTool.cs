@@ -129,7 +129,7 @@ namespace SPA.Tools.filecompare
             {
                 if (task != null)
                 {
-                    P1Tasks.Add(GetUniqueFieldTypeValue(p1UniqueFieldType, task), task);
+                    P1Tasks[GetUniqueFieldTypeValue(p1UniqueFieldType, task)] = task;
                 }
             }
             // load P2 tasks
@@ -138,7 +138,7 @@ namespace SPA.Tools.filecompare
             {
                 if(task != null)
                 {
-                    P2Tasks.Add(GetUniqueFieldTypeValue(p2UniqueFieldType, task), task);
+                    P2Tasks[GetUniqueFieldTypeValue(p2UniqueFieldType, task)] = task;
                 }
             }
 
@@ -421,7 +421,8 @@ namespace SPA.Tools.filecompare
                     break;
             }
 
-            return returnVal;
+            // as text, so that a number matches the same number in a text field or a field of another number type
+            return Convert.ToString(returnVal, System.Globalization.CultureInfo.InvariantCulture);
         }
 
 

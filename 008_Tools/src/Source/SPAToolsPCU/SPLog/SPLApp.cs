@@ -142,7 +142,7 @@ namespace SPA.Tools
                 {
                   if (tag.Contains("\\"))
                   {
-                    testTag = convertSuccessor(tag);
+                    testTag = convertSuccessor(testTag);
                   }
                 }
 

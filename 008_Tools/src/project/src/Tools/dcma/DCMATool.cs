@@ -96,6 +96,12 @@ namespace SPA.Tools.dcma
 			snlttasks = 0;
 			fnlttasks = 0;
 
+			beiNumerator = 0;
+			beiDenominator = 0;
+
+			latestFinish = DateTime.MinValue;
+			latestFinishTask = null;
+
 			#region initialize global variables
 			if (messages != null)
 				messages.Clear();

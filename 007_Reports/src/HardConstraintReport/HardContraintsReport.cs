@@ -81,7 +81,7 @@ namespace Reports
 				foreach (string file in inputNames)
 				{
 					List<IBelrovelTask> fileTasks = tasks[file];
-					if (!Generate(fileTasks, fileTasks[0].StatusDate, inName))
+					if (!Generate(fileTasks, fileTasks.Count > 0 ? fileTasks[0].StatusDate : DateTime.MinValue, inName))
 					{
 						return false;
 					}
@@ -109,12 +109,12 @@ namespace Reports
 				{
 					app = reportUtils.StartWord();
 				}
-				app.Visible = true;
 				if (app == null)
 				{
 					lastError = "Error launching Microsoft Word";
 					return false;
 				}
+				app.Visible = true;
 				string tplPath = Path.Combine(Win32Helper.GetSPATemplateLocation(), "Hard Constraints Report.dot");
 
 				object wordTemplate = tplPath;
@@ -175,6 +175,7 @@ namespace Reports
 			catch (Exception ex)
 			{
 				lastError = ex.Message;
+				hadError = true;
 				ret = false;
 			}
 			return ret;

@@ -146,7 +146,7 @@ namespace Reports
             var scoreCell = new CellInformation
             {
                 CellText = ScoringHelper.GetScoringValue(reportOutputItem.Criteria, reportOutputItem.Score[key]).ToString("f2"),
-                BackgroundColor = color,
+                BackgroundColor = null,
                 ForegroundColor = foreColor,
                 Bold = false
             };
@@ -229,7 +229,7 @@ namespace Reports
 
                     double leftValue = criteria.LeftValue, middleValue = criteria.MiddleValue, endValue = criteria.EndValue;
                     double greenLow = leftValue - middleValue, greenHigh = leftValue + middleValue, 
-                        yellowHigh = greenHigh + endValue;
+                        yellowLow = greenLow - endValue, yellowHigh = greenHigh + endValue;
 
                     if (color == greenBackground)
                         text = GetPercentString(greenLow) + "-" + GetPercentString(greenHigh);
@@ -237,11 +237,11 @@ namespace Reports
                     if (criteria.ScoreColorCount > 2)
                     {
                         if (color == yellowBackground)
-                            text = GetPercentString(middleValue) + "-" + GetPercentString(endValue) + "," +
+                            text = GetPercentString(yellowLow) + "-" + GetPercentString(greenLow) + "," +
                                 GetPercentString(greenHigh) + "-" + GetPercentString(yellowHigh);
 
                         if (color == redBackground)
-                            text = "0%-" + GetPercentString(endValue) + "," + GetPercentString(greenHigh) + "-100%";
+                            text = "0%-" + GetPercentString(yellowLow) + "," + GetPercentString(yellowHigh) + "-100%";
                     }
                     else
                     {
@@ -249,7 +249,7 @@ namespace Reports
                             text = "N/A";
 
                         if (color == redBackground)
-                            text = "0%-" + GetPercentString(endValue) + "," + GetPercentString(greenHigh) + "-100%";
+                            text = "0%-" + GetPercentString(greenLow) + "," + GetPercentString(greenHigh) + "-100%";
                     }
 
                     break;

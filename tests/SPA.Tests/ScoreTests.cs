@@ -45,6 +45,23 @@ namespace SPA.Tests
         }
 
         [Fact]
+        public void AMissingPluginFolderLeavesNoPlugins()
+        {
+            string plugins = Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(PluginLoader).Assembly.CodeBase).LocalPath), "Plugins");
+            Directory.Move(plugins, plugins + ".away");
+            try
+            {
+                PluginLoader loader = new PluginLoader();
+                Assert.Empty(loader.GetPluginList<ISPACriteria>(typeof(ISPACriteria)));
+                Assert.Contains("Plugins", loader.LastError);
+            }
+            finally
+            {
+                Directory.Move(plugins + ".away", plugins);
+            }
+        }
+
+        [Fact]
         public void MatrixReportCountsTasksMatchedByBothCriteria()
         {
             ReportItem report = Report(ReportTypeIds.MatrixId, new ReportItemInformation(MissingWBS) { RowNumber = 1 },

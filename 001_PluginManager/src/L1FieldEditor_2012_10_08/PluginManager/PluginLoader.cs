@@ -35,7 +35,14 @@ namespace PluginManager
             List<string> DllList = new List<string>();
             List<T> InterfaceList = new List<T>();
 
-            DllList.AddRange(Directory.GetFiles(GetPluginLocation(), "*.dll"));
+            try
+            {
+                DllList.AddRange(Directory.GetFiles(GetPluginLocation(), "*.dll"));
+            }
+            catch (DirectoryNotFoundException e)
+            {
+                lastError = e.Message;
+            }
 
             foreach (string dll in DllList)
             {

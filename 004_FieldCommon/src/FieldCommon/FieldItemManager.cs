@@ -31,6 +31,7 @@ namespace FieldCommon
             catch (FileNotFoundException e)
             {
                 string error = e.Message;
+                fieldProperties = null;
             }
             finally
             {

@@ -32,6 +32,8 @@ namespace FieldCommon
             catch(FileNotFoundException e)
             {
                 string error = e.Message;
+                fieldMapping = null;
+                fieldMapByName = null;
             }
             finally
             {
@@ -89,7 +91,7 @@ namespace FieldCommon
 
             foreach (FieldMap fieldMap in this.fieldMapping)
             {
-                fieldMapByName.Add(fieldMap.SourceField.FieldName, fieldMap);
+                fieldMapByName[fieldMap.SourceField.FieldName] = fieldMap;
             }
         }
     }

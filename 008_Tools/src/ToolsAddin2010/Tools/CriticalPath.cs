@@ -202,10 +202,7 @@ namespace SPA.Tools.criticalpath {
 			this.userStart = s;
 			this.userFinish = f;
 
-            if (!useBaseline)
-                this.userDuration = (int)project.Duration;
-            else
-                this.userDuration = (int)project.BaselineDuration;
+            this.userDuration = calculateDuration(s, f);
 
 			cplen = new Dictionary<string, int>();
 			cpref = new Dictionary<string, List<string>>();
@@ -414,7 +411,7 @@ namespace SPA.Tools.criticalpath {
 				}
 				// task predates user custom start, is inProgress
 				else if (taskStart < this.userStart && taskFinish > this.userFinish) {
-                    return calculateDuration(this.userStart, this.userFinish);
+                    return this.userDuration;
 				}
 				// at least part of task is after the custom start
 				else if (taskStart < this.userStart && taskFinish <= this.userFinish) {

@@ -26,8 +26,8 @@ namespace PluginManager
 
         private string GetPluginLocation()
         {
-            string cbString = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
-            return Path.Combine(Path.GetDirectoryName(cbString), "Plugins");
+            string assemblyPath = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
+            return Path.Combine(Path.GetDirectoryName(assemblyPath), "Plugins");
         }
 
         public List<T> GetPluginList<T>(Type Interface)
@@ -48,16 +48,13 @@ namespace PluginManager
             {
                 try
                 {
-                    AssemblyName an = AssemblyName.GetAssemblyName(dll);
-                    Assembly assembly = Assembly.Load(an);
-                    Type[] types = assembly.GetTypes();
+                    Assembly assembly = Assembly.Load(AssemblyName.GetAssemblyName(dll));
 
-                    foreach (Type type in types)
+                    foreach (Type type in assembly.GetTypes())
                     {
                         if (type.IsAbstract == false && type.GetInterface(Interface.FullName) != null)
                         {
-                            object o = Activator.CreateInstance(type);
-                            InterfaceList.Add((T)o);
+                            InterfaceList.Add((T)Activator.CreateInstance(type));
                         }
                     }
                 }
@@ -73,9 +70,9 @@ namespace PluginManager
                     }
                     File.WriteAllText("PluginLoader.log", sb.ToString());
                 }
-                catch (BadImageFormatException e)
+                catch (BadImageFormatException)
                 {
-                    string s = e.Message;
+                    // not a .NET assembly: skipped
                 }
                 catch (Exception e)
                 {

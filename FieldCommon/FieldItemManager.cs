@@ -10,7 +10,7 @@ namespace FieldCommon
     /// </summary>
     public class FieldItemManager
     {
-        private List<FieldDefinition> fieldProperties;
+        private List<FieldDefinition> fieldDefinitions;
 
         public FieldItemManager()
         {
@@ -26,12 +26,11 @@ namespace FieldCommon
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Prohibit;
                 settings.XmlResolver = null;
-                fieldProperties = (List<FieldDefinition>)xmlSer.Deserialize(XmlReader.Create(tr, settings));
+                fieldDefinitions = (List<FieldDefinition>)xmlSer.Deserialize(XmlReader.Create(tr, settings));
             }
-            catch (FileNotFoundException e)
+            catch (FileNotFoundException)
             {
-                string error = e.Message;
-                fieldProperties = null;
+                fieldDefinitions = null;
             }
             finally
             {
@@ -39,7 +38,7 @@ namespace FieldCommon
                     tr.Close();
             }
 
-            return fieldProperties;
+            return fieldDefinitions;
         }
 
         public void SaveFieldItems(string fileName, List<FieldDefinition> fieldItems)
@@ -62,9 +61,9 @@ namespace FieldCommon
         {
             FieldDefinition fieldItem = null;
 
-            if (this.fieldProperties != null)
+            if (this.fieldDefinitions != null)
             {
-                foreach (FieldDefinition field in this.fieldProperties)
+                foreach (FieldDefinition field in this.fieldDefinitions)
                 {
                     if (field.FieldId == id)
                     {

@@ -29,9 +29,8 @@ namespace FieldCommon
                 settings.XmlResolver = null;
                 fieldMapping = (List<FieldMap>)xmlSer.Deserialize(XmlReader.Create(tr, settings));
             }
-            catch(FileNotFoundException e)
+            catch(FileNotFoundException)
             {
-                string error = e.Message;
                 fieldMapping = null;
                 fieldMapByName = null;
             }
@@ -46,7 +45,7 @@ namespace FieldCommon
             return fieldMapping;
         }
 
-        public void SaveFieldItems(string fileName, List<FieldMap> fieldItems)
+        public void SaveFieldMapItems(string fileName, List<FieldMap> fieldItems)
         {
             TextWriter tw = null;
             try

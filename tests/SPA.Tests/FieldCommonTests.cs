@@ -27,7 +27,7 @@ namespace SPA.Tests
         {
             string file = Path.GetTempFileName();
             FieldMap map = new FieldMap { ProviderId = "P", SourceField = new FieldDefinition("Cost Account", FieldMapType.StringField, "Text1"), DestinationField = new FieldDefinition("Account", FieldMapType.StringField, "A") };
-            new FieldMapManager().SaveFieldItems(file, new List<FieldMap> { map });
+            new FieldMapManager().SaveFieldMapItems(file, new List<FieldMap> { map });
 
             FieldMapManager manager = new FieldMapManager();
             Assert.Equal("Account", manager.GetMapByName(file, "Cost Account").DestinationField.FieldName);

@@ -10,7 +10,7 @@ namespace SPACommon
         #region Private Members
         private Dictionary<string, List<string>> successors;
         private Dictionary<string, List<string>> predecessors;
-        private Dictionary<string, TaskRelationship> taskLineTypes;
+        private Dictionary<string, TaskRelationship> taskLinkTypes;
         private List<IBelrovelTask> tasks;
         #endregion
 
@@ -44,11 +44,11 @@ namespace SPACommon
         {
             get
             {
-                if (taskLineTypes == null)
+                if (taskLinkTypes == null)
                 {
-                    taskLineTypes = new Dictionary<string, TaskRelationship>();
+                    taskLinkTypes = new Dictionary<string, TaskRelationship>();
                 }
-                return taskLineTypes;
+                return taskLinkTypes;
             }
         }
         #endregion
@@ -160,11 +160,11 @@ namespace SPACommon
 
             int index = parts.Length;
 
-            string itemp = parts[index - 2];
+            string projectFile = parts[index - 2];
 
-            string ttemp = itemp.Substring(0, itemp.Length - 4);
+            string projectName = projectFile.Substring(0, projectFile.Length - 4);
 
-            string result = ttemp + "\\" + parts[index - 1];
+            string result = projectName + "\\" + parts[index - 1];
 
             return result;
         }
@@ -180,9 +180,9 @@ namespace SPACommon
 
             foreach (string key in successors.Keys)
             {
-                List<string> suckey = successors[key];
+                List<string> successorIds = successors[key];
 
-                foreach (string k in suckey)
+                foreach (string k in successorIds)
                 {
                     if (predecessors.ContainsKey(k))
                     {

@@ -26,8 +26,6 @@ namespace SPACommon
 
 			if(!task.Summary)
 			{
-				var duration = task.Duration;
-
 				double daysDuration = this.DurationValueIn(DurationUnits.Days, task);
 
 				if(daysDuration > 0) result = true;
@@ -176,8 +174,7 @@ namespace SPACommon
 
 			bool summary = task.Summary;
 			DateTime actualFinish = task.ActualFinish;
-			ConstraintType type = task.ConstraintType; ;
-			type = task.ConstraintType;
+			ConstraintType type = task.ConstraintType;
 
 			if(!summary && type != ConstraintType.ASAP && actualFinish == DateTime.MinValue) result = true; 
 
@@ -335,9 +332,7 @@ namespace SPACommon
 			char[] pTypeIndices = {'F', 'S'};
 			TaskRelationship relationType = TaskRelationship.FinishToStart;
 			int predTaskID = Convert.ToInt32(predTask.ID);
-			string timn = "";
-			timn = task.Predecessors; 
-			string[] preds = timn.Split(separator);
+			string[] preds = task.Predecessors.Split(separator);
 			string found = string.Empty;
 			foreach(string v in preds)
 			{
@@ -375,9 +370,7 @@ namespace SPACommon
 			char[] pTypeIndices = {'F', 'S'};
 
 			int predTaskID = Convert.ToInt32(predTask.ID);
-			string timn = "";
-			timn = task.Predecessors; 
-			string[] preds = timn.Split(separator);
+			string[] preds = task.Predecessors.Split(separator);
 			string found = string.Empty;
 			foreach(string v in preds)
 			{
@@ -471,7 +464,6 @@ namespace SPACommon
 		public double DurationValueIn(DurationUnits units, IBelrovelTask task)
 		{
 			double duration = task.Duration;
-			duration = System.Convert.ToDouble(task.Duration);
 
 			int hoursInWorkday = 8;
 

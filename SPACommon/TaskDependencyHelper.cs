@@ -164,9 +164,7 @@ namespace SPACommon
 
             string projectName = projectFile.Substring(0, projectFile.Length - 4);
 
-            string result = projectName + "\\" + parts[index - 1];
-
-            return result;
+            return projectName + "\\" + parts[index - 1];
         }
 
         private void BuildPredecessors()

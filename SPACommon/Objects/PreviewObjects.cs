@@ -77,7 +77,7 @@ namespace SPACommon.Objects
             }
 
             // calculate from matched and total
-            percent = (float)matched / (float)total * (float)100;
+            percent = matched / total * 100;
         }
 
         private List<string> matchedIds;

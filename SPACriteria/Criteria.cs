@@ -48,9 +48,9 @@ namespace SPACriteria
         #region Perform Calculation
         public bool PerformCalculation(List<IBelrovelTask> tasks)
         {
-            DateTime minDate = DateTime.MinValue;
+            DateTime now = DateTime.MinValue;
             CriteriaUtils criteriaUtils = new CriteriaUtils();
-            minDate = DateTime.Now;
+            now = DateTime.Now;
 
             TaskDependencyHelper tdh = new TaskDependencyHelper(tasks);
             Dictionary<string, IBelrovelTask> taskLookup = new Dictionary<string, IBelrovelTask>();
@@ -109,12 +109,12 @@ namespace SPACriteria
 
                         if (!tested)
                         {
-                            if (ac != DateTime.MinValue && (resume < minDate) && af == DateTime.MinValue && minDate != DateTime.MinValue)
+                            if (ac != DateTime.MinValue && (resume < now) && af == DateTime.MinValue && now != DateTime.MinValue)
                             {
                                 matchCount++;
                                 markedTasks.Add(task.UniqueID);
                             }
-                            else if (start < minDate)
+                            else if (start < now)
                             {
                                 matchCount++;
                                 markedTasks.Add(task.UniqueID);
@@ -1471,9 +1471,9 @@ namespace SPACriteria
                 {
                     if (criteriaUtils.DurationEvaluation(task, DurationUnits.Days, DurationEvalutator.GreaterThan, 20))
                     {
-                        bool immediatemilestone = task.Milestone;
+                        bool milestone = task.Milestone;
                         bool summary = task.Summary;
-                        if (!immediatemilestone && !summary)
+                        if (!milestone && !summary)
                         {
                             matchCount++;
                             markedTasks.Add(task.UniqueID);

@@ -47,7 +47,6 @@ namespace SPACriteria
         public bool PerformCalculation(List<IBelrovelTask> tasks)
         {
             DateTime date = DateTime.Today;
-            CriteriaUtils CU = new CriteriaUtils();
             bool success = true;
             Reset();
             foreach (IBelrovelTask task in tasks)
@@ -55,7 +54,6 @@ namespace SPACriteria
                 if (null == task) continue;
 
                 bool summary = task.Summary;
-                bool milestone = task.Milestone;
 
                 DateTime actualfinish = task.ActualFinish;
                 DateTime actualstart = task.ActualStart;
@@ -104,7 +102,7 @@ namespace SPACriteria
         {
             ResetLastError();
             markedTasks.Clear();
-            score = (float)0.00;
+            score = 0.00f;
             matchCount = 0;
             totalCount = 0;
         }

@@ -69,7 +69,7 @@ namespace SPACriteria
 
             if (totalCount > 0)
             {
-                score = ((float)matchCount / (float)totalCount) * (float)100.0;
+                score = ((float)matchCount / totalCount) * 100;
             }
 
             return bReturn;

@@ -42,7 +42,6 @@ public class BaselineVerticalScheduleIntegration : ISPACriteria {
         bool bReturn=true;
         Reset();
 
-        CriteriaUtils Utils = new CriteriaUtils();
         foreach(IBelrovelTask tk in tasks) {
             if (tk != null) {
                 bool Start = false;

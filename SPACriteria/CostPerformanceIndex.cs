@@ -44,7 +44,6 @@ namespace SPACriteria
 
             bool success = true;
             Reset();
-            CriteriaUtils CU = new CriteriaUtils();
 
             foreach (IBelrovelTask task in tasks)
             {
@@ -96,7 +95,7 @@ namespace SPACriteria
             numeratorTotal = 0.00;
             denominatorTotal = 0.00;
 
-            score = (float)0.00;
+            score = 0.00f;
             matchCount = 0;
             totalCount = 0;
         }

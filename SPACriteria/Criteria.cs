@@ -48,9 +48,7 @@ namespace SPACriteria
         #region Perform Calculation
         public bool PerformCalculation(List<IBelrovelTask> tasks)
         {
-            DateTime now = DateTime.MinValue;
-            CriteriaUtils criteriaUtils = new CriteriaUtils();
-            now = DateTime.Now;
+            DateTime now = DateTime.Now;
 
             TaskDependencyHelper tdh = new TaskDependencyHelper(tasks);
             Dictionary<string, IBelrovelTask> taskLookup = new Dictionary<string, IBelrovelTask>();
@@ -127,7 +125,7 @@ namespace SPACriteria
                 }
             }
             if (totalCount > 0)
-                score = (((float)matchCount) / (float)totalCount) * 100;
+                score = ((float)matchCount / totalCount) * 100;
 
             return returnValue;
         }
@@ -266,7 +264,7 @@ namespace SPACriteria
                 }
             }
             if (totalCount > 0)
-                score = (((float)matchCount) / (float)totalCount) * 100;
+                score = ((float)matchCount / totalCount) * 100;
 
             return returnValue;
         }
@@ -423,7 +421,7 @@ namespace SPACriteria
                 }
             }
             if (totalCount > 0)
-                score = (((float)matchCount) / (float)totalCount) * 100;
+                score = ((float)matchCount / totalCount) * 100;
 
             return returnValue;
         }
@@ -571,7 +569,7 @@ namespace SPACriteria
                 }
             }
             if (totalCount > 0)
-                score = (((float)matchCount) / (float)totalCount) * 100;
+                score = ((float)matchCount / totalCount) * 100;
 
             return returnValue;
         }
@@ -712,7 +710,7 @@ namespace SPACriteria
                 }
             }
             if (totalCount > 0)
-                score = (((float)matchCount) / (float)totalCount) * 100;
+                score = ((float)matchCount / totalCount) * 100;
 
             return returnValue;
         }
@@ -838,7 +836,6 @@ namespace SPACriteria
             bool returnValue = true;
 
             Reset();
-            CriteriaUtils criteriaUtils = new CriteriaUtils();
             foreach (IBelrovelTask task in tasks)
             {
                 if (task != null)
@@ -1170,7 +1167,6 @@ namespace SPACriteria
             {
                 if (task != null)
                 {
-                    DateTime start = task.BaselineStart;
                     DateTime finish = task.BaselineFinish;
                     if (finish == DateTime.MinValue)
                     {
@@ -1198,7 +1194,7 @@ namespace SPACriteria
                 }
             }
             if (shouldBeFinishedCount > 0)
-                score = (float)finishedCount / (float)shouldBeFinishedCount;
+                score = (float)finishedCount / shouldBeFinishedCount;
 
             return returnValue;
         }
@@ -1324,7 +1320,6 @@ namespace SPACriteria
             bool returnValue = true;
 
             Reset();
-            CriteriaUtils criteriaUtils = new CriteriaUtils();
             foreach (MSProject.Task task in tasks)
             {
                 if (task != null)
@@ -1488,7 +1483,7 @@ namespace SPACriteria
                 }
             }
             if (totalCount > 0)
-                score = (((float)matchCount) / (float)totalCount) * 100;
+                score = ((float)matchCount / totalCount) * 100;
 
             return returnValue;
         }

@@ -47,8 +47,6 @@ public class Delinquent : ISPACriteria {
 
     public bool PerformCalculation(List<IBelrovelTask> tasks) {
         DateTime statusDate=DateTime.Now;
-        DateTime current=DateTime.Now;
-        CriteriaUtils Utils = new CriteriaUtils();
         IBelrovelTask first = tasks.Find(t => t != null);
         if (first != null && first.StatusDate != DateTime.MinValue) {
             statusDate = first.StatusDate;

@@ -74,7 +74,7 @@ namespace SPACriteria
 			}
 
 			if(totalCount > 0)
-				score = ((float)matchCount / (float)(totalCount)) * 100;
+				score = ((float)matchCount / totalCount) * 100;
 
 			return calcPassed;
 		}

@@ -55,7 +55,7 @@ public class IncompleteTasks : ISPACriteria {
         }
 
         if (totalCount > 0) {
-            score = ((float)matchCount / (float)totalCount) * (float)100.0;
+            score = ((float)matchCount / totalCount) * 100;
         }
 
         return bReturn;

@@ -53,7 +53,6 @@ namespace SPACriteria
             {
                 statusDate = DateTime.Now;
             }
-            CriteriaUtils CU = new CriteriaUtils();
 
             foreach (Task mstask in tasks)
             {
@@ -141,7 +140,7 @@ namespace SPACriteria
             ResetLastError();
 
             markedTasks.Clear();
-            score = (float)0.00;
+            score = 0.00f;
             matchCount = 0;
             totalCount = 0;
         }

@@ -36,7 +36,7 @@ namespace SPACriteria
         private int matchCount;
         private int totalCount;
         private List<String> markedTasks = new List<string>();
-        private float score = (float)0.00;
+        private float score = 0.00f;
 
         public bool PerformCalculation(List<IBelrovelTask> tasks)
         {
@@ -93,7 +93,7 @@ namespace SPACriteria
 
             markedTasks.Clear();
 
-            score = (float)0.00;
+            score = 0.00f;
             matchCount = 0;
             totalCount = 0;
         }

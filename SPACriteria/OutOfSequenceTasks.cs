@@ -44,7 +44,6 @@ namespace SPACriteria
             TaskDependencyHelper dh = new TaskDependencyHelper(tasks);
             bool success = true;
             Reset();
-            CriteriaUtils CU = new CriteriaUtils();
 
             Dictionary<string, IBelrovelTask> task_dict = new Dictionary<string, IBelrovelTask>();
 
@@ -53,7 +52,6 @@ namespace SPACriteria
                 if (task == null)
                     continue;
 
-                task_dict.ContainsKey(task.UniqueID.ToString());
                 task_dict.Add(task.UniqueID.ToString(), task);
             }
             
@@ -229,7 +227,7 @@ namespace SPACriteria
 
             markedTasks.Clear();
             additionalInformation = "";
-            score = (float)0.00;
+            score = 0.00f;
             matchCount = 0;
             totalCount = 0;
         }

@@ -108,7 +108,7 @@ namespace SPACriteria
 
 			// Lastly, set the score
 			if (totalCount > 0)
-				score = ((float)matchCount / (float)(totalCount)) * 100;
+				score = ((float)matchCount / totalCount) * 100;
 
 			return calcPassed;
 		}

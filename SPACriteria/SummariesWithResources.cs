@@ -92,7 +92,7 @@ namespace SPACriteria
             ResetLastError();
 
             markedTasks.Clear();
-            score = (float)0.00;
+            score = 0.00f;
             matchCount = 0;
             totalCount = 0;
         }

@@ -58,14 +58,14 @@ namespace SPACriteria
             }
 
 
-            score = Convert.ToInt32(matchCount);
+            score = matchCount;
 
             return success;
         }
 
         public float GetScore()
         {
-            return Convert.ToInt32(matchCount);
+            return matchCount;
         }
 
         public int GetMatched()
@@ -88,7 +88,7 @@ namespace SPACriteria
             ResetLastError();
 
             markedTasks.Clear();
-            score = (float)0.00;
+            score = 0.00f;
             matchCount = 0;
             totalCount = 0;
         }

@@ -726,7 +726,7 @@ namespace Renderers
                                     //for formatting
                                     
                                     List<string> commandsList = new List<string>();
-                                    int maxColumn = -1;
+                                    int firstColumn = -1;
                                     int baseRow = -1;
 
                                     thread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
@@ -734,11 +734,11 @@ namespace Renderers
                                     //Get the row
                                     baseRow = cell.Row;
 
-                                    Excel.Range columnRange = sheet.Cells[baseRow, 1] as Excel.Range;
-                                    columnRange = columnRange.EntireRow;
+                                    Excel.Range rowRange = sheet.Cells[baseRow, 1] as Excel.Range;
+                                    rowRange = rowRange.EntireRow;
 
                     
-                                    foreach (Excel.Range cell2 in columnRange.Cells)
+                                    foreach (Excel.Range cell2 in rowRange.Cells)
                                     {
                                         if (cell2.Value2 == null)
                                         {
@@ -754,9 +754,9 @@ namespace Renderers
                                         string commandText = cell2.Value2.ToString();
                                         if (commandText.StartsWith("{") && commandText.EndsWith("}"))
                                         {
-                                            if (maxColumn == -1)
+                                            if (firstColumn == -1)
                                             {
-                                                maxColumn = cell2.Column;
+                                                firstColumn = cell2.Column;
                                             }
 
                                             string command = commandText.Trim(charsToTrim);
@@ -764,12 +764,12 @@ namespace Renderers
                                         }
                                     }
 
-                                    Excel.Range rowCell = columnRange;
+                                    Excel.Range rowCell = rowRange;
                                     //Output the results
                                     foreach (ReportOutputItem item in reportOutput.OutputItems)
                                     {
                                         //For each command, parse and write it
-                                        int colIndex = maxColumn;
+                                        int colIndex = firstColumn;
 
                                         foreach (string command in commandsList)
                                         {

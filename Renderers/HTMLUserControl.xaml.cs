@@ -191,8 +191,8 @@ namespace Renderers
                                         (cell as DispHTMLTableCell).appendChild(matrix as IHTMLDOMNode);
                                         matrixTable = matrix as HTMLTable;
 
-                                        IHTMLElement headerRowElematrix = (doc as DispHTMLDocument).createElement("tr");
-                                        var headerRow = headerRowElematrix as HTMLTableRow;
+                                        IHTMLElement headerRowElement = (doc as DispHTMLDocument).createElement("tr");
+                                        var headerRow = headerRowElement as HTMLTableRow;
                                         IHTMLElement cornerElem = (doc as DispHTMLDocument).createElement("td");
                                         (headerRow as DispHTMLTableRow).appendChild(cornerElem as IHTMLDOMNode);
  
@@ -204,7 +204,7 @@ namespace Renderers
                                             (dataCell1 as DispHTMLTableCell).innerHTML = column.Criteria.Name;
                                         }
                                      
-                                        (matrixTable as DispHTMLTable).appendChild(headerRowElematrix as IHTMLDOMNode);
+                                        (matrixTable as DispHTMLTable).appendChild(headerRowElement as IHTMLDOMNode);
                                         foreach (var rowItem in rowItems)
                                         {
                                             IHTMLDOMNode row1 = (doc as DispHTMLDocument).createElement("tr") as IHTMLDOMNode;
@@ -217,8 +217,8 @@ namespace Renderers
                                                 IHTMLDOMNode cell2 = (doc as DispHTMLDocument).createElement("td") as IHTMLDOMNode;
                                                 row1.appendChild(cell2);
                                                 HTMLTableCell dataCell2 = cell2 as HTMLTableCell;
-                                                List<string> fuids = rowItem.Score[key].MatchedIds;
-                                                var matchedIds = fuids.Where(v => columnOutputItem.Score[key].MatchedIds.Contains(v)).ToList();
+                                                List<string> rowMatchedIds = rowItem.Score[key].MatchedIds;
+                                                var matchedIds = rowMatchedIds.Where(v => columnOutputItem.Score[key].MatchedIds.Contains(v)).ToList();
                                                 (dataCell2 as DispHTMLTableCell).innerHTML = matchedIds.Count.ToString();
                                             }
                                             (matrixTable as DispHTMLTable).appendChild(row1);
@@ -271,8 +271,8 @@ namespace Renderers
                                         var matrix = (doc as DispHTMLDocument).createElement("table");
                                         (cell as DispHTMLTableCell).appendChild(matrix as IHTMLDOMNode);
                                         matrixTable = matrix as HTMLTable;
-                                        IHTMLElement headerRowElematrix = (doc as DispHTMLDocument).createElement("tr");
-                                        var headerRow = headerRowElematrix as HTMLTableRow;
+                                        IHTMLElement headerRowElement = (doc as DispHTMLDocument).createElement("tr");
+                                        var headerRow = headerRowElement as HTMLTableRow;
                                         IHTMLElement cornerElem = (doc as DispHTMLDocument).createElement("td");
                                         (headerRow as DispHTMLTableRow).appendChild(cornerElem as IHTMLDOMNode);
                                         List<string> projectNames = new List<string>();
@@ -287,7 +287,7 @@ namespace Renderers
                                             HTMLTableCell dataCell1 = cell1 as HTMLTableCell;
                                             (dataCell1 as DispHTMLTableCell).innerHTML = System.IO.Path.GetFileName(projectName);
                                         }
-                                        (matrixTable as DispHTMLTable).appendChild(headerRowElematrix as IHTMLDOMNode);
+                                        (matrixTable as DispHTMLTable).appendChild(headerRowElement as IHTMLDOMNode);
 
                                         foreach (var item in reportOutput.OutputItems)
                                         {

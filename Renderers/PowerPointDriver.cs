@@ -305,9 +305,9 @@ namespace Renderers
                                                     {
                                                         ptr++;
                                                         List<string> rowMatchedIds = rowOutputItem.Score[key].MatchedIds;
-                                                        List<string> columns = rowMatchedIds.Where(v => columnOutputItem.Score[key].MatchedIds.Contains(v)).ToList();
+                                                        List<string> matchedIds = rowMatchedIds.Where(v => columnOutputItem.Score[key].MatchedIds.Contains(v)).ToList();
 
-                                                        newRow.Cells[ptr].Shape.TextFrame.TextRange.Text = columns.Count().ToString();
+                                                        newRow.Cells[ptr].Shape.TextFrame.TextRange.Text = matchedIds.Count().ToString();
                                                     }
                                                 }
                                             }

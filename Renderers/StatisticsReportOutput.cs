@@ -235,11 +235,11 @@ namespace Renderers
 
         private void SetCellText(Microsoft.Office.Interop.Excel.Worksheet worksheet, int rowIndex, int columnIndex, string text, bool bold)
         {
-            Microsoft.Office.Interop.Excel.Range currentFind = worksheet.Cells[rowIndex, columnIndex] as Microsoft.Office.Interop.Excel.Range;
-            currentFind.Value2 = text;
+            Microsoft.Office.Interop.Excel.Range cell = worksheet.Cells[rowIndex, columnIndex] as Microsoft.Office.Interop.Excel.Range;
+            cell.Value2 = text;
             if (bold)
             {
-                currentFind.Font.Bold = true;
+                cell.Font.Bold = true;
             }
         }
 

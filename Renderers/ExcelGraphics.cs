@@ -473,9 +473,6 @@ namespace Renderers
 
                     foreach (var columnOutputItem in columnDimensions)
                     {
-                        var columnIds = rowItem.Score[key].MatchedIds;
-                        var intersection = columnIds.Where(v => columnOutputItem.Score[key].MatchedIds.Contains(v)).ToList();
-
                         var intersectionTasks = rowItem.Score[key].MatchedTasks.Join(columnOutputItem.Score[key].MatchedTasks,
                             t => t.UniqueIdentifier,
                             o => o.UniqueIdentifier,

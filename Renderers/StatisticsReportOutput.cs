@@ -100,7 +100,6 @@ namespace Renderers
 
         private bool ProcessReport(ReportOutput reportOutput, string key)
         {
-            bool ret = false;
             if (!OfficeUtils.IsExcelInstalled())
             {
                 lastError = "Could not find an Excel installation";
@@ -135,10 +134,10 @@ namespace Renderers
                 double detailPercent = 0;
                 if (reportOutputItem.Score[key].MatchedIds.Count() != 0)
                 {
-                    discretePercent = (double)discreteTasksMatched.Count() / (double)reportOutputItem.Score[key].MatchedIds.Count();
-                    loePercent = (double)loeTasksMatched.Count() / (double)reportOutputItem.Score[key].MatchedIds.Count();
-                    ppkgPercent = (double)ppkgTasksMatched.Count() / (double)reportOutputItem.Score[key].MatchedIds.Count();
-                    detailPercent = (double)detailTasksMatched.Count() / (double)reportOutputItem.Score[key].MatchedIds.Count();
+                    discretePercent = (double)discreteTasksMatched.Count() / reportOutputItem.Score[key].MatchedIds.Count();
+                    loePercent = (double)loeTasksMatched.Count() / reportOutputItem.Score[key].MatchedIds.Count();
+                    ppkgPercent = (double)ppkgTasksMatched.Count() / reportOutputItem.Score[key].MatchedIds.Count();
+                    detailPercent = (double)detailTasksMatched.Count() / reportOutputItem.Score[key].MatchedIds.Count();
                 }
                 lineItems.Add(
                     new DetailLineItem()
@@ -155,8 +154,7 @@ namespace Renderers
                     }
                 );
             }
-            ret = !this.GenerateOutput(reportOutput, lineItems, key);
-            return !ret;
+            return this.GenerateOutput(reportOutput, lineItems, key);
         }
 
         private bool GenerateOutput(ReportOutput reportOutput, List<DetailLineItem> lineItems, string key)
@@ -377,8 +375,7 @@ namespace Renderers
 
         public bool DoOutputFile(string fileName)
         {
-            bool outputSaved = true;
-            return outputSaved;
+            return true;
         }
 
         private void LoadSettings(Dictionary<string, string> settings)

@@ -252,7 +252,6 @@ namespace Renderers
                 if (code.StartsWith(" MERGEFIELD"))
                 {
                     int pos2 = code.Contains("\\") ? code.IndexOf("\\") : code.Length;
-                    int len = code.Length;
 
                     string fieldText = code.Substring(11, pos2 - 11);   // get the field name
                     fieldText = fieldText.Trim();
@@ -371,7 +370,6 @@ namespace Renderers
                 if (code.StartsWith(" MERGEFIELD"))
                 {
                     int pos2 = code.Contains("\\") ? code.IndexOf("\\") : code.Length;
-                    int len = code.Length;
 
                     string fieldText = code.Substring(11, pos2 - 11);   // get the field name
                     fieldText = fieldText.Trim();
@@ -451,7 +449,6 @@ namespace Renderers
                 if (code.StartsWith(" MERGEFIELD"))
                 {
                     int pos2 = code.Contains("\\") ? code.IndexOf("\\") : code.Length;
-                    int len = code.Length;
                     string fieldText = code.Substring(11, pos2 - 11);   // get the field name
                     fieldText = fieldText.Trim();
                     fieldText = fieldText.Trim(new char[] { '"' });
@@ -513,7 +510,6 @@ namespace Renderers
                                     if (f.Code.Text.StartsWith(" MERGEFIELD"))
                                     {
                                         int pos3 = f.Code.Text.Contains("\\") ? f.Code.Text.IndexOf("\\") : f.Code.Text.Length;
-                                        int len2 = f.Code.Text.Length;
 
                                         string fieldText2 = f.Code.Text.Substring(11, pos3 - 11);   // get the field name
                                         fieldText2 = fieldText2.Trim();

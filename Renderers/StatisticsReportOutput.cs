@@ -267,7 +267,7 @@ namespace Renderers
                     // the tasks the filter shows, read once
                     foreach (string projectFile in reportOutput.ProjectSets)
                     {
-                        app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, (Microsoft.Office.Interop.MSProject.PjPoolOpen)4, missing, missing, missing, missing);
+                        app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, Microsoft.Office.Interop.MSProject.PjPoolOpen.pjDoNotOpenPool, missing, missing, missing, missing);
                         app.FilterApply("All Tasks", missing, missing, missing);
                         app.FilterApply(this.LOEFieldName, missing, missing, missing);
                         app.SelectAll();
@@ -293,7 +293,7 @@ namespace Renderers
                     // the tasks the filter shows, read once
                     foreach (string projectFile in reportOutput.ProjectSets)
                     {
-                        app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, (Microsoft.Office.Interop.MSProject.PjPoolOpen)4, missing, missing, missing, missing);
+                        app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, Microsoft.Office.Interop.MSProject.PjPoolOpen.pjDoNotOpenPool, missing, missing, missing, missing);
                         app.FilterApply("All Tasks", missing, missing, missing);
                         app.FilterApply(this.PPkgFieldName, missing, missing, missing);
                         app.SelectAll();
@@ -319,7 +319,7 @@ namespace Renderers
                     // the tasks the filter shows, read once
                     foreach (string projectFile in reportOutput.ProjectSets)
                     {
-                        app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, (Microsoft.Office.Interop.MSProject.PjPoolOpen)4, missing, missing, missing, missing);
+                        app.FileOpen(projectFile, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, Microsoft.Office.Interop.MSProject.PjPoolOpen.pjDoNotOpenPool, missing, missing, missing, missing);
                         app.FilterApply("All Tasks", missing, missing, missing);
                         app.FilterApply(this.DiscreteFieldName, missing, missing, missing);
                         app.SelectAll();

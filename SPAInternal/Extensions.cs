@@ -32,15 +32,15 @@ namespace SPAInternal
             return result;
         }
 
-        public static void Upsert<TKey, TValue>(this Dictionary<TKey, TValue> item, TKey key, TValue val)
+        public static void Upsert<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue val)
         {
-            if (item.ContainsKey(key))
+            if (dictionary.ContainsKey(key))
             {
-                item[key] = val;
+                dictionary[key] = val;
             }
             else
             {
-                item.Add(key, val);
+                dictionary.Add(key, val);
             }
         }
     }

@@ -34,21 +34,21 @@ namespace SPAInternal
                 double radius = crit.MiddleValue;
                 double clearance = crit.EndValue;
 
-                double tlr = val - radius;
-                double urr = val + radius;
+                double lowerRadius = val - radius;
+                double upperRadius = val + radius;
 
-                double tlc = tlr - clearance;
-                double urc = urr + clearance;
+                double lowerClearance = lowerRadius - clearance;
+                double upperClearance = upperRadius + clearance;
 
-                if (scoreValue >= tlr && scoreValue <= urr)
+                if (scoreValue >= lowerRadius && scoreValue <= upperRadius)
                 {
                     color = Color.Green;
                 }
-                if (scoreValue > urr && scoreValue <= urc)
+                if (scoreValue > upperRadius && scoreValue <= upperClearance)
                 {
                     color = Color.Yellow;
                 }
-                if (scoreValue < tlr && scoreValue >= tlc)
+                if (scoreValue < lowerRadius && scoreValue >= lowerClearance)
                 {
                     color = Color.Yellow;
                 }

@@ -62,10 +62,10 @@ namespace SPAInternal
             }
             return false;
         }
-        private bool RunProjectPrefilter(bool quickFilter, List<string> earnedArguments)
+        private bool RunProjectPrefilter(bool quickFilter, List<string> arguments)
         {
             List<ITaskProvider> taskProviderList = TaskProviderPluginManager.Instance.GetTaskProviderList();
-            bool earnedValueRan = false;
+            bool filterRan = false;
             foreach (ITaskProvider taskProvider in taskProviderList)
             {
                 if (taskProvider.Id != "E42E8CE9-86BB-4e9a-9241-A5DA8D04CCD7")
@@ -74,18 +74,18 @@ namespace SPAInternal
                 }
                 if (quickFilter)
                 {
-                    earnedValueRan = taskProvider.RunCustomFilter(earnedArguments);
+                    filterRan = taskProvider.RunCustomFilter(arguments);
                     this.ErrorList.Add(taskProvider.LastError);
                     break;
                 }
                 else
                 {
-                    earnedValueRan = taskProvider.RunFilter(earnedArguments[0]);
+                    filterRan = taskProvider.RunFilter(arguments[0]);
                     this.ErrorList.Add(taskProvider.LastError);
                     break;
                 }
             }
-            return earnedValueRan;
+            return filterRan;
         }
         public void CreateInstance()
         {

@@ -117,24 +117,24 @@ namespace SPAInternal.Objects
                                     }
                                     else if (reader.Name.Equals("Grading"))
                                     {
-                                        string strEndValue = reader.GetAttribute("type");
+                                        string strValue = reader.GetAttribute("type");
 
-                                        criteria.Grading = (GradingType)Enum.Parse(typeof(GradingType), strEndValue);
+                                        criteria.Grading = (GradingType)Enum.Parse(typeof(GradingType), strValue);
 
-                                        strEndValue = reader.GetAttribute("left");
-                                        criteria.LeftValue = (double)int.Parse(strEndValue);
-                                        strEndValue = reader.GetAttribute("middle");
-                                        criteria.MiddleValue = (double)int.Parse(strEndValue);
+                                        strValue = reader.GetAttribute("left");
+                                        criteria.LeftValue = (double)int.Parse(strValue);
+                                        strValue = reader.GetAttribute("middle");
+                                        criteria.MiddleValue = (double)int.Parse(strValue);
 
                                         if (reader.MoveToAttribute("scoringSource"))
                                         {
-                                            strEndValue = reader.GetAttribute("scoringSource");
+                                            strValue = reader.GetAttribute("scoringSource");
                                         }
 
                                         if (reader.MoveToAttribute("end"))
                                         {
-                                            strEndValue = reader.GetAttribute("end");
-                                            criteria.EndValue = (double)Convert.ToInt32(strEndValue, 10);
+                                            strValue = reader.GetAttribute("end");
+                                            criteria.EndValue = (double)Convert.ToInt32(strValue, 10);
                                         }
 
                                         if (reader.MoveToAttribute("CriteriaId"))

@@ -17,8 +17,8 @@ namespace SPAInternal
         public bool HadError { get; set; }
 
         object missing = System.Type.Missing;
-        object otrue = (object)true;
-        object ofalse = (object)false;
+        object otrue = true;
+        object ofalse = false;
 
         public Word._Application StartWord()
         {

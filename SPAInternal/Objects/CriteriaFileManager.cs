@@ -122,9 +122,9 @@ namespace SPAInternal.Objects
                                         criteria.Grading = (GradingType)Enum.Parse(typeof(GradingType), strValue);
 
                                         strValue = reader.GetAttribute("left");
-                                        criteria.LeftValue = (double)int.Parse(strValue);
+                                        criteria.LeftValue = int.Parse(strValue);
                                         strValue = reader.GetAttribute("middle");
-                                        criteria.MiddleValue = (double)int.Parse(strValue);
+                                        criteria.MiddleValue = int.Parse(strValue);
 
                                         if (reader.MoveToAttribute("scoringSource"))
                                         {
@@ -134,7 +134,7 @@ namespace SPAInternal.Objects
                                         if (reader.MoveToAttribute("end"))
                                         {
                                             strValue = reader.GetAttribute("end");
-                                            criteria.EndValue = (double)Convert.ToInt32(strValue, 10);
+                                            criteria.EndValue = Convert.ToInt32(strValue, 10);
                                         }
 
                                         if (reader.MoveToAttribute("CriteriaId"))

@@ -27,7 +27,7 @@ namespace SPAInternal
             List<string> filterNames = new List<string>();
             foreach (ITaskProvider provider in providers)
             {
-                if (provider.ProviderName == "Project")
+                if (provider.ProviderName == ProjectTaskProvider.Name)
                 {
                     filterNames = provider.GetFilterList(projectFile);
                 }

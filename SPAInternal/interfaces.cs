@@ -18,7 +18,7 @@ namespace SPAInternal
         bool Initialize();
 
         /// <summary>
-        /// Returns false if um file cannot be imported.
+        /// Returns false if the file cannot be imported.
         /// </summary>
         /// <returns></returns>
         bool DoScore(string fileName);

@@ -146,13 +146,13 @@ namespace Reports
 							break;
 					}
 				}
-				object startLoc = WdGoToDirection.wdGoToLast;
+				object oDirection = WdGoToDirection.wdGoToLast;
 				object oLocation = WdGoToItem.wdGoToPage;
 				localDoc.GoTo(ref oLocation,
-					ref startLoc, ref missing, ref missing);
+					ref oDirection, ref missing, ref missing);
 				// scroll to end
-				object unitConversions = WdUnits.wdStory;
-				localDoc.ActiveWindow.Selection.EndKey(ref unitConversions, ref missing);
+				object storyUnit = WdUnits.wdStory;
+				localDoc.ActiveWindow.Selection.EndKey(ref storyUnit, ref missing);
 				//write report info.
 				localDoc.ActiveWindow.Selection.TypeText("Project Filename: " + fileName);
 				localDoc.ActiveWindow.Selection.TypeParagraph();
@@ -186,11 +186,11 @@ namespace Reports
 			table.Rows[row].Cells[1].Range.Text = itemName;
 			if (items.Count > 0)
 			{
-				object unitConversions = WdUnits.wdStory;
-				doc.ActiveWindow.Selection.EndKey(ref unitConversions, ref missing);
+				object storyUnit = WdUnits.wdStory;
+				doc.ActiveWindow.Selection.EndKey(ref storyUnit, ref missing);
 				object oPageBreak = WdBreakType.wdPageBreak;
 				doc.ActiveWindow.Selection.Range.InsertBreak(ref oPageBreak);
-				doc.ActiveWindow.Selection.EndKey(ref unitConversions, ref missing);
+				doc.ActiveWindow.Selection.EndKey(ref storyUnit, ref missing);
 				doc.ActiveWindow.Selection.TypeText(itemName);
 				Table subTable = reportUtils.CreateWordTable(doc, 4, items.Count + 1, WdTableFormat.wdTableFormatWeb1);
 				object rName = "table" +tableId.ToString();

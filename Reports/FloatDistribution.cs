@@ -34,8 +34,6 @@ namespace Reports
 
         public bool DisplayReport()
         {
-            var success = true;
-
             if (app != null && app.ActiveWorkbook != null)
             {
                 OfficeUtils.ForceExcelToForeground(app);
@@ -47,7 +45,7 @@ namespace Reports
                 return false;
             }
 
-            return success;
+            return true;
         }
 
         public bool RunReport(Dictionary<string, List<IBelrovelTask>> tasks, Dictionary<string, List<Score>> scores,

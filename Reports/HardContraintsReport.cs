@@ -115,9 +115,7 @@ namespace Reports
 					return false;
 				}
 				app.Visible = true;
-				string tplPath = Path.Combine(Win32Helper.GetSPATemplateLocation(), "Hard Constraints Report.dot");
-
-				object wordTemplate = tplPath;
+				object wordTemplate = Path.Combine(Win32Helper.GetSPATemplateLocation(), "Hard Constraints Report.dot");
 
 				Microsoft.Office.Interop.Word.Document localDoc = app.Documents.Open(ref wordTemplate,
 					ref missing, ref otrue, ref ofalse, ref missing, ref missing,

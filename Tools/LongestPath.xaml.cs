@@ -186,9 +186,9 @@ namespace SPA.Tools
 			settings.LongestPathShowOnePath = checkBoxStep3_2.IsChecked ?? false;
 			settings.LongestPathStartDate = dateTimePickerStep1.Value != null ? (DateTime)dateTimePickerStep1.Value : DateTime.Now;
 			settings.LongestPathEndDate = dateTimePickerStep2.Value != null ? (DateTime)dateTimePickerStep2.Value : DateTime.Now;
-			settings.LongestPathUseProjectStart = (radioButtonListStep1.SelectedIndex == 0 ? 1 : 0) != 0;
-			settings.LongestPathUseProjectEnd = (radioButtonListStep2.SelectedIndex == 0 ? 1 : 0) != 0;
-			settings.LongestPathUseSelectedTask = (radioButtonListStep2.SelectedIndex == 2 ? 1 : 0) != 0;
+			settings.LongestPathUseProjectStart = radioButtonListStep1.SelectedIndex == 0;
+			settings.LongestPathUseProjectEnd = radioButtonListStep2.SelectedIndex == 0;
+			settings.LongestPathUseSelectedTask = radioButtonListStep2.SelectedIndex == 2;
 
 			animatedProgressBar1.Value = 5;
 			textBoxProgress.AppendText(System.DateTime.Now + "\r\n");
@@ -295,9 +295,9 @@ namespace SPA.Tools
 		{
 			double maxProgressBarValue = 80;	// (15 + 80) =  95.
 
-			double totalProcessCount = (double)cp.TotalProcessCount;
+			double totalProcessCount = cp.TotalProcessCount;
 			double totalProgressValue = Math.Round(maxProgressBarValue / totalProcessCount, 2);
-			double workDone = (double)cp.ProcessCount;
+			double workDone = cp.ProcessCount;
 
 			double done = workDone * totalProgressValue;
 			animatedProgressBar1.Value = 15 + done;
@@ -490,10 +490,10 @@ namespace SPA.Tools
 		{
 			this.Cursor = Cursors.Wait;
 			List<ErrorTasks> errorTasks = new List<ErrorTasks>();
-			MSP.PjCalculation prevCalcState = ((MSP._MSProject)project.Application).Calculation;
+			MSP.PjCalculation prevCalcState = project.Application.Calculation;
 			try
 			{
-				((MSP._MSProject)project.Application).OptionsCalculation(false, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
+				project.Application.OptionsCalculation(false, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
 				
 				foreach (MSP.Task t in project.Tasks)
 				{
@@ -532,7 +532,7 @@ namespace SPA.Tools
 			{
 				if (prevCalcState == MSP.PjCalculation.pjAutomatic)
 				{
-					((MSP._MSProject)project.Application).OptionsCalculation(true, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
+					project.Application.OptionsCalculation(true, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
 				}
 			}
 			
@@ -551,18 +551,18 @@ namespace SPA.Tools
 
 			try
 			{
-				((MSP._MSProject)project.Application).FilterApply(filterName, false, "", "");
+				project.Application.FilterApply(filterName, false, "", "");
 			}
 			catch (Exception)
 			{
 				// continue processing and add the filter
 			}
 
-			if (!ProjectUtils.FilterExists((MSP._MSProject)project.Application, filterName))
+			if (!ProjectUtils.FilterExists(project.Application, filterName))
 			{
-				((MSP._MSProject)project.Application).FilterEdit(filterName, true, true, true, false, "", "Marked", "", "equals", 1, "And", false, false);
+				project.Application.FilterEdit(filterName, true, true, true, false, "", "Marked", "", "equals", 1, "And", false, false);
 			}
-			((MSP._MSProject)project.Application).FilterApply(filterName, false, "", "");
+			project.Application.FilterApply(filterName, false, "", "");
 		}
 
 		 #region ConfigureDisplayTimer()

@@ -409,7 +409,7 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.AddedTasks.Keys) {
-                    Task t = (Task)tool.AddedTasks[uniqueObj];
+                    Task t = tool.AddedTasks[uniqueObj];
                     DateTime finish = ProjectUtils.ParseProjectDate(t.Finish);
                     resultsFile.AppendLine("<tr>");
                     resultsFile.AppendLine("<td>" + System.Net.WebUtility.HtmlEncode(t.Name) + "</td>");
@@ -436,7 +436,7 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.RemovedTasks.Keys) {
-                    Task t = (Task)tool.RemovedTasks[uniqueObj];
+                    Task t = tool.RemovedTasks[uniqueObj];
                     DateTime finish = ProjectUtils.ParseProjectDate(t.Finish);
                     resultsFile.AppendLine("<tr>");
                     resultsFile.AppendLine("<td>" + System.Net.WebUtility.HtmlEncode(t.Name) + "</td>");
@@ -465,8 +465,8 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.DidNotStartKeys) {
-                    Task t1 = (Task)tool.P1Tasks[uniqueObj];
-                    Task t2 = (Task)tool.P2Tasks[uniqueObj];
+                    Task t1 = tool.P1Tasks[uniqueObj];
+                    Task t2 = tool.P2Tasks[uniqueObj];
                     DateTime t1Start = ProjectUtils.ParseProjectDate(t1.Start);
                     DateTime t2Start = ProjectUtils.ParseProjectDate(t2.Start);
                     DateTime t2ActualStart = ProjectUtils.ParseProjectDate(t2.ActualStart);
@@ -500,8 +500,8 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.DidNotFinishKeys) {
-                    Task t1 = (Task)tool.P1Tasks[uniqueObj];
-                    Task t2 = (Task)tool.P2Tasks[uniqueObj];
+                    Task t1 = tool.P1Tasks[uniqueObj];
+                    Task t2 = tool.P2Tasks[uniqueObj];
                     DateTime t1Finish = ProjectUtils.ParseProjectDate(t1.Finish);
                     DateTime t2Finish = ProjectUtils.ParseProjectDate(t2.Finish);
                     DateTime t2ActualFinish = ProjectUtils.ParseProjectDate(t2.ActualFinish);
@@ -535,8 +535,8 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.ShouldNotHaveStartedKeys) {
-                    Task t1 = (Task)tool.P1Tasks[uniqueObj];
-                    Task t2 = (Task)tool.P2Tasks[uniqueObj];
+                    Task t1 = tool.P1Tasks[uniqueObj];
+                    Task t2 = tool.P2Tasks[uniqueObj];
                     DateTime t1Start = ProjectUtils.ParseProjectDate(t1.Start);
                     DateTime t2Start = ProjectUtils.ParseProjectDate(t2.Start);
                     DateTime t2ActualStart = ProjectUtils.ParseProjectDate(t2.ActualStart);
@@ -570,8 +570,8 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.ShouldNotHaveFinishedKeys) {
-                    Task t1 = (Task)tool.P1Tasks[uniqueObj];
-                    Task t2 = (Task)tool.P2Tasks[uniqueObj];
+                    Task t1 = tool.P1Tasks[uniqueObj];
+                    Task t2 = tool.P2Tasks[uniqueObj];
                     DateTime t1Finish = ProjectUtils.ParseProjectDate(t1.Finish);
                     DateTime t2Finish = ProjectUtils.ParseProjectDate(t2.Finish);
                     DateTime t2ActualFinish = ProjectUtils.ParseProjectDate(t2.ActualFinish);
@@ -605,8 +605,8 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.StartChangedKeys) {
-                    Task t1 = (Task)tool.P1Tasks[uniqueObj];
-                    Task t2 = (Task)tool.P2Tasks[uniqueObj];
+                    Task t1 = tool.P1Tasks[uniqueObj];
+                    Task t2 = tool.P2Tasks[uniqueObj];
                     DateTime t1Start = ProjectUtils.ParseProjectDate(t1.Start);
                     DateTime t2Start = ProjectUtils.ParseProjectDate(t2.Start);
                     TimeSpan dateDiff = new TimeSpan();
@@ -644,8 +644,8 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.FinishChangedKeys) {
-                    Task t1 = (Task)tool.P1Tasks[uniqueObj];
-                    Task t2 = (Task)tool.P2Tasks[uniqueObj];
+                    Task t1 = tool.P1Tasks[uniqueObj];
+                    Task t2 = tool.P2Tasks[uniqueObj];
                     DateTime t1Finish = ProjectUtils.ParseProjectDate(t1.Finish);
                     DateTime t2Finish = ProjectUtils.ParseProjectDate(t2.Finish);
                     TimeSpan dateDiff = new TimeSpan();
@@ -683,8 +683,8 @@ namespace SPA.Tools {
 
                 // Put the results of the check in.
                 foreach (object uniqueObj in tool.DurationChangedKeys) {
-                    Task t1 = (Task)tool.P1Tasks[uniqueObj];
-                    Task t2 = (Task)tool.P2Tasks[uniqueObj];
+                    Task t1 = tool.P1Tasks[uniqueObj];
+                    Task t2 = tool.P2Tasks[uniqueObj];
                     double t1Duration = ProjectUtils.ParseProjectDouble(t1.Duration) / 480d;
                     double t2Duration = ProjectUtils.ParseProjectDouble(t2.Duration) / 480d;
                     double duration = t2Duration - t1Duration;

@@ -295,7 +295,7 @@ namespace SPA.Tools.criticalpath {
                     continue;
                 }
                 Actions action = Actions.append;
-				switch ((MSP.PjTaskLinkType) dependency.Type) {
+				switch (dependency.Type) {
 					case MSP.PjTaskLinkType.pjFinishToStart:
 						newLen = topColor + getDuration(suid) + (int)dependency.Lag;
 						if (cplen.ContainsKey(suid) && newLen < cplen[suid])

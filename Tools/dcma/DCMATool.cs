@@ -402,24 +402,23 @@ namespace SPA.Tools.dcma
 			} // foreach...
 			amountCompleted = 80;
 			// if there were missing baseline finish dates...
-			float score = ((float)numMissingBaseline / (float)totalTasks.Count) * 100.00f;
+			float score = ((float)numMissingBaseline / totalTasks.Count) * 100.00f;
 			if (score > 0)
 			{
 				messages.Add(numMissingBaseline + " tasks (" + score.ToString("f1") + "% of Total Tasks) were missing a baseline finish value required for correct calculation of some of the metrics.  The Planned dates were used instead. Where baseline values are missing, the results are not valid.<p>Recommendation: Save a baseline and and run the tool again.");
 			}
 			amountCompleted = 90;
 			// calculate the scores.
-			missingLogicScore = (float)missingLogicTasks.Count / (float)incompleteTasks.Count * 100.00f;
-			haveLagScore = (float)haveLagTasks.Count / (float)incompleteTasks.Count * 100.00f;
-			float numfslinks = (float)fslinks;
-			int totallinks = (int)(fslinks + fflinks + sslinks + sflinks);
-			relTypeScore = (float)numfslinks / (float)totallinks * 100;
-			hardConstraintScore = (float)hardConstraintTasks.Count / (float)incompleteTasks.Count * 100.00f;
-			highFloatScore = (float)highFloatTasks.Count / (float)incompleteTasks.Count * 100.00f;
-			negativeFloatScore = (float)negativeFloatTasks.Count / (float)incompleteTasks.Count * 100.00f;
-			highDurationScore = (float)highDurationTasks.Count / (float)incompleteTasks.Count * 100.00f;
-			missedTasksScore = (float)missedTasks.Count / (float)baselinedAsCompleteTasks.Count * 100.00f;
-			beiScore = (float)beiNumerator / (float)beiDenominator;
+			missingLogicScore = (float)missingLogicTasks.Count / incompleteTasks.Count * 100.00f;
+			haveLagScore = (float)haveLagTasks.Count / incompleteTasks.Count * 100.00f;
+			int totallinks = fslinks + fflinks + sslinks + sflinks;
+			relTypeScore = (float)fslinks / totallinks * 100;
+			hardConstraintScore = (float)hardConstraintTasks.Count / incompleteTasks.Count * 100.00f;
+			highFloatScore = (float)highFloatTasks.Count / incompleteTasks.Count * 100.00f;
+			negativeFloatScore = (float)negativeFloatTasks.Count / incompleteTasks.Count * 100.00f;
+			highDurationScore = (float)highDurationTasks.Count / incompleteTasks.Count * 100.00f;
+			missedTasksScore = (float)missedTasks.Count / baselinedAsCompleteTasks.Count * 100.00f;
+			beiScore = (float)beiNumerator / beiDenominator;
 			DateTime dtNow = DateTime.Now;
 			CriticalPath cp = new CriticalPath(project, appDataFolder);
 			int calcresult = cp.calculatePath(dtNow, latestFinishTask);
@@ -433,7 +432,7 @@ namespace SPA.Tools.dcma
 			{
 				cpliFloat = cp.slackOfTask(latestFinishTask);
 				cpliLength = cp.LongestPathLength;
-				cpliScore = (float)(cpliLength + cpliFloat) / (float)cpliLength;
+				cpliScore = (float)(cpliLength + cpliFloat) / cpliLength;
 			}
 			return true;
 		}

@@ -414,7 +414,7 @@ namespace SPA.Tools
 			if (cp_in.Contains("/" + uid + "/"))
 			{
 				// note: chains always start and stop on a uid that begins and ends with a slash
-				cp_in = cp_in + uid.ToString() + '/';
+				cp_in = cp_in + uid + '/';
 				string trimmed = trim(cp_in, uid);
 
 				thePaths.Add(trimmed);
@@ -424,7 +424,7 @@ namespace SPA.Tools
 				return;
 			}
 
-			cp_in = cp_in + uid.ToString() + '/';
+			cp_in = cp_in + uid + '/';
 
 			List<string> succ = successors[uid];
 
@@ -480,8 +480,7 @@ namespace SPA.Tools
 				return list;
 			}
 
-			string retval = list.Substring(loc);
-			return retval;
+			return list.Substring(loc);
 		}
 
 
@@ -621,9 +620,7 @@ namespace SPA.Tools
 		/// <returns></returns>
 		private static string writeFile(string html, string appDataFolder, string appTitle)
 		{
-			string appData = appDataFolder;
-
-			string fileName = appData + "\\dependencies.html";
+			string fileName = appDataFolder + "\\dependencies.html";
 
 			StreamWriter outputfile;
 
@@ -803,8 +800,7 @@ namespace SPA.Tools
 
 		private void WebBrowserResults_Navigating(object sender, System.Windows.Navigation.NavigatingCancelEventArgs e)
 		{
-			Uri link = e.Uri;
-			string sLink = link.OriginalString;
+			string sLink = e.Uri.OriginalString;
 
 
 			if (!sLink.StartsWith("data"))

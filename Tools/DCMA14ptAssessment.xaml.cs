@@ -113,8 +113,6 @@ namespace SPA.Tools
 
         private void DisplayResults(bool haveData)
         {
-            string instDir = appDataFolder;
-
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\">");
             sb.AppendLine("<html xmlns=\"http://www.w3.org/1999/xhtml\">");
@@ -587,7 +585,7 @@ namespace SPA.Tools
             sb.AppendLine("</BODY>");
             sb.AppendLine("</HTML>");
 
-            string path = instDir + "\\DCMA14ptAssessment.html";
+            string path = appDataFolder + "\\DCMA14ptAssessment.html";
             using (System.IO.StreamWriter outFile = new System.IO.StreamWriter(path))
             {
                 try

@@ -422,8 +422,7 @@ namespace SPA.Tools
 		}
 		private static string writeFile(string html, string dataFolder, string appTitle)
 		{
-			string directoryPath = dataFolder;
-			string filePath = directoryPath + @"\longestpath.html";
+			string filePath = dataFolder + @"\longestpath.html";
 			StreamWriter file;
 			try
 			{
@@ -479,8 +478,7 @@ namespace SPA.Tools
 
 			if (!uri.OriginalString.StartsWith("data")) return;
 
-			string tempString = uri.OriginalString.Substring(29);
-			int pathNum =  Int32.Parse(tempString);
+			int pathNum =  Int32.Parse(uri.OriginalString.Substring(29));
 
 			filter(pathNum);
 			e.Cancel = true;

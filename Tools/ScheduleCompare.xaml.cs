@@ -186,7 +186,6 @@ namespace SPA.Tools {
         }
 
         private void DisplayResults() {
-            string resultsFolder = appDataFolder;
             CriteriaFieldType file1UniqueField = (CriteriaFieldType)comboBoxFile1.SelectedValue;
             CriteriaFieldType file2UniqueField = (CriteriaFieldType)comboBoxFile2.SelectedValue;
             StringBuilder resultsFile = new StringBuilder();
@@ -706,7 +705,7 @@ namespace SPA.Tools {
             resultsFile.AppendLine("</BODY>");
             resultsFile.AppendLine("</HTML>");
 
-            string resultsPath = resultsFolder + @"\schedulecompare.html";
+            string resultsPath = appDataFolder + @"\schedulecompare.html";
 
             using (StreamWriter file = new StreamWriter(resultsPath)) {
                 try {
@@ -727,11 +726,10 @@ namespace SPA.Tools {
         }
 
         private void WebBrowserResults_Navigating(object sender, NavigatingCancelEventArgs e) {
-            Uri uri = e.Uri;
-            string x = uri.OriginalString;
-            if (x.StartsWith("data")) {
+            string link = e.Uri.OriginalString;
+            if (link.StartsWith("data")) {
                 e.Cancel = true;
-                string type = x.Substring(29);
+                string type = link.Substring(29);
                 filter(type);
             }
         }

@@ -247,19 +247,16 @@ namespace SPA.Tools
       if (this.writer == null)
       {
         this.writerFilename = this.appDataFolder + "\\job-" + this.jobNumber + "-" + (this.writerNumber++) + ".dat";
-        System.IO.TextWriter writer1 = new System.IO.StreamWriter(this.writerFilename);
-        this.writer = writer1;
+        this.writer = new System.IO.StreamWriter(this.writerFilename);
         this.readerFilename = this.writerFilename;
 		FileStream fileStream = new FileStream(this.readerFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-		TextReader reader1 = new StreamReader(fileStream);
-		this.reader = reader1;
+		this.reader = new StreamReader(fileStream);
       }
 
       if (this.numWrites++ == 1000000)
       {
         System.IO.FileInfo info = new System.IO.FileInfo(this.writerFilename);
-        long length = info.Length;
-        if (length > this.maxFileSize)
+        if (info.Length > this.maxFileSize)
         {
           this.writer.Close();
 		  this.writer.Dispose();
@@ -268,8 +265,7 @@ namespace SPA.Tools
 
           /* Start a new file */
           this.writerFilename = this.appDataFolder +"\\job-" + this.jobNumber + "-" + (this.writerNumber++) + ".dat";
-          System.IO.TextWriter writer1 = new System.IO.StreamWriter(this.writerFilename);
-          this.writer = writer1;
+          this.writer = new System.IO.StreamWriter(this.writerFilename);
         }
         this.numWrites = 0;
       }
@@ -287,12 +283,10 @@ namespace SPA.Tools
       if (this.reader == null)
       {
         this.writerFilename = this.appDataFolder +"\\job-" + this.jobNumber + "-" + (this.writerNumber++) + ".dat";
-        System.IO.TextWriter writer1 = new System.IO.StreamWriter(this.writerFilename);
-        this.writer = writer1;
+        this.writer = new System.IO.StreamWriter(this.writerFilename);
         this.readerFilename = this.writerFilename;
 		FileStream fileStream = new FileStream(this.readerFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-		TextReader reader1 = new StreamReader(fileStream);
-		this.reader = reader1;
+		this.reader = new StreamReader(fileStream);
       }
 
       string line = this.reader.ReadLine();
@@ -318,8 +312,7 @@ namespace SPA.Tools
         if (File.Exists(this.readerFilename))
         {
 		  FileStream fileStream = new FileStream(this.readerFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-		  TextReader reader1 = new StreamReader(fileStream);
-		  this.reader = reader1;
+		  this.reader = new StreamReader(fileStream);
           line = this.reader.ReadLine();
         }
         else

@@ -467,8 +467,7 @@ namespace SPA.Tools.criticalpath {
 
         // duration = finish - start
 		private static int calculateDuration(DateTime start, DateTime finish) {
-            long c = finish.Ticks - start.Ticks;
-			TimeSpan ts = new TimeSpan(c);
+			TimeSpan ts = new TimeSpan(finish.Ticks - start.Ticks);
 			double time = ts.TotalDays * 8.0 * 60.0;
 			return (int) time;
 		}

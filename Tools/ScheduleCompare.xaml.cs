@@ -30,8 +30,8 @@ namespace SPA.Tools {
         private SPAInternal.SPLog log;
         private string file1Path;
         private string file2Path;
-        private DateTime file1Access;
-        private DateTime file2Access;
+        private DateTime file1Modified;
+        private DateTime file2Modified;
         private DispatcherTimer displayTimer;
         private ScheduleCompareTool tool;
         private ProjectUtils projectUtils = new SPAInternal.ProjectUtils();
@@ -168,13 +168,13 @@ namespace SPA.Tools {
 
             FileInfo file1 = new FileInfo(this.file1Path);
             FileInfo file2 = new FileInfo(this.file2Path);
-            this.file1Access = file1.LastWriteTime.Date;
-            this.file2Access = file2.LastWriteTime.Date;
+            this.file1Modified = file1.LastWriteTime.Date;
+            this.file2Modified = file2.LastWriteTime.Date;
 
             tool = new ScheduleCompareTool(
                     project1
                     , project2
-                    , file2Access
+                    , file2Modified
                     , (CriteriaFieldType)comboBoxFile1.SelectedValue
                     , (CriteriaFieldType)comboBoxFile2.SelectedValue
                     , log);
@@ -245,8 +245,8 @@ namespace SPA.Tools {
             resultsFile.AppendLine("<a name=\"details\"></a>");
             resultsFile.AppendLine("<h2>Report Details</h2>");
             resultsFile.AppendLine("<p>Date of Report: <strong>" + DateTime.Now.ToShortDateString() + "</strong></p>");
-            resultsFile.AppendLine("<p>Schedule 1: <strong>" + System.Net.WebUtility.HtmlEncode(project1.Name) + "</strong><br/>Status Date: <strong>" + (tool.P1StatusDate == DateTime.MinValue ? "N/A" : tool.P1StatusDate.ToShortDateString()) + "</strong><br/>Last Modified: <strong>" + this.file1Access.ToShortDateString() + "</strong></p>");
-            resultsFile.AppendLine("<p>Schedule 2: <strong>" + System.Net.WebUtility.HtmlEncode(project2.Name) + "</strong><br/>Status Date: <strong>" + (tool.P2StatusDate == DateTime.MinValue ? "N/A" : tool.P2StatusDate.ToShortDateString()) + "</strong><br/>Last Modified: <strong>" + this.file2Access.ToShortDateString() + "</strong></p>");
+            resultsFile.AppendLine("<p>Schedule 1: <strong>" + System.Net.WebUtility.HtmlEncode(project1.Name) + "</strong><br/>Status Date: <strong>" + (tool.P1StatusDate == DateTime.MinValue ? "N/A" : tool.P1StatusDate.ToShortDateString()) + "</strong><br/>Last Modified: <strong>" + this.file1Modified.ToShortDateString() + "</strong></p>");
+            resultsFile.AppendLine("<p>Schedule 2: <strong>" + System.Net.WebUtility.HtmlEncode(project2.Name) + "</strong><br/>Status Date: <strong>" + (tool.P2StatusDate == DateTime.MinValue ? "N/A" : tool.P2StatusDate.ToShortDateString()) + "</strong><br/>Last Modified: <strong>" + this.file2Modified.ToShortDateString() + "</strong></p>");
 
             if (tool.P1StatusDate == DateTime.MinValue || tool.P2StatusDate == DateTime.MinValue) {
                 message = "";
@@ -265,7 +265,7 @@ namespace SPA.Tools {
             // Summary
             resultsFile.AppendLine("<a name=\"summary\"></a>");
             resultsFile.AppendLine("<h2>Summary</h2>");
-            resultsFile.AppendLine("<p><i>Note: The Status Date of the second schedule is used in comparisons. For example, \"Scheduled to Start\" includes tasks scheduled to start by " + (tool.P2StatusDate == DateTime.MinValue ? file2Access.ToShortDateString() : tool.P2StatusDate.ToShortDateString()) + ".</i></p>");
+            resultsFile.AppendLine("<p><i>Note: The Status Date of the second schedule is used in comparisons. For example, \"Scheduled to Start\" includes tasks scheduled to start by " + (tool.P2StatusDate == DateTime.MinValue ? file2Modified.ToShortDateString() : tool.P2StatusDate.ToShortDateString()) + ".</i></p>");
             resultsFile.AppendLine("<p><table width=\"95%\" border=\"1\" cellspacing=\"0\" cellpadding=\"4\">");
 
             // Put the header row in.

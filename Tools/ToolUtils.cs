@@ -9,8 +9,8 @@ namespace SPA.Tools
   {
     private Microsoft.Office.Interop.MSProject.Project project;
     private int totalNodes;
-    private Dictionary<string, List<string>> successors; // dependents.UID, List<PredecessorDependent.UID>
-    private Dictionary<string, List<string>> predecessors; // dependents.UID, List<Successor.UID>
+    private Dictionary<string, List<string>> successors; // dependents.UID, List<Successor.UID>
+    private Dictionary<string, List<string>> predecessors; // dependents.UID, List<PredecessorDependent.UID>
     private int jobNumber;
     private long numWrites;
     private TextReader reader;

@@ -37,11 +37,11 @@ namespace SPA.Tools.filecompare
         CriteriaFieldType p2UniqueFieldType;
 
         public List<String> Messages;
-        DateTime file2AccessDate;
+        DateTime file2ModifiedDate;
 
         SPLog log;
 
-        public ScheduleCompareTool(Project project1, Project project2, DateTime file2AccessDate,
+        public ScheduleCompareTool(Project project1, Project project2, DateTime file2ModifiedDate,
             CriteriaFieldType p1UniqueFieldType, CriteriaFieldType p2UniqueFieldType, SPLog log)
         {
             this.project1 = project1;
@@ -50,7 +50,7 @@ namespace SPA.Tools.filecompare
             this.p1UniqueFieldType = p1UniqueFieldType;
             this.p2UniqueFieldType = p2UniqueFieldType;
 
-            this.file2AccessDate = file2AccessDate;
+            this.file2ModifiedDate = file2ModifiedDate;
             this.log = log;
         }
 
@@ -155,7 +155,7 @@ namespace SPA.Tools.filecompare
             AmountCompleted = 40;
 
             // figure out deleted tasks
-            double percec = Math.Round(50.0 / P1Tasks.Count, 2);
+            double percentPerTask = Math.Round(50.0 / P1Tasks.Count, 2);
             foreach (KeyValuePair<object, Task> entry in P1Tasks)
             {
                 if (!P2Tasks.ContainsKey(entry.Key))
@@ -165,7 +165,7 @@ namespace SPA.Tools.filecompare
                 else
                 {
                     DateTime statusDate = P2StatusDate != DateTime.MinValue ? P2StatusDate
-                        : file2AccessDate;
+                        : file2ModifiedDate;
 
 
                     DateTime p1_start = ProjectUtils.ParseProjectDate(entry.Value.Start);
@@ -247,7 +247,7 @@ namespace SPA.Tools.filecompare
                     #endregion
                 }
 
-                AmountCompleted += percec;
+                AmountCompleted += percentPerTask;
             }
         }
 
